@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// auto is zero, so unset fields default to auto.
+/// </summary>
+[Serializable]
+public enum AutoOrNot
+{
+    auto,
+    nonauto
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// singleshot is zero, so unset fields default to singleshot.
+/// </summary>
+[Serializable]
+public enum BurstOrSingleShot
+{
+    singleshot,
+    burst
+}

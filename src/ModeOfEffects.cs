@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// standart is zero, so unset fields use it by default.
+/// </summary>
+[Serializable]
+public enum ModeOfEffects
+{
+    standart,
+    child
+}

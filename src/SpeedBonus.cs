@@ -1,0 +1,14 @@
+[System.Serializable]
+public class SpeedBonus : UnityEngine.MonoBehaviour
+{
+    public SpeedBonus()
+    {
+    }
+    
+    /// <summary>
+    /// No behaviour.
+    /// </summary>
+    public virtual void Main()
+    {
+    }
+}

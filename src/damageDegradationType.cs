@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class damageDegradationType {
+	public bool enabled;
+	public float distance;
+	public float value;
+	[HideInInspector]
+	public int  coefficient = 0;
+}
