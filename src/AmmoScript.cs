@@ -470,12 +470,12 @@ public class AmmoScript : MonoBehaviour
             if (transform.particleEmitter && transform.particleEmitter.particles != null)
             {
                 var arrayList = new UnityScript.Lang.Array();
-                foreach (Particle particle in transform.particleEmitter.particles)
+                foreach (UnityEngine.Particle particle in transform.particleEmitter.particles)
                     arrayList.Add(particle.energy);
                 // The sort orders the energies, so element 0 is the lowest. The first particle
                 // with that energy is used as the hit point.
                 arrayList.Sort();
-                foreach (Particle particle in transform.particleEmitter.particles)
+                foreach (UnityEngine.Particle particle in transform.particleEmitter.particles)
                     if (particle.energy.Equals(arrayList[0]))
                     {
                         attackPoint = particle.position;
@@ -565,9 +565,9 @@ public class AmmoScript : MonoBehaviour
                         if (WS != null && WS.rememberLastTargets && objectToApplyDamage == target)
                         {
                             bool addTarget = true;
-                            foreach (GameObject lastTarget in (GameObject[]) WS.lastTargets)
+                            foreach (int lastTarget in WS.lastTargets)
                             {
-                                if (lastTarget == target)
+                                if (lastTarget == target.GetInstanceID())
                                 {
                                     addTarget = false;
                                     // With kickTargetOnce, a repeat hit on a remembered target

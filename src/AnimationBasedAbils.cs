@@ -103,7 +103,7 @@ public class AnimationBasedAbils : MonoBehaviour
 				
 				if(foo!=null){
 					abilFoo = foo;
-					ms.abilFunction = abilUpdate;
+					ms.abilFunction = new CallableFunction(new System.Action<bool>(this.abilUpdate));
 					
 					
 				}

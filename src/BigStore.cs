@@ -926,7 +926,7 @@ public class BigStore : MonoBehaviour {
 						_typeIndex = typeIndex;
 						Transform guiGOtrans = GameObject.Find("GUI").transform;
                         GUIScript GUIScr = (GUIScript) guiGOtrans.gameObject.GetComponent(typeof(GUIScript));
-						GUIScr.showQuestionWindow(MainSettingsController.registry.localization.GetLangString(296), itemButtonPressed, false, (int)questionWindowDimentions.x,(int)questionWindowDimentions.y);
+						GUIScr.showQuestionWindow(MainSettingsController.registry.localization.GetLangString(296), new CallableAction(itemButtonPressed), false, (int)questionWindowDimentions.x,(int)questionWindowDimentions.y);
 					}
 				}else{
 					ApplyButtonItem(item,
@@ -1215,24 +1215,24 @@ public class BigStore : MonoBehaviour {
 				GameObject playerPerks = ((TowerStore) GameObject.Find("TowerStore").GetComponent(typeof(TowerStore))).perksStore;
 				PowerUpStore perkScript = (PowerUpStore) playerPerks.GetComponent(typeof(PowerUpStore));
 				// The perk's next level is capped at its count of actions.
-				int maxLevel = Mathf.Clamp(perkScript.Rows[indInSlot][indInRows].level+1, 0, perkScript.Rows[indInSlot][indInRows].action.length);
+				int maxLevel = Mathf.Clamp(((Item[])perkScript.Rows[indInSlot])[indInRows].level+1, 0, ((Item[])perkScript.Rows[indInSlot])[indInRows].action.Length);
 				
 				if(increaseLevel){
-					if(maxLevel == perkScript.Rows[indInSlot][indInRows].action.length)
+					if(maxLevel == ((Item[])perkScript.Rows[indInSlot])[indInRows].action.Length)
 						btn.topLevelReached = true;
 
 					// Every step up to the new level runs its action in turn; slot 2 perks only
 					// count their level here and apply once below.
-					while(perkScript.Rows[indInSlot][indInRows].level != maxLevel){
+					while(((Item[])perkScript.Rows[indInSlot])[indInRows].level != maxLevel){
                         if(indInSlot != 2){
-                            GameObject _GO = (GameObject)Instantiate(perkScript.Rows[indInSlot][indInRows].action[perkScript.Rows[indInSlot][indInRows].level]
+                            GameObject _GO = (GameObject)Instantiate(((Item[])perkScript.Rows[indInSlot])[indInRows].action[((Item[])perkScript.Rows[indInSlot])[indInRows].level]
                                     ,transform.position
                                     ,transform.rotation);
 
             				_GO.SendMessage("AddPerkToPlayer",
             								SendMessageOptions.DontRequireReceiver);
                         }
-						perkScript.Rows[indInSlot][indInRows].level +=1;
+						((Item[])perkScript.Rows[indInSlot])[indInRows].level +=1;
 					}
 				}
 				
@@ -1242,7 +1242,7 @@ public class BigStore : MonoBehaviour {
 					if(Time.timeSinceLevelLoad < 2 && btn.state != BSItemState.Active && btn.state != BSItemState.Null)
 						return;
 					// Uses the action for level minus one, so the level must be at least 1 here.
-					GameObject _GO = (GameObject)Instantiate(perkScript.Rows[2][indInRows].action[perkScript.Rows[2][indInRows].level-1]
+					GameObject _GO = (GameObject)Instantiate(((Item[])perkScript.Rows[2])[indInRows].action[((Item[])perkScript.Rows[2])[indInRows].level-1]
 							,transform.position
 							,transform.rotation);
 
@@ -1390,17 +1390,17 @@ public class BigStore : MonoBehaviour {
 				TowerStore towerStoreScr = (TowerStore) GameObject.Find("TowerStore").GetComponent(typeof(TowerStore));
 				perksScr = (PowerUpStore) towerStoreScr.perksStore.GetComponent(typeof(PowerUpStore));
                 for(int i = 0;i < storeButtonsList[2].button.Length;i++){
-                    storeButtonsList[2].button[i].level = perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot][storeButtonsList[2].button[i].indexInSlot].level;
+                    storeButtonsList[2].button[i].level = ((Item[])perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot])[storeButtonsList[2].button[i].indexInSlot].level;
 
                     BonusScript _scr 			= null;
-                    int levelCount = perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot][storeButtonsList[2].button[i].indexInSlot].action.length;
+                    int levelCount = ((Item[])perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot])[storeButtonsList[2].button[i].indexInSlot].action.Length;
                     // Past the final perk level the last action gives the icon and text, and the
                     // cost is left as it was.
                     if(storeButtonsList[2].button[i].level < levelCount){
-						_scr = (BonusScript) perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot][storeButtonsList[2].button[i].indexInSlot].action[storeButtonsList[2].button[i].level].GetComponent(typeof(BonusScript));
+						_scr = (BonusScript) ((Item[])perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot])[storeButtonsList[2].button[i].indexInSlot].action[storeButtonsList[2].button[i].level].GetComponent(typeof(BonusScript));
                         storeButtonsList[2].button[i].cost = _scr.scoreCost;
                     }else{
-						_scr = (BonusScript) perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot][storeButtonsList[2].button[i].indexInSlot].action[levelCount-1].GetComponent(typeof(BonusScript));
+						_scr = (BonusScript) ((Item[])perksScr.Rows[storeButtonsList[2].button[i].itemsBaseSlot])[storeButtonsList[2].button[i].indexInSlot].action[levelCount-1].GetComponent(typeof(BonusScript));
                         storeButtonsList[2].button[i].topLevelReached = true;
                     }
 

@@ -78,7 +78,7 @@ public class BonusHealthIncrease_regen : MonoBehaviour
             // every regenPause seconds for as long as the object lives.
             while (true)
             {
-                ((PlayerScript)playerScript).AddHP(regenHPPerStep);
+                ((PlayerScript)playerScript).AddHP((int)regenHPPerStep);
                 yield return new WaitForSeconds(regenPause);
                 if(Time.time>=startTime+OnTimeActivityTime&&OnTime)
                 Destroy(gameObject);

@@ -62,7 +62,7 @@ public class BonusSlowNearMob : MonoBehaviour
 			yield return new WaitForSeconds(1f);
 		}
 		if (killAll || freezeAll) {
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(slowmobbingInst.GetComponent("SlowMob"), "permanent", true);
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(slowmobbingInst.GetComponent("md"), "permanent", true);
 			// The sphere is centred on the pickup, not the player, since the pickup was just
 			// touched.
 			mobs = Physics.OverlapSphere(transform.position, effectRadius, mobsLayer);

@@ -155,9 +155,9 @@ public class DeathGUI : MonoBehaviour
         if ((bool)MainSettingsController.registry.currentState) ((nextState)MainSettingsController.registry.currentState.GetComponent(typeof(nextState))).draw = false;
         if ((bool)MainSettingsController.registry.msc.currentObjective) MainSettingsController.registry.msc.currentObjective.StartCoroutine(MainSettingsController.registry.msc.currentObjective.DestroyObjective());
         // A leftover on-screen message is destroyed so it cannot draw over the game-over screen.
-        if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(MainSettingsController.registry.msc, "currentMessage")))
+        if (Boo.Lang.Runtime.RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(MainSettingsController.registry.msc, "currentActiveHelp")))
         {
-            var toDestr = UnityRuntimeServices.GetProperty(MainSettingsController.registry.msc, "currentMessage");
+            var toDestr = UnityRuntimeServices.GetProperty(MainSettingsController.registry.msc, "currentActiveHelp");
             if (!(toDestr is UnityEngine.Object)) toDestr = Boo.Lang.Runtime.RuntimeServices.Coerce(toDestr, typeof(UnityEngine.Object));
             Object.Destroy((Object)toDestr);
         }

@@ -72,6 +72,74 @@ public partial class GPEditor : MonoBehaviour
 		ammo = null;
 	}
 
+	/// <summary>
+	/// Multiplies or divides a value by coeff, as devide says, the way ChangeGunDamage does.
+	/// </summary>
+	private float Scaled(float value){
+		if(devide)
+			return value/coeff;
+		return value*coeff;
+	}
+
+	/// <summary>
+	/// Applies editType to the mobs, towers or guns with indices from `from` to `to` inclusive
+	/// (the range is cut at the array's end). FindAllMeshColliders instead collects every object
+	/// with a MeshCollider in allLayers into allObjectsWithMeshcollider.
+	/// </summary>
+	public virtual void ApplyEdit(){
+		switch(editType){
+			case GPEditType.FindAllMeshColliders:
+				var found = new UnityScript.Lang.Array();
+				foreach(GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+					if(go.GetComponent("MeshCollider") && (allLayers.value & (1 << go.layer)) != 0)
+						found.Add(go);
+				allObjectsWithMeshcollider = found.ToBuiltin(typeof(GameObject)) as GameObject[];
+				break;
+			case GPEditType.MobsSpeedEdit:
+				for(int i = from; i <= to && i < mobs.Length; i++){
+					MobScript ms = (MobScript)mobs[i].GetComponent(typeof(MobScript));
+					ms.movingSpeed = Scaled(ms.movingSpeed);
+				}
+				break;
+			case GPEditType.MobsDamageEdit:
+				for(int i = from; i <= to && i < mobs.Length; i++){
+					MobScript ms = (MobScript)mobs[i].GetComponent(typeof(MobScript));
+					ms.attackDamage = Scaled(ms.attackDamage);
+				}
+				break;
+			case GPEditType.MobsGunsDamageEdit:
+				for(int i = from; i <= to && i < mobs.Length; i++)
+					foreach(WeaponScript gun in ((MobScript)mobs[i].GetComponent(typeof(MobScript))).Guns)
+						ChangeGunDamage(gun.gameObject);
+				break;
+			case GPEditType.MobsHPEdit:
+				for(int i = from; i <= to && i < mobs.Length; i++){
+					LifeControl life = (LifeControl)mobs[i].GetComponent(typeof(LifeControl));
+					life.hitPoints = Scaled(life.hitPoints);
+				}
+				break;
+			case GPEditType.TowersHPEdit:
+				for(int i = from; i <= to && i < towers.Length; i++){
+					TowerLifeControl towerLife = (TowerLifeControl)towers[i].GetComponent(typeof(TowerLifeControl));
+					towerLife.hitPoints = Scaled(towerLife.hitPoints);
+					towerLife.maxHP = Scaled(towerLife.maxHP);
+				}
+				break;
+			case GPEditType.TowersDamageEdit:
+				// A tower's damage is that of the gun in its weapon slot.
+				for(int i = from; i <= to && i < towers.Length; i++){
+					TowerAI towerAI = (TowerAI)towers[i].GetComponent(typeof(TowerAI));
+					if(towerAI && towerAI.weaponSlot)
+						ChangeGunDamage(towerAI.weaponSlot);
+				}
+				break;
+			case GPEditType.GunsDamageEdit:
+				for(int i = from; i <= to && i < guns.Length; i++)
+					ChangeGunDamage(guns[i]);
+				break;
+		}
+	}
+
 	public virtual void OnGUI(){
 		if (showLoadWindow) {
 			GUI.enabled = true;

@@ -28,7 +28,7 @@ public class GPTypeController : MonoBehaviour
 	/// to read.
 	/// </summary>
 	public virtual string getBuyGameURL(){
-		var lines = SaveManager.FileToArray(Application.dataPath+"/BuyGameURL.k");
+		var lines = nz.FileToArray(Application.dataPath+"/BuyGameURL.k");
 		return (string)lines[0];
 	}
 

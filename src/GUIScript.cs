@@ -177,6 +177,18 @@ public class GUIScript : MonoBehaviour
 	private static Hashtable stylesHash = new Hashtable();
 
 	/// <summary>
+	/// True when the chosen language's file names itself "Русский", read as BuyGameMenu reads it.
+	/// </summary>
+	public virtual bool RussianLanguage
+	{
+		get
+		{
+			Localization localization = ((MainSettingsController)GameObject.Find(mainSettingsControllerName).GetComponent(typeof(MainSettingsController))).localization;
+			return localization.GetLangName(localization.GetCurrentLang()) == "Русский";
+		}
+	}
+
+	/// <summary>
 	/// Caches the main camera effect state, registers this HUD in the shared registry, and builds
 	/// one hidden GUITexture child per hit screen so the damage overlays can later be toggled
 	/// without allocating.

@@ -34,7 +34,7 @@ public class GamePauseGUI : MonoBehaviour {
 	public float			timeInPause;
 	public float			pauseStartTime;
 	
-	private bool			HelpPause = false;
+	public bool			HelpPause = false;
 	
 	public GameObject		help; 
 	

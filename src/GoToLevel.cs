@@ -51,7 +51,7 @@ public class GoToLevel : MonoBehaviour
 	}
 
 	public virtual void SaveNext(){
-		((SaveManager)(GameObject.Find("Save").GetComponent(typeof(SaveManager)))).Save(true,nextSceneIndex,nextLevelGamestatesIndex);
+		((nz)(GameObject.Find("Save").GetComponent(typeof(nz)))).Save(true,nextSceneIndex,nextLevelGamestatesIndex);
 	}
 
 	public virtual void OnTriggerEnter (Collider col){

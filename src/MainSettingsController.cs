@@ -91,6 +91,10 @@ public static burnController burningController;
 
 	public GUIStyle textStyle2;
 
+	public Material textStyleMaterial;
+
+	public Material textStyle2Material;
+
 	public Texture2D leftArrowTex;
 
 	public Texture2D rightArrowTex;
@@ -434,7 +438,7 @@ public static bool slowing;
 				// With no start state set, play begins at state 0.
 				if (statesFlow.startState == null)
 				{
-					statesFlow.DirectChangeState(statesFlow.StatesFlow[0], 0);
+					statesFlow.DirectChangeState(statesFlow.awc[0], 0);
 				}
 				else
 				{
@@ -521,7 +525,7 @@ public static bool slowing;
 			// Line 1 holds the saved state index, so the state is restored before any other data
 			// is applied.
 			int stateToLoad = UnityBuiltins.parseInt(lines[1]);
-			statesFlow.DirectChangeState(statesFlow.StatesFlow[stateToLoad], stateToLoad);
+			statesFlow.DirectChangeState(statesFlow.awc[stateToLoad], stateToLoad);
 			// In play-menu load mode the difficulty already chosen is kept and the saved "Diff"
 			// value is ignored.
 			if (!gPTypeController.playMenuLoadMode)
@@ -1592,6 +1596,6 @@ public static bool slowing;
 		object obj = waitHelpsStack[0];
 		waitHelpsStack.Shift();
 		HelpScript help = (HelpScript)obj;
-		help.SetCurentHelp(help);
+		help.SetCurentHelp(help.currentHelp);
 	}
 }

@@ -5,7 +5,7 @@ public class MobThink : MonoBehaviour {
   public virtual void  OnTriggerEnter ( Collider  col  ){
 if (col.gameObject.CompareTag("clown1"))
 		{var ms  = (MobScript)col.gameObject.GetComponent(typeof(MobScript));
-		ms.friquency=-1;
+		ms.frequency=-1;
 		MonoBehaviour.print("im ready sir!!324234444444444444444444444444!");
 		}
 	}

@@ -22,17 +22,18 @@ public class OneTargetOneShot : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		// Prints noShoot every frame while the component is active.
-		print(weaponScr.noShoot);
+		// Prints whether the weapon is not shooting (idle or stopping) every frame while the
+		// component is active.
+		print(weaponScr.shootingStatus < 0);
 		if (towerAIScr.attackOn)
 		{	
-			if (!weaponScr.noShoot) 
+			if (weaponScr.shootingStatus >= 0) 
 				shootingMode = true;
 
 
 			// Fires once per volley: after the weapon has shot at least once and then reports
-			// noShoot, the tower picks a new target and stops shooting.
-			if (shootingMode && weaponScr.noShoot)
+			// a status below 0 (stopping or idle), the tower picks a new target and stops shooting.
+			if (shootingMode && weaponScr.shootingStatus < 0)
 			{
 				towerAIScr.SetTarget(towerAIScr.aimingType);
 				weaponScr.setShootingStatus(false);

@@ -12,7 +12,7 @@ public class PickableTower : MonoBehaviour {
 	/// half-granted item.
 	/// </summary>
 	public virtual void Awake()	{
-		(GameObject.Find("Save").GetComponent(typeof(Save)) as Save).lockSave= true;
+		(GameObject.Find("Save").GetComponent(typeof(nz)) as nz).lockSave= true;
 		}
 		
 
@@ -52,7 +52,7 @@ public class PickableTower : MonoBehaviour {
 				bsScr.ApplyButtonItem(bsScr.storeButtonsList[2].button[indexInStore], 2, BSItemState.Active, true); 
 				break;
 		}
-		(GameObject.Find("Save").GetComponent(typeof(Save)) as Save).lockSave= false;
+		(GameObject.Find("Save").GetComponent(typeof(nz)) as nz).lockSave= false;
 		Destroy(gameObject);
 	}				
 

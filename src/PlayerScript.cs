@@ -69,7 +69,7 @@ public class PlayerScript : MonoBehaviour
 
 	private GUIScript GUI_Scr;
 
-	private InventoryScript inv;
+	public InventoryScript inv;
 
 	private object df;
 
@@ -178,9 +178,9 @@ public class PlayerScript : MonoBehaviour
 
 	public float subPerkBarValPerSummonPerk;
 
-	private int prevGunIndex;
+	public int prevGunIndex;
 
-	private GameObject perkInstance;
+	public GameObject perkInstance;
 
 	private TowerStore TSScr;
 

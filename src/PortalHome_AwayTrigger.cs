@@ -40,7 +40,7 @@ public class PortalHome_AwayTrigger : MonoBehaviour
     {
         if (col.gameObject.CompareTag("Player"))
         {
-            ((SaveGame)GameObject.Find( "Save").GetComponent( typeof(SaveGame))).Save(true, nextSceneIndex, nextLevelGamestatesIndex);
+            ((nz)GameObject.Find( "Save").GetComponent( typeof(nz))).Save(true, nextSceneIndex, nextLevelGamestatesIndex);
 
             Destroy(strelkaGO);
             liftInst = (GameObject)Instantiate(liftGO, railsGO.transform.position, homeSlot.transform.rotation);

@@ -58,7 +58,7 @@ public class TowerEditor : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.Q))
 		{
 			PlayerScript playerScr = MainSettingsController.registry.playerScript;
-			playerScr.goalsData[playerScr.goalDestroyedTowersInd].current += 1;
+			playerScr.goalsData[playerScr.goalDestroyedTowersInd] += 1;
 			TowerScript towerScr = (TowerScript)this.tower.GetComponent(typeof(TowerScript));
 			MonoBehaviour.print(towerScr.scoreCost);
 			// Refund is the tower's score cost divided by the store's sell divider, cut to a whole

@@ -520,7 +520,7 @@ public class WeaponScript : MonoBehaviour
                     {
                         if(Extensions.get_length(audioForShootingSounds.sound)!=0)
                         {
-                            foreach(AudioForEffects.Parametres m in audioForShootingSounds.sound)
+                            foreach(EffectSound m in audioForShootingSounds.sound)
                             {
                                 if(m.index<0)
                                     m.index = MainSettingsController.registry.audioManager.getChannelID(m.audio);
@@ -532,7 +532,7 @@ public class WeaponScript : MonoBehaviour
                         randomSoundForShootingSounds=a.standartEffect.gameObject.GetComponent(typeof(RandomSoundOnAwake)) as RandomSoundOnAwake;
                         if(randomSoundForShootingSounds!=null && Extensions.get_length(randomSoundForShootingSounds.soundArray)!=0)
                         {
-                            foreach(RandomSoundOnAwake.Parametres m in randomSoundForShootingSounds.soundArray)
+                            foreach(RandSound m in randomSoundForShootingSounds.soundArray)
                             {
                                 if(m.index<0)
                                     m.index = MainSettingsController.registry.audioManager.getChannelID(m.clip);
@@ -547,7 +547,7 @@ public class WeaponScript : MonoBehaviour
                     {
                         if(Extensions.get_length(audioForShootingSounds.sound)!=0)
                         {
-                            foreach(AudioForEffects.Parametres m in audioForShootingSounds.sound)
+                            foreach(EffectSound m in audioForShootingSounds.sound)
                             {
                                 if(m.index<0)
                                     m.index = MainSettingsController.registry.audioManager.getChannelID(m.audio);
@@ -559,7 +559,7 @@ public class WeaponScript : MonoBehaviour
                         randomSoundForShootingSounds=a.childEffect.gameObject.GetComponent(typeof(RandomSoundOnAwake)) as RandomSoundOnAwake;
                         if(randomSoundForShootingSounds!=null && Extensions.get_length(randomSoundForShootingSounds.soundArray)!=0)
                         {
-                            foreach(RandomSoundOnAwake.Parametres m in randomSoundForShootingSounds.soundArray)
+                            foreach(RandSound m in randomSoundForShootingSounds.soundArray)
                             {
                                 if(m.index<0)
                                     m.index = MainSettingsController.registry.audioManager.getChannelID(m.clip);

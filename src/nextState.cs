@@ -124,7 +124,7 @@ public class nextState : MonoBehaviour {
 		// opens a build pause, and stops at the first boss state.
 		if(statesFlow.currentStateIndex > 1){			
 			for(int i = statesFlow.currentStateIndex-1; i >= 0; i--){
-				curentState_amin1 = statesFlow.gameStates[i];
+				curentState_amin1 = statesFlow.awc[i];
 				if (curentState_amin1.GetComponent<nextState>().addAfterStateCounter) currentWave++;
 				curentStateScr_amin1 = curentState_amin1.GetComponent<StateScr>();
 				if(curentStateScr_amin1.bossState){
@@ -136,15 +136,15 @@ public class nextState : MonoBehaviour {
 		
 		
 		
-		int curentWaveInd_p1 = statesFlow.gameStates.Length-1;
+		int curentWaveInd_p1 = statesFlow.awc.Length-1;
 		GameObject curentState_p1 = null;
 		StateScr curentStateScr_p1 = null;
 		
 		// Walks forward from the current state and stops at the first boss state. Together with
 		// the backward walk this gives the wave total for the segment, starting at 1.
-		for(int j = statesFlow.currentStateIndex; j < statesFlow.gameStates.Length; j++){
+		for(int j = statesFlow.currentStateIndex; j < statesFlow.awc.Length; j++){
 			
-			curentState_p1 = statesFlow.gameStates[j];
+			curentState_p1 = statesFlow.awc[j];
 			
 			if (curentState_p1.GetComponent<nextState>().addAfterStateCounter) currentWave++;
 			
@@ -160,7 +160,7 @@ public class nextState : MonoBehaviour {
 		// With two such states before this one, the label reads "3 / N".
 		curentWaveInd = 1;
 		for(int k = 0; k < statesFlow.currentStateIndex; k++){
-			GameObject cuurrSt  = statesFlow.gameStates[k];
+			GameObject cuurrSt  = statesFlow.awc[k];
 			if(cuurrSt.GetComponent<nextState>().addAfterStateCounter)	curentWaveInd++;
 		}
 		
@@ -247,8 +247,8 @@ public class nextState : MonoBehaviour {
 		
 		// Adds up the planned mobs of the following states up to and including the next one that
 		// opens a build pause. The result is the enemy count for the next wave shown in the panel.
-		for (int i=statesFlow.currentStateIndex+1; i<statesFlow.gameStates.Length; i++) {
-			nextStateGameObject = statesFlow.gameStates[i];
+		for (int i=statesFlow.currentStateIndex+1; i<statesFlow.awc.Length; i++) {
+			nextStateGameObject = statesFlow.awc[i];
 			
 			
 			Component[] generatorsArr = nextStateGameObject.GetComponents(typeof(MobGenerator));
@@ -344,11 +344,11 @@ public class nextState : MonoBehaviour {
 		StatesFlow sf = GameObject.Find("GameStates").GetComponent<StatesFlow>();
 		GameObject nextStateName = null;
 		//carefully with first wave bug
-		if (sf.currentStateIndex + 1 < sf.gameStates.Length) nextStateName = sf.gameStates[sf.currentStateIndex+1];
+		if (sf.currentStateIndex + 1 < sf.awc.Length) nextStateName = sf.awc[sf.currentStateIndex+1];
 		// In the first two seconds of a level, the current state is the one about to spawn, so it
 		// is used instead of the next.
 		if(Time.timeSinceLevelLoad <= 2)
-			nextStateName = sf.gameStates[sf.currentStateIndex];
+			nextStateName = sf.awc[sf.currentStateIndex];
 		
 		nextStateGenPoints=null;
 		if (nextStateName != null) {
@@ -380,8 +380,8 @@ public class nextState : MonoBehaviour {
 		//on level start the current state is searched too
 		if(Time.timeSinceLevelLoad <= 2)searchBeginIndex -= 1;
 		
-		for(int i = searchBeginIndex; i < sf.gameStates.Length; i++){
-			GameObject currGameState = sf.gameStates[i];
+		for(int i = searchBeginIndex; i < sf.awc.Length; i++){
+			GameObject currGameState = sf.awc[i];
 			Component[] generatorsArr = currGameState.GetComponents(typeof(MobGenerator));
 			
 			for(int j=0;j<generatorsArr.Length;j++){
