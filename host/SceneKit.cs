@@ -96,12 +96,14 @@ namespace Host
 			return null;
 		}
 
-		/// <summary>A prefab: built like a scene object, then kept out of the scene.</summary>
+		/// <summary>A prefab: built inactive (so nothing awakens), then kept out of the scene.</summary>
 		public static GameObject Prefab(string name, Action<GameObject> build)
 		{
 			var go = new GameObject(name);
+			go.active = false;
 			build(go);
 			Engine.MakePrefab(go);
+			go.active = true;
 			return go;
 		}
 

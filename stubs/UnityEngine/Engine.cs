@@ -182,7 +182,11 @@ namespace UnityEngine
 
 				GUI.BeginFrame();
 				foreach (MonoBehaviour b in LiveBehaviours())
-					if (b.started && Runs(b)) CallLifecycle(b, "OnGUI");
+					if (b.started && Runs(b))
+					{
+						GUI.BeginOnGUI();
+						CallLifecycle(b, "OnGUI");
+					}
 				GUI.EndFrame();
 
 				RunDestroys();
@@ -698,11 +702,16 @@ namespace UnityEngine
 			return found;
 		}
 
+		static readonly Dictionary<(Type, string), MethodInfo> parameterless = new Dictionary<(Type, string), MethodInfo>();
+
 		static MethodInfo ParameterlessMethod(Type type, string name)
 		{
+			if (parameterless.TryGetValue((type, name), out MethodInfo cached)) return cached;
+			MethodInfo found = null;
 			foreach (MethodInfo m in ScriptMethods(type, name))
-				if (m.GetParameters().Length == 0) return m;
-			return null;
+				if (m.GetParameters().Length == 0) { found = m; break; }
+			parameterless[(type, name)] = found;
+			return found;
 		}
 
 		// Calls an engine message (Awake, Update, ...) on a script; an IEnumerator result runs as a coroutine.

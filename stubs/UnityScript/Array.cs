@@ -104,7 +104,7 @@ namespace UnityScript.Lang
 			return result;
 		}
 
-		public string Join(string separator)
+		string Join(string separator)
 		{
 			StringBuilder text = new StringBuilder();
 			for (int i = 0; i < InnerList.Count; i++)
@@ -118,11 +118,6 @@ namespace UnityScript.Lang
 		public void Sort()
 		{
 			InnerList.Sort();
-		}
-
-		public void Reverse()
-		{
-			InnerList.Reverse();
 		}
 
 		/// <summary>A built-in array of elementType holding the elements (converted as the

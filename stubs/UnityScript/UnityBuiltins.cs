@@ -1,5 +1,5 @@
 // Stand-in for UnityScript's runtime (UnityScript.Lang.UnityBuiltins and Extensions: the
-// global functions and the "length" of built-in arrays and strings), written from the game's calls.
+// global functions and the "length" of built-in arrays), written from the game's calls.
 using System;
 using System.Globalization;
 
@@ -13,26 +13,11 @@ namespace UnityScript.Lang
 			return int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
 		}
 
-		public static int parseInt(float value)
-		{
-			return (int)value;
-		}
-
-		public static int parseInt(double value)
-		{
-			return (int)value;
-		}
-
 		/// <summary>The number written in value, with '.' as the decimal point (throws
 		/// FormatException when there is none).</summary>
 		public static float parseFloat(string value)
 		{
-			return float.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
-		}
-
-		public static float parseFloat(int value)
-		{
-			return value;
+			return float.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -41,11 +26,6 @@ namespace UnityScript.Lang
 		public static int get_length(System.Array array)
 		{
 			return array.Length;
-		}
-
-		public static int get_length(string value)
-		{
-			return value.Length;
 		}
 	}
 }

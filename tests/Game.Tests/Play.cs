@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// What a player does, through the host's scenes: a fresh save folder (HOME), the game booted
+	/// at a scene, frames run, GUI clicked, keys pressed, objects moused.
+	/// </summary>
+	public static class Play
+	{
+		public static readonly string Home = Path.Combine(Path.GetTempPath(), "game-tests-home");
+
+		/// <summary>The save folder the game uses outside the editor (~/GameSaves).</summary>
+		public static string SaveDir { get { return Path.Combine(Home, "GameSaves"); } }
+
+		public static void Fresh(int scene = 0, Action<string> prepare = null)
+		{
+			if (Directory.Exists(Home)) Directory.Delete(Home, true);
+			Directory.CreateDirectory(SaveDir);
+			Environment.SetEnvironmentVariable("HOME", Home);
+			if (prepare != null) prepare(SaveDir);
+			Host.Launcher.Boot(scene);
+		}
+
+		public static void Frames(int n) { Engine.Run(n); }
+
+		/// <summary>Clicks the OnGUI control with that text (or tooltip) and runs a frame.</summary>
+		public static void Click(string text, int frames = 2)
+		{
+			GUI.Click(text);
+			Engine.Run(frames);
+		}
+
+		public static void Key(KeyCode key, int frames = 2)
+		{
+			Input.PressKey(key);
+			Engine.Run(frames);
+		}
+
+		/// <summary>Sends the mouse messages the engine sends to the collider under the cursor.</summary>
+		public static void Mouse(string path, params string[] messages)
+		{
+			var go = GameObject.Find(path);
+			Assert.True(go != null, "no object " + path);
+			foreach (var m in messages.Length == 0 ? new[] { "OnMouseEnter", "OnMouseDown", "OnMouseUp" } : messages)
+				go.SendMessage(m, SendMessageOptions.DontRequireReceiver);
+			Engine.Run(2);
+		}
+
+		public static bool Shows(string text)
+		{
+			return GUI.Drawn.Any(r => r.text != null && r.text.Contains(text));
+		}
+
+		public static string Screen()
+		{
+			return string.Join(" | ", GUI.Drawn.Where(r => !string.IsNullOrEmpty(r.text)).Select(r => r.text));
+		}
+	}
+}
