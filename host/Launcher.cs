@@ -23,6 +23,9 @@ namespace Host
 		public static void Boot(int firstScene = 0)
 		{
 			Engine.Reset();
+			// The game keeps its saves in the user's documents folder; where .NET knows none, that is HOME.
+			if (Environment.GetFolderPath(Environment.SpecialFolder.Personal) == string.Empty)
+				Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Environment.GetEnvironmentVariable("HOME"));
 			MainSettingsController.saveFolderName = string.Empty;
 			GPTC = SceneKit.Prefab("GPTypeController", go => SceneKit.Add<GPTypeController>(go, g =>
 			{

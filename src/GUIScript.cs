@@ -25,7 +25,8 @@ public class GUIScript : MonoBehaviour
 
 	public string inInventoryAmmoText;
 
-	private GUIStyle ammoText;
+	// Shared with the settings controller's text style by SetGUIScale; a blank style until then.
+	private GUIStyle ammoText = new GUIStyle();
 
 	public GUIStyle continueButtonStyle;
 

@@ -169,8 +169,8 @@ public class MainMenuLoad : UnityEngine.MonoBehaviour {
         if (UnityEngine.GUI.Button(new UnityEngine.Rect(windowWidth / 2 + menuWidth / 50, windowHeight / 2 - buttonHeight / 2, buttonWidth, buttonHeight), localization.GetLangString(42), buttonStyle)) showLoadWindow = false;
         if (UnityEngine.GUI.Button(new UnityEngine.Rect(windowWidth / 2 - buttonWidth - menuWidth / 50, windowHeight / 2 - buttonHeight / 2, buttonWidth, buttonHeight), localization.GetLangString(41), buttonStyle)) {
             showLoadWindow = false;
-            UnityEngine.GameObject settingsGO = UnityEngine.GameObject.Find("MainSettingsController");
-            MainSettingsController settings = settingsGO.GetComponent<MainSettingsController>();
+            MainSettingsController settings = null;
+            if (UnityEngine.GameObject.Find("Technical/menuItems/mainmenu_play")) settings = UnityEngine.GameObject.Find("Technical/menuItems/mainmenu_play").GetComponent<MainMenuPlay>().mscGO.GetComponent<MainSettingsController>(); else settings = UnityEngine.GameObject.Find("MainSettingsController").GetComponent<MainSettingsController>();
             settings.GameplayTypeController.GetComponent<GPTypeController>().GameplayType = GPType.Main;
             LoadSelectedLevel(choosedButtonInd);
         }

@@ -65,6 +65,7 @@ namespace UnityEngine
 		private static string s_Hover;
 		private static bool s_SliderSet;
 		private static float s_SliderValue;
+		private static int s_SliderIndex = -1;
 		private static GUISkin s_Skin;
 		private static string s_Tooltip = string.Empty;
 
@@ -130,6 +131,15 @@ namespace UnityEngine
 		{
 			s_SliderSet = true;
 			s_SliderValue = value;
+			s_SliderIndex = -1;
+		}
+
+		// The slider at that index of GUI.Drawn returns this value (once), when the coming pass
+		// draws it again.
+		public static void SetSliderValueAt(int index, float value)
+		{
+			SetNextSliderValue(value);
+			s_SliderIndex = index;
 		}
 
 		// ---- The engine's side: one pass of OnGUI a frame. ----
@@ -316,7 +326,7 @@ namespace UnityEngine
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
 		{
 			Record r = Add("Slider", position, GUIContent.none);
-			if (s_SliderSet && s_Enabled)
+			if (s_SliderSet && s_Enabled && (s_SliderIndex < 0 || s_Building.Count - 1 == s_SliderIndex))
 			{
 				s_SliderSet = false;
 				float lo = Math.Min(leftValue, rightValue);

@@ -24,6 +24,7 @@ namespace Game.Tests
 			if (Directory.Exists(Home)) Directory.Delete(Home, true);
 			Directory.CreateDirectory(SaveDir);
 			Environment.SetEnvironmentVariable("HOME", Home);
+			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Home);
 			if (prepare != null) prepare(SaveDir);
 			Host.Launcher.Boot(scene);
 		}
