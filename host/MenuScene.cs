@@ -16,7 +16,6 @@ namespace Host
 		{
 			Engine.BeginScene();
 			var loc = Launcher.Localization;
-			Add<LocalizationInit>(Obj("LocalizationInit"), l => l.localization = loc);
 
 			var technical = Obj("Technical");
 			var axis = Obj("CameraAxis", technical, new Vector3(0, 0, 10));
@@ -157,6 +156,8 @@ namespace Host
 			});
 			var black = Obj("blackBG", logos);
 			black.AddComponent<GUITexture>().color = new Color(0, 0, 0, 1);
+			// Last, so the settings item has made the save folder before the language config goes in it.
+			Add<LocalizationInit>(Obj("LocalizationInit"), l => l.localization = loc);
 			Engine.EndScene();
 		}
 

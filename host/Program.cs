@@ -91,6 +91,8 @@ namespace Host
 			string path = named ? string.Join(" ", words.Take(words.Length - 1)) : rest;
 			GameObject go = GameObject.Find(path);
 			if (go == null) { Console.WriteLine("? no object " + path); return; }
+			var collider = go.GetComponent(typeof(Collider)) as Collider;
+			if (collider == null || !collider.enabled) { Console.WriteLine("? " + path + " can't be pointed at (no collider)"); return; }
 			var messages = named ? new[] { last } : new[] { "enter", "down", "up" };
 			foreach (string m in messages)
 			{
@@ -111,7 +113,7 @@ namespace Host
 				.Select(r => "  [" + r.kind + "] " + r.text.Replace("\n", " / ")).Distinct());
 			string texts = string.Join("\n", Engine.AllObjects.Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.GetComponents(typeof(TextMesh)).Cast<TextMesh>())
-				.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "  <" + t.gameObject.name + "> " + t.text.Replace("\n", " / ")));
+				.Where(t => !string.IsNullOrEmpty(t.text) && t.renderer != null && t.renderer.enabled).Select(t => "  <" + t.gameObject.name + "> " + t.text.Replace("\n", " / ")));
 			if (always || gui != lastGui) Console.WriteLine("-- screen:\n" + (gui.Length == 0 ? "  (nothing drawn)" : gui));
 			if (always || texts != lastTexts) Console.WriteLine("-- 3D texts:\n" + (texts.Length == 0 ? "  (none)" : texts));
 			lastGui = gui;

@@ -22,10 +22,14 @@ namespace Game.Tests
 		public static void Fresh(int scene = 0, Action<string> prepare = null)
 		{
 			if (Directory.Exists(Home)) Directory.Delete(Home, true);
-			Directory.CreateDirectory(SaveDir);
+			Directory.CreateDirectory(Home);
 			Environment.SetEnvironmentVariable("HOME", Home);
 			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Home);
-			if (prepare != null) prepare(SaveDir);
+			if (prepare != null)
+			{
+				Directory.CreateDirectory(SaveDir);
+				prepare(SaveDir);
+			}
 			Host.Launcher.Boot(scene);
 		}
 
@@ -49,6 +53,8 @@ namespace Game.Tests
 		{
 			var go = GameObject.Find(path);
 			Assert.True(go != null, "no object " + path);
+			var collider = go.GetComponent(typeof(Collider)) as Collider;
+			Assert.True(collider != null && collider.enabled, path + " has no collider to point at");
 			foreach (var m in messages.Length == 0 ? new[] { "OnMouseEnter", "OnMouseDown", "OnMouseUp" } : messages)
 				go.SendMessage(m, SendMessageOptions.DontRequireReceiver);
 			Engine.Run(2);
