@@ -30,7 +30,8 @@ namespace Host
 			GPTC = SceneKit.Prefab("GPTypeController", go => SceneKit.Add<GPTypeController>(go, g =>
 			{
 				g.difficulitySettings = new[] { new DifficulitySettings(), new DifficulitySettings(), new DifficulitySettings() };
-				foreach (var d in g.difficulitySettings) SceneKit.Fill(d, 0);
+				// The mobs' top speed is an inspector value (no default): here the mob's own speed passes.
+				foreach (var d in g.difficulitySettings) { SceneKit.Fill(d, 0); d.mobMaxSpeedCoef = 10f; }
 			}));
 			Loc = SceneKit.Prefab("Localization", go => SceneKit.Add<Localization>(go));
 			Engine.SceneLoader = Load;

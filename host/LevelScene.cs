@@ -10,7 +10,7 @@ namespace Host
 	/// MainSettingsController.registry), GUI (registers itself there), the player (makes the pause
 	/// GUI), the camera (reads the player's pause GUI), then the rest.
 	/// </summary>
-	public static class LevelScene
+	public static partial class LevelScene
 	{
 		/// <summary>Layers the code tests: 14 souls, 15 towers, 21 the floor (fall check, aim).</summary>
 		public const int SoulLayer = 14, TowerLayer = 15, FloorLayer = 21;
@@ -32,6 +32,10 @@ namespace Host
 			Stores();
 			Managers();
 			States();
+			Pickups();
+			TowersAndStores();
+			SavingPauseHelp();
+			World(index);
 			Engine.EndScene();
 		}
 
@@ -43,6 +47,7 @@ namespace Host
 			PauseGuiPrefab = Prefab("GamePauseGUI", go => Add<GamePauseGUI>(go, p =>
 			{
 				p.localization = Launcher.Localization;
+				p.flShowPauseGUI = false;
 				p.BGImage = Tex("pauseBG");
 				p.loadingImage = Tex("loading");
 			}));
@@ -76,7 +81,7 @@ namespace Host
 				go.layer = SoulLayer;
 				var s = go.AddComponent<SphereCollider>();
 				s.isTrigger = true;
-				Add<Dusha>(go, d => { d.score = 10; d.takeEffect = Effect; });
+				Add<Dusha>(go, d => { d.score = 25; d.takeEffect = Effect; });
 			});
 			AmmoPrefab = Prefab("Bullet", go =>
 			{
@@ -115,7 +120,6 @@ namespace Host
 				foreach (var clip in new[] { "idle", "run", "attack" })
 					anim.AddClip(new AnimationClip(clip, 1f), clip);
 				Add<LifeControl>(go, l => { l.hitPoints = 40f; l.ScoreToChart = 5; l.restTime = 0f; });
-				Add<MobAI>(go);
 			});
 			MobDataPrefab = Prefab("ClownData", go => Add<MobDataContainer>(go, d =>
 			{
@@ -205,7 +209,8 @@ namespace Host
 		/// orienting plane the movement keys are read against.</summary>
 		static void PlayerObjects()
 		{
-			Player = Obj("Player", null, new Vector3(0f, -5.6f, 0f), "Player");
+			// Built at the origin (a child keeps its world place when parented), then moved.
+			Player = Obj("Player", null, "Player");
 			Player.AddComponent<CharacterController>();
 			Player.AddComponent<AudioSource>();
 			var anim = Player.AddComponent<Animation>();
@@ -218,7 +223,17 @@ namespace Host
 			Add<InventoryScript>(Player, inv => { inv.Ammo = ammo; inv.MaxAmmo = max; });
 			var bip = Obj("Bip01", Player);
 			Obj("Bone01", Obj("Bip01 Pelvis", bip));
-			Obj("Bone02", bip);
+			var body = Obj("Bone02", bip);
+			var upperArm = Obj("R UpperArm", body, new Vector3(0.4f, 0.5f, 0f));
+			var foreArm = Obj("R Forearm", upperArm, new Vector3(0f, 0f, 0.4f));
+			var hand = Obj("R Hand", foreArm, new Vector3(0f, 0f, 0.4f));
+			Add<ShakeHands>(hand, h =>
+			{
+				h.nodeRoot = upperArm.transform;
+				h.nodeOne = foreArm.transform;
+				h.nodeLast = hand.transform;
+				h.freeHandsCoordSpace = body.transform;
+			});
 			var gunPlace = Obj("GunPlace", bip, new Vector3(0f, 0.5f, 0f));
 			var audio = Obj("AudioObject", Player);
 			audio.AddComponent<AudioSource>();
@@ -226,6 +241,7 @@ namespace Host
 			Add<PlayerScript>(Player, p =>
 			{
 				p.PauseGUIInst = PauseGuiPrefab;
+				p.hands = new[] { hand };
 				p.DeathGUIInst = DeathGuiPrefab.transform;
 				p.AudioObject = audio;
 				p.shootButton = KeyCode.Mouse0;
@@ -255,19 +271,20 @@ namespace Host
 			{
 				w.ammoMainType = AmmoMainType.model;
 				w.AmmoShape = AmmoPrefab.transform;
-				w.InitialForce = new Vector3(0f, 0f, 5000f);
+				w.InitialForce = new Vector3(0f, 0f, 2000f);
 				w.AmmoType = 1;
 				w.maxBulletsPerClip = w.bulletsInClip = 30;
 				w.reloadTime = 1f;
 				w.icon = Tex("rifleIcon");
 			});
+			Player.transform.position = new Vector3(0f, -5.6f, 0f);
 			Obj("Orienting", null, "Orienting");
 			Add<DrawCrossAim>(Obj("GunAim", null, new Vector3(0f, -6.6f, 10f), "GunAim"), d => d.layerMask = 1 << FloorLayer);
 		}
 
 		static void Gun(string name, GameObject gunPlace, int slot, bool inHand, System.Action<WeaponScript> setup)
 		{
-			var gun = Obj(name, gunPlace);
+			var gun = Obj(name, gunPlace, Vector3.zero);
 			var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 2f));
 			Add<WeaponScript>(gun, w =>
 			{
@@ -278,6 +295,7 @@ namespace Host
 				w.rate = 5f;
 				w.autoOrNot = AutoOrNot.auto;
 				w.burstOrSingleShot = BurstOrSingleShot.singleshot;
+				w.overheat.maxheat = 100f;
 				setup(w);
 			});
 		}
@@ -345,7 +363,7 @@ namespace Host
 				t.standTowerCurrentObjective = Prefab("StandTowerObjective", go => Add<ShowMessage>(go, s =>
 				{
 					s.message.msgType = MsgType.CurrentObjective;
-					s.message.indexInLang = 140;
+					s.message.indexInLang = 157;
 					s.message.images = new[] { Tex("objective") };
 				}));
 			});
@@ -386,7 +404,7 @@ namespace Host
 			GenPointsGO = Obj("GenPoints");
 			Add<GenPoints>(GenPointsGO, g =>
 			{
-				g.genPointsCenter = new[] { Obj("GenPoint1", GenPointsGO, new Vector3(0f, -5.66f, 15f)).transform };
+				g.genPointsCenter = new[] { Obj("GenPoint1", GenPointsGO, new Vector3(-15f, -5.66f, 0f)).transform };
 				g.activeGeneratorFeedback = Effect;
 				g.activeGeneratorOnWave = Effect;
 				g.particleDisapearePart = Effect;

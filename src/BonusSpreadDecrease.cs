@@ -46,7 +46,7 @@ public class BonusSpreadDecrease : MonoBehaviour {
 		if(OnTime)
 		{
 			yield return new WaitForSeconds (OnTimeActivityTime);
-			playerScript.AddDamageToGuns (SpreadDecreaseValue, false);
+			playerScript.DecreaseGunsSpread (SpreadDecreaseValue, false);
 			Destroy(gameObject);
 		}
 		else

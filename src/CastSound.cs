@@ -236,6 +236,19 @@ public class CastSound : MonoBehaviour
 		 }
 	}
 
+	/// <summary>
+	/// A trigger's sound (SoundTrigger calls it by name): after delay seconds, plays the source's
+	/// clip for playTime seconds (0: the whole clip), fading in and out over maxVolume divided by
+	/// the rise per second.
+	/// </summary>
+	public virtual IEnumerator PlaySound(AudioSource audioSource, int id, bool increaseVolume, bool decreaseVolume, float minVolumeIncr, float minVolumeDecr, float maxVolume, float stepVolumeIncrPerSecond, float stepVolumeDecrPerSecond, float playTime, AudioRolloffMode rollOffMode, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		soundClass sound = new soundClass(audioSource, id, playTime, increaseVolume, decreaseVolume, maxVolume / stepVolumeIncrPerSecond, default(PitchSettings), rollOffMode, false);
+		sound.maxVolume = maxVolume;
+		yield return StartCoroutine(Play(sound));
+	}
+
 	  //Пауза проигрывания
 	public virtual void Pause(soundClass sound)
 	{

@@ -40,10 +40,9 @@ public class Cheats : MonoBehaviour
         if (Input.inputString != string.Empty)
         {
             this.inputString = RuntimeServices.op_Addition(this.inputString, Input.inputString);
-            // Keeps only the last maxChars characters; Substring(1, maxChars) works only when the
-            // buffer is exactly one character over, so input must arrive one character per frame.
+            // Keeps only the last maxChars characters, however many arrived this frame.
             if (this.inputString.Length > this.maxChars)
-                this.inputString = this.inputString.Substring(1, this.maxChars);
+                this.inputString = this.inputString.Substring(this.inputString.Length - this.maxChars);
             foreach (Cheat ch in cheatList)
             {
                 // The first matching cheat in list order wins, and the buffer is cleared so the

@@ -170,9 +170,9 @@ public class DeathGUI : MonoBehaviour
         maxNumRecords = ((MainMenuScores)scoresMenuGO.GetComponent(typeof(MainMenuScores))).maxNumRecords;
         // The first line of Settings.k holds the last saved player name and replaces the localized
         // default.
-        if (File.Exists(Application.dataPath + "/Settings.k"))
+        if (File.Exists(MainSettingsController.getDataPath() + "/Settings.k"))
         {
-            var sr = File.OpenText(Application.dataPath + "/Settings.k");
+            var sr = File.OpenText(MainSettingsController.getDataPath() + "/Settings.k");
             textAreaString = sr.ReadLine();
             sr.Close();
         }
@@ -370,11 +370,11 @@ public class DeathGUI : MonoBehaviour
     /// </summary>
     public virtual void writeName(string newName)
     {
-        if(File.Exists(Application.dataPath + "/Settings.k"))
+        if(File.Exists(MainSettingsController.getDataPath() + "/Settings.k"))
         {
             var listyA = new UnityScript.Lang.Array();
             string stringStyle = null;
-            var sr = File.OpenText(Application.dataPath + "/Settings.k");
+            var sr = File.OpenText(MainSettingsController.getDataPath() + "/Settings.k");
             stringStyle = sr.ReadLine();
             while (stringStyle != null) 
             {
@@ -386,7 +386,7 @@ public class DeathGUI : MonoBehaviour
             // Index 0 must already exist; an empty file would otherwise add the name as a new
             // line.
             listyA[0] = newName;
-            var sw = new StreamWriter(Application.dataPath + "/Settings.k");
+            var sw = new StreamWriter(MainSettingsController.getDataPath() + "/Settings.k");
             int i;
             for (i = 0; i < listyA.length; i++)
             {
@@ -432,18 +432,11 @@ public class DeathGUI : MonoBehaviour
             var mscGo = GameObject.Find("MainSettingsController");
             var MainSettingsController_cs = (object)(MainSettingsController)(object)mscGo.GetComponent(typeof(MainSettingsController)) as MainSettingsController;
             var gameObjectType = MainSettingsController_cs.GameplayType;
-            if (gameObjectType == GPType.Main)
-            {
-                beginingInd = 0;
-                // Main uses slots 0 to maxRecords-1 and Rush uses the next block of maxRecords;
-                // for example maxRecords 10 gives Rush 10 to 19.
-                endingInd = maxRecords - 1;
-            }
-            else if (gameObjectType == GPType.Rush)
-            {
-                beginingInd = maxRecords;
-                endingInd = beginingInd + maxRecords - 1;
-            }
+            // Each mode has the block of maxRecords slots at its place in achievementList, the order
+            // the hall of fame reads; for example maxRecords 10 and the third mode give 20 to 29.
+            for (int m = 0; m < mmScoresScr.achievementList.Length; m++)
+                if (mmScoresScr.achievementList[m].gameplayType == gameObjectType) beginingInd = m * maxRecords;
+            endingInd = beginingInd + maxRecords - 1;
             var namesA = new UnityScript.Lang.Array();
             var scoreA = new UnityScript.Lang.Array();
             var newCount = 0;

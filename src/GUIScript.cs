@@ -1042,10 +1042,10 @@ public class GUIScript : MonoBehaviour
 			increasingScores = true;
 			while (Mathf.Sign(addingScore) * (float)playerScr.storeScore < targetScore)
 			{
-				// Each step adds a tenth of the original amount, so a gain of 50 takes about ten
-				// steps of 5 every 0.05 s of real time. For negative amounts the loop condition
-				// ends at once.
-				playerScr.storeScore = (int)((float)playerScr.storeScore + addingScore / 10f);
+				// Each step adds a tenth of the original amount (at least 1), so a gain of 50 takes
+				// about ten steps of 5 every 0.05 s of real time. For negative amounts the check
+				// below ends the loop after the first step.
+				playerScr.storeScore = (int)((float)playerScr.storeScore + Mathf.Sign(addingScore) * Mathf.Max(1f, Mathf.Abs(addingScore) / 10f));
 				yield return StartCoroutine(WaitForPauseSeconds(0.05f));
 				if (!((float)playerScr.storeScore < targetScore))
 				{

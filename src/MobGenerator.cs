@@ -359,6 +359,8 @@ public class MobGenerator : MonoBehaviour
             }
             tempMDC = MainSettingsController.registry.msc.mobDataContainers[tempMDC.id] as MobDataContainer;
             tempMob = (GameObject) Instantiate(tempMDC.referenceMobInstance, spawnPos, respawn.rotation);
+            // The reference copy is kept inactive, and so is its clone: the spawned mob is woken.
+            tempMob.SetActiveRecursively(true);
         } else {
             tempMob = (GameObject) Instantiate(Mobtype.gameObject, spawnPos, respawn.rotation);
         }

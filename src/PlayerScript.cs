@@ -1303,7 +1303,6 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void AddScore(int value)
 	{
-		TSScr.ResetTowersAvialabliance();
 		// Only gains are multiplied by scoreMultyply. Losses apply unchanged, and the float result
 		// is truncated.
 		if (value > 0)
@@ -1314,6 +1313,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			score += value;
 		}
+		TSScr.ResetTowersAvialabliance();
 		GUI_Scr.ResetScore();
 	}
 

@@ -79,9 +79,11 @@ public class PlotTool : MonoBehaviour
 
 		// Keeps the game paused every frame while the slideshow is on.
 		pauseScr.SetPause(true, false);
-		// Escape skips the whole slideshow straight to loading the next scene.
+		// Escape skips the whole slideshow straight to loading the next scene, once: the loading
+		// removes the GUI that the pause above works on.
 		if (Input.GetKey(KeyCode.Escape))
 		{
+			turnedOn = false;
 			MainSettingsController.registry.pauseScr.StartCoroutine(MainSettingsController.registry.pauseScr.TurnLoading(nextSceneIndex));
 		}
 	}
@@ -132,6 +134,7 @@ public class PlotTool : MonoBehaviour
 					currentInd++;
 					if (currentInd >= images.Length)
 					{
+						turnedOn = false;
 						MainSettingsController.registry.pauseScr.StartCoroutine(MainSettingsController.registry.pauseScr.TurnLoading(nextSceneIndex));
 						// Returning avoids indexing past the last image below.
 						return;

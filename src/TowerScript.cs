@@ -48,7 +48,6 @@ public class TowerScript : MonoBehaviour {
 		Vector3 size = bc.size;
 		size.y = towerTall;
 		bc.size = size;
-		var rendererz = UnityScript.Lang.UnityRuntimeServices.GetProperty(gameObject, "bounds");
 		size = bc.size;
 		// Widths scale the default unit box by the sphere's diameter, so radius 1.5 gives x and z
 		// of 3.

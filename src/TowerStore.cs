@@ -23,6 +23,7 @@ public class TowerStore : MonoBehaviour
 	public Texture2D fullWeightTex;
 	public float sellTowerDevider;
 	public Array TowerLists;
+	public Array etcTowers = new Array();
 	private Array TowerScripts;
 	private GameObject[] LockColliders;
 	private bool towerGPType;
@@ -305,6 +306,14 @@ public class TowerStore : MonoBehaviour
 			{
 				((PowerUpStore)perksStore.GetComponent(typeof(PowerUpStore)))
 					.CloseStore();
+			}
+			// In a wave Q opens the perk store (in a build pause Q sells the edited tower, TowerEditor);
+			// CloseStore gives the panel back.
+			else if (Input.GetKeyDown(KeyCode.Q) && !storeEnabled && !pause)
+			{
+				perkStoreMode = true;
+				showStore = false;
+				perksStore.SetActiveRecursively(true);
 			}
 		}
 		if (storeEnabled)

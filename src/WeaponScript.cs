@@ -96,6 +96,8 @@ public class WeaponScript : MonoBehaviour
     private bool nullAmmoScript;//ammoScript want to null if there is no need to use it but it is -> set nullAmmoScript to TRUE
     
     public bool shootOnPerkButton=false;
+    // The key this gun shoots with, read by name (Chainsaw).
+    public KeyCode ShootButton;
     
     public Texture2D reloadTex;
     public Texture2D reloadTexBG;

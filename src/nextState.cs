@@ -122,7 +122,7 @@ public class nextState : MonoBehaviour {
 		int currentWave = 1;
 		// Walks back from the state before the current one, adding a wave for each state that
 		// opens a build pause, and stops at the first boss state.
-		if(statesFlow.currentStateIndex > 1){			
+		if(statesFlow.currentStateIndex > 0){			
 			for(int i = statesFlow.currentStateIndex-1; i >= 0; i--){
 				curentState_amin1 = statesFlow.awc[i];
 				if (curentState_amin1.GetComponent<nextState>().addAfterStateCounter) currentWave++;
@@ -350,7 +350,7 @@ public class nextState : MonoBehaviour {
 		if(Time.timeSinceLevelLoad <= 2)
 			nextStateName = sf.awc[sf.currentStateIndex];
 		
-		nextStateGenPoints=null;
+		nextStateGenPoints=new Array();
 		if (nextStateName != null) {
 			nextStateGenPoints= new Array();
 			

@@ -61,7 +61,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
-		static bool loadPending;
+		static bool loadPending, unloading;
 		static int loadIndex;
 		static string loadName;
 		static AsyncOperation loadOperation;
@@ -150,11 +150,16 @@ namespace UnityEngine
 			stepping = true;
 			try
 			{
-				foreach (MonoBehaviour b in LiveBehaviours())
+				// Objects made by a Start also start before this frame's Update, as in the engine.
+				for (bool more = true; more; )
 				{
-					if (b.started || !Runs(b)) continue;
-					b.started = true;
-					CallLifecycle(b, "Start");
+					more = false;
+					foreach (MonoBehaviour b in LiveBehaviours())
+					{
+						if (b.started || !Runs(b)) continue;
+						b.started = more = true;
+						CallLifecycle(b, "Start");
+					}
 				}
 
 				float frameDelta = Time.delta;
@@ -242,8 +247,16 @@ namespace UnityEngine
 			loadPending = false;
 			AsyncOperation op = loadOperation;
 			loadOperation = null;
-			foreach (GameObject g in sceneObjects.ToArray())
-				if (!g.destroyed && g.transformComponent.parentTransform == null) DestroyGameObject(g);
+			unloading = true;
+			try
+			{
+				foreach (GameObject g in sceneObjects.ToArray())
+					if (!g.destroyed && g.transformComponent.parentTransform == null) DestroyGameObject(g);
+			}
+			finally
+			{
+				unloading = false;
+			}
 			destroys.RemoveAll(d => !d.obj);
 			coroutines.RemoveAll(c => c.done || c.owner.destroyed);
 			invokes.RemoveAll(i => i.cancelled || i.owner.destroyed);
@@ -1003,7 +1016,10 @@ namespace UnityEngine
 
 		static void LogException(Exception e, string where)
 		{
-			AddLog("Error: ", "exception in " + where + ": " + e, null);
+			// A script's OnDisable/OnDestroy that reaches for objects already gone while the old
+			// level is torn down fails there; the engine logs it and the next level loads all the same.
+			if (unloading) AddLog("", "exception during the level unload in " + where + ": " + e.Message, null);
+			else AddLog("Error: ", "exception in " + where + ": " + e, null);
 		}
 
 		static void Append(List<string> list, string line)

@@ -1,0 +1,223 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	/// <summary>In-level saving, the pause menu, help and objectives (a new user in level 1).</summary>
+	public class SaveTests
+	{
+		readonly ITestOutputHelper output;
+		public SaveTests(ITestOutputHelper output) { this.output = output; }
+
+		static void NewUser()
+		{
+			Play.Fresh(1, dir => File.WriteAllLines(Path.Combine(dir, "Settings.k"), new[]
+			{
+				"PlayerName", "redbloodon", "0.5", "0.3", "1024", "768", "False", "3", "wasdControl", "True", "True", "True"
+			}));
+			Play.Frames(5);
+		}
+
+		void NoErrors()
+		{
+			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void PauseMenuItemsDoWhatTheySay()
+		{
+			NewUser();
+			Play.Key(KeyCode.Escape);
+			var pause = GameObject.Find("Technical/Main Camera/PauseMenu");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(pause.transform.Find("quit").gameObject.activeInHierarchy);
+			Assert.True(Play.Shows("Paused"));
+			Play.Mouse("Technical/Main Camera/PauseMenu/resume");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.False(pause.activeSelf);
+
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/load");
+			Assert.True(Play.Shows("No saved games"));
+			Play.Click("Back");
+			Assert.Null(GameObject.Find("MainMenuLoad(Clone)"));
+			Play.Mouse("Technical/Main Camera/PauseMenu/help");
+			Assert.True(Play.Shows("Text 17"));
+			Play.Click("close");
+			Assert.Null(GameObject.Find("HelpMenu(Clone)"));
+			Play.Mouse("Technical/Main Camera/PauseMenu/settings");
+			Assert.NotNull(GameObject.Find("SettingsMenu(Clone)"));
+			Play.Click(Host.Launcher.Localization.GetLangString(24));
+			Assert.Null(GameObject.Find("SettingsMenu(Clone)"));
+			Play.Mouse("Technical/Main Camera/PauseMenu/selectlevel");
+			Assert.True(Play.Shows("Play") && Play.Shows("Back"));
+			Play.Click("Back");
+			Assert.False(Play.Shows("Play"));
+			Play.Mouse("Technical/Main Camera/PauseMenu/quit");
+			Assert.True(Engine.QuitRequested);
+			Play.Key(KeyCode.Escape);
+			Assert.Equal(1f, Time.timeScale);
+
+			var before = Host.LevelScene.Player;
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/reload");
+			Play.Frames(150);
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.True(before == null && Host.LevelScene.Player != null);
+			Assert.Equal(1f, Time.timeScale);
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/mainmenu");
+			Play.Frames(150);
+			Assert.Equal(0, Application.loadedLevel);
+			NoErrors();
+		}
+
+		[Fact]
+		public void HelpsShowOnceAndWaitForTheirKey()
+		{
+			NewUser();
+			var msc = Host.LevelScene.Msc;
+			Play.Frames(50);
+			msc.StartCoroutine(msc.ShowHelp(104));
+			msc.StartCoroutine(msc.ShowHelp(105));
+			Play.Frames(100);
+			Assert.True(Play.Shows("Text 104") && !Play.Shows("Text 105"));
+			Play.Frames(300);
+			Assert.True(Play.Shows("Text 104"));
+			Play.Key(KeyCode.Return, 40);
+			Assert.True(Play.Shows("Text 105") && !Play.Shows("Text 104"));
+			Play.Key(KeyCode.Return, 40);
+			msc.StartCoroutine(msc.ShowHelp(104));
+			Play.Frames(100);
+			Assert.False(Play.Shows("Text 10"));
+
+			// A help message shows while the player stands in its trigger.
+			Host.LevelScene.Player.transform.position = Host.LevelScene.HelpTrigger.transform.position;
+			Play.Frames(3);
+			var block = GameObject.Find("GUI/HelpMessageBlock/BGBlock");
+			Assert.Equal("Towers stand between waves", block.transform.Find("BGText").GetComponent<GUIText>().text);
+			Play.Frames(200);
+			Assert.False(block.activeSelf);
+
+			// F2 opens the help screen over a frozen game; Esc closes it.
+			Play.Key(KeyCode.F2, 6);
+			Assert.True(Play.Shows("Close") && Time.timeScale == 0f);
+			Play.Key(KeyCode.Escape);
+			Assert.Null(GameObject.Find("HelpScreen(Clone)"));
+			Assert.Equal(1f, Time.timeScale);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ObjectiveShowsUntilTheNextWaveClearsItThenNewMobNote()
+		{
+			NewUser();
+			Play.Frames(100);
+			Assert.NotNull(GameObject.Find("CurrentObjective"));
+			Assert.True(Play.Shows("Text 150"));
+			ClearFirstWave();
+			Assert.Null(GameObject.Find("CurrentObjective"));
+			Assert.False(Play.Shows("Text 150"));
+			// The second wave's new-mob note opens the HUD's message on OK.
+			Play.Click("OK", 20);
+			Assert.True(Play.Shows("Text 151"));
+			Play.Frames(300);
+			Assert.False(Play.Shows("Text 151"));
+			NoErrors();
+		}
+
+		[Fact]
+		public void SavesAtExitAndLevelStartAndLoadsBack()
+		{
+			NewUser();
+			var gptc = Host.Launcher.Gptc;
+			gptc.difficulity = Difficulity.Hard;
+			var player = Host.LevelScene.Player;
+			player.GetComponent<PlayerScript>().storeScore = 7;
+			Host.LevelScene.BigStoreGO.GetComponent<BigStore>().storeButtonsList[0].button[0].state = BSItemState.Lisensed;
+			ClearFirstWave();
+			// The exit opens from its zone; walking in saves for scene 2 and goes there.
+			player.transform.position = new Vector3(0f, -5.6f, -20f);
+			Play.Frames(5);
+			player.transform.position = new Vector3(0f, -5.6f, -40f);
+			Play.Frames(5);
+			string sd = Path.Combine(Play.SaveDir, "SD");
+			Assert.Equal("2", File.ReadAllLines(Path.Combine(sd, "gptcFile.k"))[0]);
+			Assert.Equal("2 2", File.ReadAllLines(Path.Combine(sd, "NextScene.k"))[0]);
+			for (int i = 0; i < 400 && Application.loadedLevel != 2; i++) Play.Key(KeyCode.Escape, 1);
+			Assert.Equal(2, Application.loadedLevel);
+			// Scene 2 starts from that save and saves again at its first state (the player
+			// has meanwhile built a tower and earned souls).
+			Play.Frames(10);
+			player = Host.LevelScene.Player;
+			player.GetComponent<PlayerScript>().score = 55;
+			var tower = (GameObject)Object.Instantiate(Host.LevelScene.TowerPrefab, new Vector3(5f, -6f, 5f), Quaternion.identity);
+			Object.Destroy(tower.GetComponent<PlaceTowerChecker>());
+			tower.GetComponent<TowerLifeControl>().SetHP(30f, true);
+			Play.Frames(100);
+			var save = File.ReadAllLines(Path.Combine(sd, "save.k"));
+			Assert.Equal(new[] { "2 2", "0", "55" }, save.Take(3));
+			foreach (var section in new[] { "weapons", "perks", "towers", "environment", "lights", "Diff", "SecondLife", "StoreScore", "StoreItems", "GoalsData", "TargetCoins", "InstedCoins" })
+				Assert.Contains(section, save);
+			Assert.Equal("Hard", save[System.Array.IndexOf(save, "Diff") + 1]);
+			Assert.StartsWith("0 0 30 5 ", save[System.Array.IndexOf(save, "towers") + 1]);
+			var info = File.ReadAllLines(Path.Combine(sd, "info.k"));
+			Assert.Equal(2, info.Length);
+			Assert.Equal(save, File.ReadAllLines(Path.Combine(sd, info[0] + ".k")));
+			Assert.Equal(new[] { "null", info[0] }, File.ReadAllLines(Path.Combine(sd, "InfoScene.k")));
+
+			// The pause menu's reload starts the level again from that checkpoint.
+			gptc.difficulity = Difficulity.Easy;
+			Object.Destroy(tower);
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/reload");
+			Play.Frames(200);
+			Assert.Equal(2, Application.loadedLevel);
+			var ps = Host.LevelScene.Player.GetComponent<PlayerScript>();
+			var inv = Host.LevelScene.Player.GetComponent<InventoryScript>();
+			Assert.Equal(Difficulity.Hard, gptc.difficulity);
+			Assert.Equal(55, ps.score);
+			Assert.Equal(7, ps.storeScore);
+			Assert.Equal(1f, ps.goalsData[ps.goalDeathCountInd]);
+			Assert.Equal("Rifle(Clone)", inv.ActiveGun.name);
+			Assert.Equal(30, inv.ActiveGun.GetComponent<WeaponScript>().bulletsInClip);
+			Assert.Equal(60, inv.Ammo[1]);
+			Assert.Equal(BSItemState.Lisensed, Host.LevelScene.BigStoreGO.GetComponent<BigStore>().storeButtonsList[0].button[0].state);
+			var towers = GameObject.FindGameObjectsWithTag("Tower").Where(t => t.GetComponent<TowerScript>()).ToArray();
+			Assert.Single(towers);
+			Assert.Equal(30f, towers[0].GetComponent<TowerLifeControl>().hitPoints);
+
+			// The pause menu's load window lists the checkpoints and starts the chosen one.
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/load");
+			Assert.True(Play.Shows("Saved games"));
+			Play.Click("Hard");
+			Play.Click("Yes", 200);
+			Assert.Equal(2, Application.loadedLevel);
+			Assert.Equal(55, Host.LevelScene.Player.GetComponent<PlayerScript>().score);
+			// Selecting level 1 starts it with what the player carries (store score, guns).
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/selectlevel");
+			Play.Click("Play", 200);
+			Assert.Equal(1, Application.loadedLevel);
+			Assert.Equal(7, Host.LevelScene.Player.GetComponent<PlayerScript>().storeScore);
+			NoErrors();
+		}
+
+		// Kills the first wave's mobs as they come, waits out the build pause's start and presses E.
+		static void ClearFirstWave()
+		{
+			for (int i = 0; i < 600 && !Play.Shows("Ready"); i++)
+			{
+				foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", 100f);
+				Play.Frames(1);
+			}
+			Play.Frames(150);
+			Play.Key(KeyCode.E, 100);
+		}
+	}
+}
