@@ -14,7 +14,7 @@ namespace Game.Tests
 	/// </summary>
 	public static class Play
 	{
-		public static readonly string Home = Path.Combine(Path.GetTempPath(), "game-tests-home");
+		public static readonly string Home = Path.Combine(Path.GetTempPath(), "game-tests-home-" + Environment.ProcessId);
 
 		/// <summary>The save folder the game uses outside the editor (~/GameSaves).</summary>
 		public static string SaveDir { get { return Path.Combine(Home, "GameSaves"); } }
