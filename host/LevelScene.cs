@@ -34,8 +34,10 @@ namespace Host
 			States();
 			Pickups();
 			TowersAndStores();
+			OtherTowers();
 			SavingPauseHelp();
 			World(index);
+			Combat(index);
 			Engine.EndScene();
 		}
 

@@ -178,10 +178,11 @@ public class AudioManager : MonoBehaviour
         // Out-of-range IDs leave the music stopped instead of throwing.
         if (musicID >= 0 && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", musicID, UnityRuntimeServices.GetProperty(mmodes[mmode], "length")))) {
             music.audioSource.clip = ((UnityEngine.AudioClip)(RuntimeServices.Coerce(RuntimeServices.GetSlice(mmodes[mmode], string.Empty, new object[] {musicID}), typeof(UnityEngine.AudioClip))));
-            // time lets a loaded save resume mid-track; normal playback passes 0.
-            music.audioSource.time = time;
             music.maxVolume= currentMusicVolume;
             castSound.StartCoroutine_Auto(castSound.Play(music));
+            // time lets a loaded save resume mid-track; normal playback passes 0. Set once
+            // playing, since Play stops the source first, which rewinds it.
+            music.audioSource.time = time;
         }
     }
 

@@ -298,16 +298,20 @@ namespace Game.Tests
 			Assert.True(Engine.QuitRequested);
 			Assert.Null(Get<Crosshair>("XHair").crosshairTexture);
 
-			Play.Fresh();
-			Play.Frames(2);
-			Get<mainMenu>(Items + "quit").objectOnQuit = Host.MenuScene.BuyGame;
-			Play.Mouse(Items + "quit");
-			Assert.False(Engine.QuitRequested);
-			Assert.True(Play.Shows("Text 3"));
-			Play.Click("OK");
-			Assert.Equal("http://localhost/buy", Engine.LastOpenedURL);
-			Assert.True(Engine.QuitRequested);
-			Assert.Empty(Engine.Errors);
+			// The buy prompt: OK opens the page and quits; Back only quits.
+			foreach (var button in new[] { "OK", "Back" })
+			{
+				Play.Fresh();
+				Play.Frames(2);
+				Get<mainMenu>(Items + "quit").objectOnQuit = Host.MenuScene.BuyGame;
+				Play.Mouse(Items + "quit");
+				Assert.False(Engine.QuitRequested);
+				Assert.True(Play.Shows("Text 3"));
+				Play.Click(button);
+				Assert.Equal(button == "OK" ? "http://localhost/buy" : null, Engine.LastOpenedURL);
+				Assert.True(Engine.QuitRequested);
+				Assert.Empty(Engine.Errors);
+			}
 		}
 
 		[Fact]

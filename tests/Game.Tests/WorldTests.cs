@@ -205,6 +205,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALoadedSavePlaysTheSavedTrackFromItsSavedPlace()
+		{
+			// A checkpoint 1.3 s into a calm track, loaded from the pause menu, resumes that track there.
+			Boot(1);
+			Play.Frames(60);
+			((nz)GameObject.Find("Save").GetComponent(typeof(nz))).Save(false, -1, -1);
+			var save = File.ReadAllLines(SD("save.k"));
+			var clip = Reg.audioManager.musicSource.clip;
+			Assert.Equal("1.3", save[Array.IndexOf(save, "AudioManager_data") + 3]);
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/load");
+			Play.Click("Easy");
+			Play.Click("Yes");
+			Until(() => Application.loadedLevelName == "Splash");
+			Until(() => Application.loadedLevel == 1);
+			Play.Frames(10);
+			var source = Reg.audioManager.musicSource;
+			Assert.Equal(clip.name, source.clip.name);
+			Assert.InRange(source.time, 1.4f, 1.6f);
+			NoErrors();
+		}
+
+		[Fact]
 		public void FloorsCollapseOnFLightsFadeAndASoundPlaysWhereThePlayerWalks()
 		{
 			Boot(1);
