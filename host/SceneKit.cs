@@ -92,8 +92,9 @@ namespace Host
 			if (t == typeof(string)) return string.Empty;
 			if (t.IsArray) return System.Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-			if (Serializable(t) && t.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(t);
-			return null;
+			if (!Serializable(t)) return null;
+			// Like the engine's loader, a class without a parameterless constructor is made without one.
+			return t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		/// <summary>A prefab: built inactive (so nothing awakens), then kept out of the scene.</summary>

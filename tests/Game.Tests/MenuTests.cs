@@ -195,13 +195,14 @@ namespace Game.Tests
 		{
 			Play.Fresh();
 			Play.Frames(2);
+			var music = (AudioSource)GameObject.Find("AudioManager").GetComponent(typeof(AudioSource));
+			Assert.True(music.isPlaying && music.clip.name.StartsWith("menu"), "the menu's music plays");
 			Play.Mouse(Items + "mainmenu_Settings");
 			Play.Click("Sound");
 			GUI.SetSliderValueAt(SliderIndex(0), 0.8f);
 			Play.Frames(1);
 			GUI.SetSliderValueAt(SliderIndex(1), 0.6f);
 			Play.Frames(1);
-			var music = (AudioSource)GameObject.Find("AudioManager").GetComponent(typeof(AudioSource));
 			Assert.Equal(0.8f, AudioListener.volume);
 			Assert.Equal(0.6f, music.volume);
 			Play.Click("Cancel");
