@@ -234,37 +234,20 @@ namespace Game.Tests
 		[Fact]
 		public void HallOfFameShowsDefaultScoresAndDemoOpensTheBuyPage()
 		{
-			// scData.k lives beside the game's data: a scratch copy keeps data/ clean.
-			string data = Engine.DataPath, copy = Path.Combine(Path.GetTempPath(), "game-tests-data");
-			if (Directory.Exists(copy)) Directory.Delete(copy, true);
-			foreach (var f in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
-			{
-				var to = Path.Combine(copy, Path.GetRelativePath(data, f));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to);
-			}
-			Engine.DataPath = copy;
-			try
-			{
-				Play.Fresh();
-				Play.Frames(2);
-				Play.Mouse(Items + "mainmenu_Scores");
-				Assert.Equal(new[] { "#Main", "noname", "0" }, File.ReadAllLines(Path.Combine(copy, "scData.k")).Take(3));
-				Assert.True(Play.Shows("Hall of fame: "));
-				Assert.True(Play.Shows("noname"));
-				Play.Key(KeyCode.Escape);
-				Assert.False(Play.Shows("noname"));
+			Play.Fresh();
+			Play.Frames(2);
+			Play.Mouse(Items + "mainmenu_Scores");
+			Assert.Equal(new[] { "#Main", "noname", "0" }, File.ReadAllLines(Path.Combine(Engine.DataPath, "scData.k")).Take(3));
+			Assert.True(Play.Shows("Hall of fame: "));
+			Assert.True(Play.Shows("noname"));
+			Play.Key(KeyCode.Escape);
+			Assert.False(Play.Shows("noname"));
 
-				Gptc.demoMode = true;
-				Play.Mouse(Items + "mainmenu_Scores");
-				Assert.Equal("http://localhost/buy", Engine.LastOpenedURL);
-				Assert.False(Play.Shows("noname"));
-				Assert.Empty(Engine.Errors);
-			}
-			finally
-			{
-				Engine.DataPath = data;
-			}
+			Gptc.demoMode = true;
+			Play.Mouse(Items + "mainmenu_Scores");
+			Assert.Equal("http://localhost/buy", Engine.LastOpenedURL);
+			Assert.False(Play.Shows("noname"));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]

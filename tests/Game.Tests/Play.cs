@@ -19,8 +19,23 @@ namespace Game.Tests
 		/// <summary>The save folder the game uses outside the editor (~/GameSaves).</summary>
 		public static string SaveDir { get { return Path.Combine(Home, "GameSaves"); } }
 
+		/// <summary>A scratch copy of data/: the game writes its hall of fame (scData.k) beside its data.</summary>
+		static string data;
+
 		public static void Fresh(int scene = 0, Action<string> prepare = null)
 		{
+			if (data == null)
+			{
+				data = Home + "-data";
+				foreach (var f in Directory.GetFiles(Engine.DataPath, "*", SearchOption.AllDirectories))
+				{
+					var to = Path.Combine(data, Path.GetRelativePath(Engine.DataPath, f));
+					Directory.CreateDirectory(Path.GetDirectoryName(to));
+					File.Copy(f, to, true);
+				}
+				Engine.DataPath = data;
+			}
+			File.Delete(Path.Combine(data, "scData.k"));
 			if (Directory.Exists(Home)) Directory.Delete(Home, true);
 			Directory.CreateDirectory(Home);
 			Environment.SetEnvironmentVariable("HOME", Home);

@@ -125,41 +125,25 @@ namespace Game.Tests
 		[Fact]
 		public void DeathInRushKeepsTheScoreAndTheNameTypedForNextTime()
 		{
-			string data = Engine.DataPath, copy = Path.Combine(Path.GetTempPath(), "game-tests-data");
-			if (Directory.Exists(copy)) Directory.Delete(copy, true);
-			foreach (var f in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
-			{
-				var to = Path.Combine(copy, Path.GetRelativePath(data, f));
-				Directory.CreateDirectory(Path.GetDirectoryName(to));
-				File.Copy(f, to);
-			}
-			Engine.DataPath = copy;
-			try
-			{
-				Boot(0, dir => { Directory.CreateDirectory(Path.Combine(dir, "SD")); File.WriteAllLines(Path.Combine(dir, "SD", "InfoScene.k"), new[] { "S1", "opened" }); });
-				Play.Mouse("Technical/menuItems/mainmenu_Scores");
-				Play.Key(KeyCode.Escape);
-				Play.Mouse("Technical/menuItems/rush");
-				Until(() => Application.loadedLevel == 2);
-				Play.Frames(5);
-				Reg.playerScript.AddScore(123);
-				Reg.playerScript.ApplyDamage(1000f);
-				Until(() => Play.Shows(Loc(52) + ": "));
-				Assert.True(Play.Shows("PlayerName"));
-				Type(new string('\b', 10) + "Ann");
-				Play.Click(Loc(49));
-				Until(() => Application.loadedLevel == 0);
-				Assert.Equal("Ann", File.ReadAllLines(Path.Combine(Play.SaveDir, "Settings.k"))[0]);
-				var scores = File.ReadAllLines(Path.Combine(copy, "scData.k")).ToList();
-				int rush = scores.IndexOf("#Rush"), ann = scores.IndexOf("Ann");
-				Assert.True(rush >= 0 && ann > rush, string.Join(",", scores));
-				Assert.Equal("123", scores[ann + 1]);
-				NoErrors();
-			}
-			finally
-			{
-				Engine.DataPath = data;
-			}
+			Boot(0, dir => { Directory.CreateDirectory(Path.Combine(dir, "SD")); File.WriteAllLines(Path.Combine(dir, "SD", "InfoScene.k"), new[] { "S1", "opened" }); });
+			Play.Mouse("Technical/menuItems/mainmenu_Scores");
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/menuItems/rush");
+			Until(() => Application.loadedLevel == 2);
+			Play.Frames(5);
+			Reg.playerScript.AddScore(123);
+			Reg.playerScript.ApplyDamage(1000f);
+			Until(() => Play.Shows(Loc(52) + ": "));
+			Assert.True(Play.Shows("PlayerName"));
+			Type(new string('\b', 10) + "Ann");
+			Play.Click(Loc(49));
+			Until(() => Application.loadedLevel == 0);
+			Assert.Equal("Ann", File.ReadAllLines(Path.Combine(Play.SaveDir, "Settings.k"))[0]);
+			var scores = File.ReadAllLines(Path.Combine(Engine.DataPath, "scData.k")).ToList();
+			int rush = scores.IndexOf("#Rush"), ann = scores.IndexOf("Ann");
+			Assert.True(rush >= 0 && ann > rush, string.Join(",", scores));
+			Assert.Equal("123", scores[ann + 1]);
+			NoErrors();
 		}
 
 		[Fact]
