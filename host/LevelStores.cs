@@ -104,6 +104,8 @@ namespace Host
 					t.aimingType = t.mainAimingType = AimingType.nearest;
 					t.blockAxes = new boolVector3(true, false, false);
 				});
+				// After each volley the tower picks its target anew.
+				Add<OneTargetOneShot>(turret);
 				Add<TowerScript>(go, t =>
 				{
 					t.scoreCost = cost;

@@ -12,6 +12,17 @@ namespace Host
 		/// <summary>The buy prompt a demo build sets as the quit item's objectOnQuit (none here).</summary>
 		public static GameObject BuyGame;
 
+		static TextMeshSettings Label(string item, int index)
+		{
+			return Label(GameObject.Find("Technical/menuItems/" + item), index);
+		}
+
+		static TextMeshSettings Label(GameObject item, int index)
+		{
+			if (item.GetComponent(typeof(TextMesh)) == null) item.AddComponent<TextMesh>();
+			return new TextMeshSettings { textMeshGO = item, fontType = 1, setText = true, index = index };
+		}
+
 		public static void Build()
 		{
 			Engine.BeginScene();
@@ -36,6 +47,8 @@ namespace Host
 					m.GameplayTypeController = Launcher.GPTC;
 					m.localization = loc;
 					m.mainTypeGameStates = new[] { States(2), States(3) };
+					m.textStyle.font = new Font("menuFont") { material = new Material(Shader.Find("GUI/Text Shader")) };
+					m.textStyleMaterial = m.textStyle.font.material;
 				});
 			});
 
@@ -112,6 +125,13 @@ namespace Host
 			});
 
 			Add<mainMenu>(Item3D("quit", items, new Vector3(0, -5, 0)), q => q.isQuitBtn = true);
+			// The items' 3D labels, in the chosen language and the settings' text style.
+			Add<SetTextMesh>(Obj("SetTextMesh", technical), t =>
+			{
+				t.localization = loc;
+				t.textMeshes = new[] { Label(play, 11), Label("mainmenu_Settings", 14), Label("mainmenu_Scores", 10),
+					Label("credits", 15), Label("rush", 8), Label("load", 40), Label("quit", 16) };
+			});
 			BuyGame = Prefab("BuyGameMenu", go => Add<BuyGameMenu>(go, b =>
 			{
 				b.localization = loc;

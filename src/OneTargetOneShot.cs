@@ -36,7 +36,7 @@ public class OneTargetOneShot : MonoBehaviour
 			if (shootingMode && weaponScr.shootingStatus < 0)
 			{
 				towerAIScr.SetTarget(towerAIScr.aimingType);
-				weaponScr.setShootingStatus(false);
+				weaponScr.StartCoroutine(weaponScr.setShootingStatus(false));
 
 				shootingMode = false;
 			}

@@ -190,12 +190,6 @@ namespace UnityEngine
 			if (clipValue == null) clipValue = clip;
 		}
 
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s == null ? null : s.clipValue;
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];

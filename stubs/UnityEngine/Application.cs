@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { Engine.RequestLoad(index, null); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(-1, name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, null); }
-		public static AsyncOperation LoadLevelAsync(string levelName) { return Engine.RequestLoad(-1, levelName); }
 
 		public static void OpenURL(string url) { Engine.LastOpenedURL = url; }
 		public static void Quit() { Engine.QuitRequested = true; }

@@ -94,7 +94,6 @@ namespace UnityEngine
 		float radiusValue = 0.5f;
 		internal float stepOffset = 0.3f;
 
-		public Vector3 center { get { return centerValue; } set { centerValue = value; } }
 		public float height { get { return heightValue; } set { heightValue = value; } }
 		public float radius { get { return radiusValue; } set { radiusValue = value; } }
 

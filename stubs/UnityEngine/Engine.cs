@@ -859,13 +859,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in coroutines)
-				if (!co.done && ReferenceEquals(co.owner, owner) && (methodName == null || co.methodName == methodName))
-					Kill(co);
-		}
-
 		// Runs the coroutine on to its next yield and records what it waits for.
 		static void Advance(Coroutine co)
 		{

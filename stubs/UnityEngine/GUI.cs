@@ -84,13 +84,6 @@ namespace UnityEngine
 		private static bool s_Enabled = true;
 		public static bool enabled { get { return s_Enabled; } set { s_Enabled = value; } }
 
-		private static Color s_Color = new Color(1f, 1f, 1f, 1f);
-		private static Color s_BackgroundColor = new Color(1f, 1f, 1f, 1f);
-		private static Color s_ContentColor = new Color(1f, 1f, 1f, 1f);
-		public static Color color { get { return s_Color; } set { s_Color = value; } }
-		public static Color backgroundColor { get { return s_BackgroundColor; } set { s_BackgroundColor = value; } }
-		public static Color contentColor { get { return s_ContentColor; } set { s_ContentColor = value; } }
-
 		// True once a control has changed its value in this pass.
 		public static bool changed { get; set; }
 
@@ -191,7 +184,6 @@ namespace UnityEngine
 			s_Skin = null;
 			s_Tooltip = string.Empty;
 			s_Enabled = true;
-			s_Color = s_BackgroundColor = s_ContentColor = new Color(1f, 1f, 1f, 1f);
 			depth = 0;
 			changed = false;
 			Event.current = null;
@@ -251,36 +243,19 @@ namespace UnityEngine
 
 		// ---- Controls. ----
 
-		public static void Label(Rect position, string text) { Add("Label", position, new GUIContent(text)); }
-		public static void Label(Rect position, Texture image) { Add("Label", position, new GUIContent(image)); }
-		public static void Label(Rect position, GUIContent content) { Add("Label", position, content); }
 		public static void Label(Rect position, string text, GUIStyle style) { Add("Label", position, new GUIContent(text)); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Add("Label", position, new GUIContent(image)); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Add("Label", position, content); }
 
 		public static void Box(Rect position, string text) { Add("Box", position, new GUIContent(text)); }
-		public static void Box(Rect position, Texture image) { Add("Box", position, new GUIContent(image)); }
-		public static void Box(Rect position, GUIContent content) { Add("Box", position, content); }
-		public static void Box(Rect position, string text, GUIStyle style) { Add("Box", position, new GUIContent(text)); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Add("Box", position, new GUIContent(image)); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Add("Box", position, content); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), null); }
-		public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), null); }
-		public static bool Button(Rect position, GUIContent content) { return Button(position, content, null); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
 
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
 			return TakeClick(Add("Button", position, content));
 		}
 
-		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, new GUIContent(text), null); }
-		public static bool Toggle(Rect position, bool value, Texture image) { return Toggle(position, value, new GUIContent(image), null); }
-		public static bool Toggle(Rect position, bool value, GUIContent content) { return Toggle(position, value, content, null); }
 		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, new GUIContent(text), style); }
-		public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style) { return Toggle(position, value, new GUIContent(image), style); }
 
 		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
 		{
@@ -293,10 +268,6 @@ namespace UnityEngine
 			r.value = value ? 1f : 0f;
 			return value;
 		}
-
-		public static string TextField(Rect position, string text) { return TextField(position, text, -1, null); }
-		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, null); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
 
 		// Takes this frame's typed characters: "\b" deletes the last one, line breaks are
 		// dropped, and the text is kept within maxLength (when that is not negative).
@@ -315,11 +286,6 @@ namespace UnityEngine
 			if (value != (text ?? string.Empty)) changed = true;
 			Add("TextField", position, new GUIContent(value));
 			return value;
-		}
-
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-		{
-			return HorizontalSlider(position, value, leftValue, rightValue, null, null);
 		}
 
 		// Returns the value, or the one the host set for it (kept between the two ends).
@@ -352,11 +318,7 @@ namespace UnityEngine
 
 		public static void BeginGroup(Rect position) { BeginGroup(position, GUIContent.none, null); }
 		public static void BeginGroup(Rect position, string text) { BeginGroup(position, new GUIContent(text), null); }
-		public static void BeginGroup(Rect position, Texture image) { BeginGroup(position, new GUIContent(image), null); }
 		public static void BeginGroup(Rect position, GUIContent content) { BeginGroup(position, content, null); }
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position, GUIContent.none, style); }
-		public static void BeginGroup(Rect position, string text, GUIStyle style) { BeginGroup(position, new GUIContent(text), style); }
-		public static void BeginGroup(Rect position, Texture image, GUIStyle style) { BeginGroup(position, new GUIContent(image), style); }
 
 		public static void BeginGroup(Rect position, GUIContent content, GUIStyle style)
 		{
@@ -377,10 +339,7 @@ namespace UnityEngine
 		public static void EndScrollView() { PopOffset(); }
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text), null); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return Window(id, clientRect, func, new GUIContent(image), null); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, null); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text), style); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(image), style); }
 
 		// Draws the window (placed on the screen, not in the groups around it) and runs its
 		// function at once, inside it.

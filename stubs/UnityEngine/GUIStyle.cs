@@ -16,9 +16,7 @@ namespace UnityEngine
 		public GUIContent() : this(string.Empty, null, string.Empty) { }
 		public GUIContent(string text) : this(text, null, string.Empty) { }
 		public GUIContent(Texture image) : this(string.Empty, image, string.Empty) { }
-		public GUIContent(string text, Texture image) : this(text, image, string.Empty) { }
 		public GUIContent(string text, string tooltip) : this(text, null, tooltip) { }
-		public GUIContent(Texture image, string tooltip) : this(string.Empty, image, tooltip) { }
 
 		public GUIContent(string text, Texture image, string tooltip)
 		{
@@ -26,8 +24,6 @@ namespace UnityEngine
 			this.image = image;
 			this.tooltip = tooltip;
 		}
-
-		public GUIContent(GUIContent src) : this(src.text, src.image, src.tooltip) { }
 
 		public static GUIContent none { get { return new GUIContent(string.Empty); } }
 	}
@@ -51,22 +47,11 @@ namespace UnityEngine
 
 		public int horizontal { get { return left + right; } }
 		public int vertical { get { return top + bottom; } }
-
-		internal RectOffset Copy() { return new RectOffset(left, right, top, bottom); }
 	}
 
 	public class GUIStyleState
 	{
 		public Color textColor = new Color(0f, 0f, 0f, 1f);
-		public Texture2D background;
-
-		internal GUIStyleState Copy()
-		{
-			GUIStyleState s = new GUIStyleState();
-			s.textColor = textColor;
-			s.background = background;
-			return s;
-		}
 	}
 
 	[Serializable]
@@ -78,63 +63,20 @@ namespace UnityEngine
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
-		public GUIStyleState focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState();
-		public GUIStyleState onHover = new GUIStyleState();
-		public GUIStyleState onActive = new GUIStyleState();
-		public GUIStyleState onFocused = new GUIStyleState();
-		public RectOffset border = new RectOffset();
-		public RectOffset margin = new RectOffset();
 		public RectOffset padding = new RectOffset();
-		public RectOffset overflow = new RectOffset();
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public bool wordWrap;
 		public TextClipping clipping;
 		public Vector2 contentOffset;
 		public float fixedWidth;
 		public float fixedHeight;
-		public bool stretchWidth = true;
-		public bool stretchHeight;
 
 		public GUIStyle() { }
 
-		// A copy with states and offsets of its own.
-		public GUIStyle(GUIStyle other)
-		{
-			if (other == null) return;
-			name = other.name;
-			normal = other.normal.Copy();
-			hover = other.hover.Copy();
-			active = other.active.Copy();
-			focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy();
-			onHover = other.onHover.Copy();
-			onActive = other.onActive.Copy();
-			onFocused = other.onFocused.Copy();
-			border = other.border.Copy();
-			margin = other.margin.Copy();
-			padding = other.padding.Copy();
-			overflow = other.overflow.Copy();
-			font = other.font;
-			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
-			alignment = other.alignment;
-			wordWrap = other.wordWrap;
-			clipping = other.clipping;
-			contentOffset = other.contentOffset;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth;
-			stretchHeight = other.stretchHeight;
-		}
-
 		// A style named by a string is the current skin's style of that name.
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
-
-		public static GUIStyle none { get { return new GUIStyle(); } }
 
 		private float Size { get { return fontSize > 0 ? fontSize : DefaultFontSize; } }
 		private float CharWidth { get { return Size / 2f; } }

@@ -21,12 +21,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true) { }
 
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			if (components != null)
-				foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool withTransform)
 		{
 			this.name = name;
@@ -61,9 +55,6 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string tag) { return tagName == tag; }
-
-		/// <summary>True for a prefab (see Engine.MakePrefab) and its children.</summary>
-		public bool isPrefab { get { return prefab; } }
 
 		public bool activeSelf { get { return selfActive; } }
 
@@ -168,29 +159,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			List<Component> found = new List<Component>();
-			foreach (GameObject g in Engine.Subtree(this))
-			{
-				if (!g.ChainActive) continue;
-				foreach (Component c in g.components)
-					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return Engine.TypedArray(found, type);
-		}
-
 		// ---- messages ----
 
 		public void SendMessage(string methodName) { Engine.Message(this, methodName, false, null, SendMessageOptions.RequireReceiver, Engine.MessageScope.Self); }
 		public void SendMessage(string methodName, object value) { Engine.Message(this, methodName, true, value, SendMessageOptions.RequireReceiver, Engine.MessageScope.Self); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Message(this, methodName, true, value, options, Engine.MessageScope.Self); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, false, null, options, Engine.MessageScope.Self); }
-
-		public void SendMessageUpwards(string methodName) { Engine.Message(this, methodName, false, null, SendMessageOptions.RequireReceiver, Engine.MessageScope.Upwards); }
-		public void SendMessageUpwards(string methodName, object value) { Engine.Message(this, methodName, true, value, SendMessageOptions.RequireReceiver, Engine.MessageScope.Upwards); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.Message(this, methodName, true, value, options, Engine.MessageScope.Upwards); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.Message(this, methodName, false, null, options, Engine.MessageScope.Upwards); }
 
 		public void BroadcastMessage(string methodName) { Engine.Message(this, methodName, false, null, SendMessageOptions.RequireReceiver, Engine.MessageScope.Children); }
 		public void BroadcastMessage(string methodName, object parameter) { Engine.Message(this, methodName, true, parameter, SendMessageOptions.RequireReceiver, Engine.MessageScope.Children); }

@@ -36,15 +36,6 @@ namespace UnityEngine
 			if (layerName != null && s_Layers.TryGetValue(layerName, out layer)) return layer;
 			return -1;
 		}
-
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> kv in s_Layers)
-			{
-				if (kv.Value == layer) return kv.Key;
-			}
-			return string.Empty;
-		}
 	}
 
 	// An axis-aligned box by its center and half-size.
@@ -59,11 +50,8 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } }
-		public Vector3 max { get { return m_Center + m_Extents; } }
 	}
 
 	// A half-line from origin along a unit direction.
@@ -80,7 +68,5 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 	}
 }

@@ -71,8 +71,6 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return AxisValue(axisName, s_Held, s_Axes); }
 
-		public static float GetAxisRaw(string axisName) { return AxisValue(axisName, s_Held, s_Axes); }
-
 		// A virtual button is held while one of its keys is held or its axis is off zero.
 		private static bool ButtonHeld(string buttonName, HashSet<KeyCode> keys, Dictionary<string, float> axes)
 		{
@@ -102,11 +100,8 @@ namespace UnityEngine
 
 		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-		public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
 
 		private static KeyCode MouseKey(int button)
 		{
@@ -212,8 +207,6 @@ namespace UnityEngine
 			s_Held.Add(key);
 			s_ReleaseAtEnd.Add(key);
 		}
-
-		public static void SetMouseButton(int button, bool held) { SetKey(MouseKey(button), held); }
 
 		// One click: the button goes down this frame and up the next.
 		public static void ClickMouse(int button) { PressKey(MouseKey(button)); }

@@ -38,9 +38,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool finished;
-
-		public bool isDone { get { return finished; } }
-		public float progress { get { return finished ? 1f : 0f; } }
 	}
 
 	public enum SendMessageOptions

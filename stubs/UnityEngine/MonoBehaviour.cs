@@ -24,16 +24,6 @@ namespace UnityEngine
 			return Engine.StartCoroutineByName(this, methodName, false, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			return Engine.StartCoroutineByName(this, methodName, true, value);
-		}
-
-		/// <summary>Stops the coroutines of this behaviour started by that method name.</summary>
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -41,9 +31,7 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }

@@ -48,9 +48,6 @@ namespace UnityEngine
 			registryPruneAt = 1024;
 		}
 
-		/// <summary>True once the object has been destroyed (it then compares equal to null).</summary>
-		public bool IsDestroyed { get { return destroyed; } }
-
 		public virtual string name
 		{
 			get { return objectName; }

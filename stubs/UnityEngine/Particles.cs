@@ -39,7 +39,6 @@ namespace UnityEngine
 			syncOwner = GetInstanceID();
 		}
 
-		public bool enabled { get { return enabledFlag; } set { Sync(); enabledFlag = value; } }
 		public bool emit { get { return emitFlag; } set { Sync(); emitFlag = value; } }
 		public float minEnergy { get { return minEnergyValue; } set { Sync(); minEnergyValue = value; } }
 		public float maxEnergy { get { return maxEnergyValue; } set { Sync(); maxEnergyValue = value; } }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
 		public Rigidbody rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public Vector3 point { get { return m_Point; } }
 		/// <summary>Points from the other collider towards this one.</summary>
 		public Vector3 normal { get { return m_Normal; } }
-		public Collider thisCollider { get { return m_This; } }
 		public Collider otherCollider { get { return m_Other; } }
 	}
 

@@ -56,12 +56,6 @@ namespace UnityEngine
 
 		public Mesh() { }
 
-		public Vector3[] vertices
-		{
-			get { return (Vector3[])verts.Clone(); }
-			set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
-		}
-
 		public Vector2[] uv
 		{
 			get { return (Vector2[])uvs.Clone(); }
@@ -147,9 +141,6 @@ namespace UnityEngine
 	{
 		float fov = 60f;
 		internal float nearClipPlane = 0.3f;
-
-		/// <summary>Vertical field of view in degrees.</summary>
-		public float fieldOfView { get { return fov; } set { fov = value; } }
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main

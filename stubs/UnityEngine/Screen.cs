@@ -45,18 +45,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Resolution currentResolution
-		{
-			get
-			{
-				Resolution r = new Resolution();
-				r.width = s_Width;
-				r.height = s_Height;
-				r.refreshRate = 60;
-				return r;
-			}
-		}
-
 		public static bool fullScreen { get { return s_FullScreen; } set { s_FullScreen = value; } }
 
 		public static bool showCursor { get { return s_ShowCursor; } set { s_ShowCursor = value; } }

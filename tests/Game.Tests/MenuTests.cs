@@ -220,6 +220,7 @@ namespace Game.Tests
 		{
 			Play.Fresh();
 			Play.Frames(2);
+			Assert.Equal("Settings", Get<TextMesh>(Items + "mainmenu_Settings").text);
 			Play.Mouse(Items + "mainmenu_Settings");
 			Assert.True(Play.Shows("English"));
 			ClickNth("Button", "ButtonOn", 1);
@@ -228,6 +229,7 @@ namespace Game.Tests
 			Assert.EndsWith("Russian.langfile", File.ReadAllLines(Path.Combine(Play.SaveDir, "langconfig.langconf"))[0]);
 			Play.Frames(2);
 			Assert.Equal("Новая игра", Get<TextMesh>(Items + "mainmenu_continue").text);
+			Assert.Equal("Настройки", Get<TextMesh>(Items + "mainmenu_Settings").text);
 			Assert.Empty(Engine.Errors);
 		}
 

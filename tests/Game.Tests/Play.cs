@@ -45,6 +45,7 @@ namespace Game.Tests
 				Directory.CreateDirectory(SaveDir);
 				prepare(SaveDir);
 			}
+			UnityEngine.Random.seed = 1;
 			Host.Launcher.Boot(scene);
 		}
 

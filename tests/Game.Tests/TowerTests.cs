@@ -132,12 +132,17 @@ namespace Game.Tests
 			var ai = Get<TowerAI>(eye.transform.Find("Turret").gameObject);
 			Play.Key(KeyCode.E);
 			for (int f = 0; f < 1500 && ai.target == null; f++) Play.Frames(1);
-			Play.Frames(80);
-			var sight = eye.transform.Find("Turret/Sight").position;
-			Assert.True(Off(eye.transform.Find("Base"), ai.target.position) < 20f);
-			Assert.True(Off(eye.transform.Find("Head"), sight) < 20f);
+			// The base, the head and the eye follow the turret's target as it walks.
+			var sight = eye.transform.Find("Turret/Sight");
 			var e = eye.transform.Find("Head/Eye");
-			Assert.True(Vector3.Angle(e.forward, sight - e.position) < 5f);
+			bool follows = false;
+			for (int f = 0; f < 500 && !follows; f++)
+			{
+				Play.Frames(1);
+				follows = ai.target != null && Off(eye.transform.Find("Base"), ai.target.position) < 20f
+					&& Off(eye.transform.Find("Head"), sight.position) < 20f && Vector3.Angle(e.forward, sight.position - e.position) < 5f;
+			}
+			Assert.True(follows);
 			Done();
 		}
 
