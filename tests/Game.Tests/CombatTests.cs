@@ -14,10 +14,8 @@ namespace Game.Tests
 		readonly ITestOutputHelper output;
 		public CombatTests(ITestOutputHelper output) { this.output = output; }
 
-		static T Get<T>(GameObject go) where T : Component { return (T)go.GetComponent(typeof(T)); }
-		static PlayerScript Ps { get { return Get<PlayerScript>(L.Player); } }
 		static GameObject[] Mobs { get { return GameObject.FindGameObjectsWithTag("clown1"); } }
-		static TowerLifeControl Home { get { return Get<TowerLifeControl>(L.HomeSlot); } }
+		static TowerLifeControl Home { get { return Play.Get<TowerLifeControl>(L.HomeSlot); } }
 
 		static void NewGame(int scene)
 		{
@@ -44,7 +42,7 @@ namespace Game.Tests
 		static GameObject[] AtTheHome()
 		{
 			NewGame(1);
-			Until(() => Mobs.Length == 2 && Mobs.All(m => Get<MobScript>(m).mode == Mode.closeAttack));
+			Until(() => Mobs.Length == 2 && Mobs.All(m => Play.Get<MobScript>(m).mode == Mode.closeAttack));
 			Until(() => Home.hitPoints < Home.maxHP, 100);
 			return Mobs;
 		}
@@ -57,8 +55,7 @@ namespace Game.Tests
 
 		void Done()
 		{
-			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
-			Assert.Empty(Engine.Errors);
+			Play.NoErrors(output);
 		}
 
 		[Fact]
@@ -66,13 +63,13 @@ namespace Game.Tests
 		{
 			NewGame(2);
 			float full = HpBarWidth();
-			Until(() => Ps.hitPoints < Ps.MaxHP);
+			Until(() => Play.Ps.hitPoints < Play.Ps.MaxHP);
 			var mob = Mobs.OrderBy(m => (m.transform.position - L.Player.transform.position).sqrMagnitude).First();
 			Assert.InRange((mob.transform.position - L.Player.transform.position).magnitude, 0f, 3f);
-			Assert.Equal(Mode.closeAttack, Get<MobScript>(mob).mode);
+			Assert.Equal(Mode.closeAttack, Play.Get<MobScript>(mob).mode);
 			Play.Frames(100);
-			Assert.True(Ps.hitPoints <= Ps.MaxHP - 20f);
-			Assert.Equal(Ps.hitPoints / Ps.MaxHP, HpBarWidth() / full, 3);
+			Assert.True(Play.Ps.hitPoints <= Play.Ps.MaxHP - 20f);
+			Assert.Equal(Play.Ps.hitPoints / Play.Ps.MaxHP, HpBarWidth() / full, 3);
 			Done();
 		}
 
@@ -80,7 +77,7 @@ namespace Game.Tests
 		public void TheBossRagesWhenThePlayerComesNearThenCalmsDown()
 		{
 			NewGame(2);
-			var boss = Get<MobScript>(L.Boss);
+			var boss = Play.Get<MobScript>(L.Boss);
 			float speed = boss.movingSpeed;
 			Input.SetKey(KeyCode.W, true);
 			Until(() => boss.movingSpeed > speed);
@@ -107,8 +104,8 @@ namespace Game.Tests
 			Assert.Equal(home - 25f, Home.hitPoints);
 			Until(() => Time.timeScale < 1f, 200);
 			Play.Frames(40);
-			Assert.All(mobs, m => Assert.Equal(15f, Get<LifeControl>(m).hitPoints));
-			Assert.Equal(75f, Ps.hitPoints);
+			Assert.All(mobs, m => Assert.Equal(15f, Play.Get<LifeControl>(m).hitPoints));
+			Assert.Equal(75f, Play.Ps.hitPoints);
 			Assert.InRange(Time.timeScale, 0.1f, 0.35f);
 			Until(() => Time.timeScale == 1f, 300);
 			Done();
@@ -117,7 +114,7 @@ namespace Game.Tests
 		[Fact]
 		public void FireBurnsAMobInItAndABurningPlayerLosesHealthUntilTheFlamesGoOut()
 		{
-			var mob = Get<LifeControl>(AtTheHome()[0]);
+			var mob = Play.Get<LifeControl>(AtTheHome()[0]);
 			var fire = Drop(L.FirePrefab, mob.transform.position);
 			Play.Frames(3);
 			Assert.Equal(35f, mob.hitPoints);
@@ -133,11 +130,11 @@ namespace Game.Tests
 			var burning = (BurningEffect)L.Player.AddComponent(typeof(BurningEffect));
 			burning.damagePerSecond = 10f;
 			burning.burnTime = 2f;
-			burning.burningVisual = Get<BurningVisual>(flames);
+			burning.burningVisual = Play.Get<BurningVisual>(flames);
 			Play.Frames(50);
-			Assert.InRange(Ps.hitPoints, 88f, 92f);
+			Assert.InRange(Play.Ps.hitPoints, 88f, 92f);
 			Until(() => burning == null, 100);
-			Assert.Equal(80f, Ps.hitPoints, 3);
+			Assert.Equal(80f, Play.Ps.hitPoints, 3);
 			Assert.True(flames != null);
 			Until(() => flames == null, 150);
 			Assert.Equal(0, MainSettingsController.burningController.burningEffects.length);
@@ -154,14 +151,14 @@ namespace Game.Tests
 			Until(() => (mob.transform.position - at).magnitude < 3f, 100);
 			Until(() => GameObject.Find("BlackHole(Clone)") == null, 200);
 
-			var ms = Get<MobScript>(mob);
+			var ms = Play.Get<MobScript>(mob);
 			float speed = ms.movingSpeed;
 			Drop(L.SlowerPrefab, mob.transform.position);
 			Play.Frames(3);
 			Assert.Equal(speed * 0.3f, ms.movingSpeed, 3);
-			Assert.True(Get<LifeControl>(mob).slowMode);
+			Assert.True(Play.Get<LifeControl>(mob).slowMode);
 			Until(() => ms.movingSpeed == speed, 150);
-			Assert.False(Get<LifeControl>(mob).slowMode);
+			Assert.False(Play.Get<LifeControl>(mob).slowMode);
 			Done();
 		}
 	}

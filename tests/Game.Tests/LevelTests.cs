@@ -19,10 +19,9 @@ namespace Game.Tests
 			Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 		}
 
-		static T Get<T>(GameObject go) where T : Component { return (T)go.GetComponent(typeof(T)); }
-		static PlayerScript PlayerScr { get { return Get<PlayerScript>(Host.LevelScene.Player); } }
-		static MemManagementScr Memory { get { return Get<MemManagementScr>(GameObject.Find("MemoryManagement")); } }
-		static StatesFlow Flow { get { return Get<StatesFlow>(GameObject.Find("GameStates")); } }
+		static PlayerScript PlayerScr { get { return Play.Get<PlayerScript>(Host.LevelScene.Player); } }
+		static MemManagementScr Memory { get { return Play.Get<MemManagementScr>(GameObject.Find("MemoryManagement")); } }
+		static StatesFlow Flow { get { return Play.Get<StatesFlow>(GameObject.Find("GameStates")); } }
 		static string Loc(int i) { return Host.Launcher.Localization.GetLangString(i); }
 
 		// Runs frames until the condition holds (at most max frames); false if it never did.
@@ -65,7 +64,7 @@ namespace Game.Tests
 			var msc = Host.LevelScene.Msc;
 			Assert.True(msc.alternateControl);
 			Assert.Equal(DetalizationLevel.high, msc.detalizationLevel);
-			Assert.True(Get<BloomAndLensFlares>(Host.LevelScene.Camera).enabled);
+			Assert.True(Play.Get<BloomAndLensFlares>(Host.LevelScene.Camera).enabled);
 			Assert.Equal("GameStates", GameObject.Find("GameStates").name);
 			Assert.Equal(0, Flow.currentStateIndex);
 			Assert.Same(Flow.currentState, MainSettingsController.registry.currentState);
@@ -94,7 +93,7 @@ namespace Game.Tests
 			Assert.InRange(moved.z, 2f, 4f);
 			Assert.InRange(moved.x, 2f, 4f);
 			Assert.InRange(moved.y, -0.01f, 0.01f);
-			var cam = Get<CameraScript>(Host.LevelScene.Camera);
+			var cam = Play.Get<CameraScript>(Host.LevelScene.Camera);
 			Assert.Equal(CameraWatchMode.top, cam.cameraWatchMode);
 			Play.Key(KeyCode.C);
 			Assert.True(RunUntil(() => !cam.switchingCMode, 300));
@@ -111,7 +110,7 @@ namespace Game.Tests
 		{
 			NewUser();
 			AimAt(SpawnSide);
-			var inv = Get<InventoryScript>(Host.LevelScene.Player);
+			var inv = Play.Get<InventoryScript>(Host.LevelScene.Player);
 			var rifle = inv.activeGunWeaponScript;
 			Play.Key(KeyCode.Alpha0);
 			Assert.Equal(0, inv.ActiveGunIndex);
@@ -120,7 +119,7 @@ namespace Game.Tests
 			Assert.Same(rifle, inv.activeGunWeaponScript);
 			Assert.True(Play.Shows("30/ 60"));
 			Assert.True(RunUntil(() => GameObject.FindWithTag("clown1") != null));
-			var mob = Get<LifeControl>(GameObject.FindWithTag("clown1"));
+			var mob = Play.Get<LifeControl>(GameObject.FindWithTag("clown1"));
 			Assert.True(ShootUntil(() => mob.hitPoints < 40f, 100));
 			Assert.InRange(rifle.bulletsInClip, 20, 29);
 			Assert.True(Play.Shows(rifle.bulletsInClip + "/ 60"));
@@ -139,7 +138,7 @@ namespace Game.Tests
 			NewUser();
 			Assert.True(RunUntil(() => GameObject.FindGameObjectsWithTag("clown1").Length == 2, 400));
 			Assert.Equal(2, Memory.AliveMobsOnScene);
-			var state = Get<nextState>(Flow.currentState);
+			var state = Play.Get<nextState>(Flow.currentState);
 			Assert.True(RunUntil(() => state.GenetatorsFinished == 1, 200));
 			Play.Frames(100);
 			Assert.Equal(2, GameObject.FindGameObjectsWithTag("clown1").Length);
@@ -169,11 +168,11 @@ namespace Game.Tests
 			NewUser();
 			AimAt(SpawnSide);
 			Assert.True(RunUntil(() => Memory.AliveMobsOnScene == 2, 400));
-			var store = Get<TowerStore>(Host.LevelScene.TowerStoreGO);
+			var store = Play.Get<TowerStore>(Host.LevelScene.TowerStoreGO);
 			Assert.True(ShootUntil(() => store.storeEnabled, 600));
 			Play.Frames(60);
 			Assert.True(Play.Shows(Loc(137)) && Play.Shows(Loc(138)));
-			Assert.Equal(CameraWatchMode.towerPlacing, Get<CameraScript>(Host.LevelScene.Camera).cameraWatchMode);
+			Assert.Equal(CameraWatchMode.towerPlacing, Play.Get<CameraScript>(Host.LevelScene.Camera).cameraWatchMode);
 			Assert.Equal(0, Flow.currentStateIndex);
 			Play.Key(KeyCode.E, 60);
 			Assert.Equal(1, Flow.currentStateIndex);

@@ -14,9 +14,7 @@ namespace Game.Tests
 		readonly ITestOutputHelper output;
 		public PickupTests(ITestOutputHelper output) { this.output = output; }
 
-		static T Get<T>(GameObject go) where T : Component { return (T)go.GetComponent(typeof(T)); }
-		static PlayerScript Ps { get { return Get<PlayerScript>(L.Player); } }
-		static InventoryScript Inv { get { return Get<InventoryScript>(L.Player); } }
+		static InventoryScript Inv { get { return Play.Get<InventoryScript>(L.Player); } }
 
 		static void NewGame()
 		{
@@ -42,8 +40,7 @@ namespace Game.Tests
 
 		void Done()
 		{
-			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
-			Assert.Empty(Engine.Errors);
+			Play.NoErrors(output);
 		}
 
 		[Fact]
@@ -59,15 +56,15 @@ namespace Game.Tests
 			Assert.Equal(100, Inv.Ammo[1]);
 			Assert.True(ammo == null);
 			L.Player.SendMessage("ApplyDamage", 50f);
-			float hp = Ps.hitPoints;
+			float hp = Play.Ps.hitPoints;
 			var med = Walk(L.MedKitPickup);
-			Assert.Equal(hp + 30f, Ps.hitPoints);
+			Assert.Equal(hp + 30f, Play.Ps.hitPoints);
 			Assert.True(med == null);
 			var life = Walk(L.SecondLifePickup);
-			Assert.True(Ps.secondLife);
+			Assert.True(Play.Ps.secondLife);
 			Assert.True(life == null);
 			var crystal = Walk(L.StoreScorePickup, 50);
-			Assert.Equal(50, Ps.storeScore);
+			Assert.Equal(50, Play.Ps.storeScore);
 			Play.Frames(150);
 			Assert.True(crystal == null);
 			var cell = Walk(L.CellPickup);
@@ -75,9 +72,9 @@ namespace Game.Tests
 			Play.Frames(200);
 			Assert.True(cell == null);
 			var gift = Walk(L.TowerPickup, 40);
-			var button = Get<BigStore>(L.BigStoreGO).storeButtonsList[1].button[0];
+			var button = Play.Get<BigStore>(L.BigStoreGO).storeButtonsList[1].button[0];
 			Assert.Equal(BSItemState.Active, button.state);
-			Assert.Same(L.TowerUpgradePrefab, Get<TowerStore>(L.TowerStoreGO).towers[0]);
+			Assert.Same(L.TowerUpgradePrefab, Play.Get<TowerStore>(L.TowerStoreGO).towers[0]);
 			Assert.True(gift == null);
 			Done();
 		}
@@ -86,17 +83,17 @@ namespace Game.Tests
 		public void TimedBonusesChangeThePlayerThenUndoIt()
 		{
 			NewGame();
-			var rifle = Get<WeaponScript>(Inv.ActiveGun.gameObject);
-			float damage = Ps.gunDamageCoef, spread = Ps.gunSpreadCoef, speed = Ps.speed, reload = rifle.reloadTime;
+			var rifle = Play.Get<WeaponScript>(Inv.ActiveGun.gameObject);
+			float damage = Play.Ps.gunDamageCoef, spread = Play.Ps.gunSpreadCoef, speed = Play.Ps.speed, reload = rifle.reloadTime;
 			var taken = new[] { Walk(L.DamageBonus), Walk(L.SpreadBonus), Walk(L.SpeedBonus), Walk(L.StatsBonus) };
-			Assert.Equal(damage * 1.5f, Ps.gunDamageCoef, 3);
-			Assert.Equal(spread / 1.5f, Ps.gunSpreadCoef, 3);
-			Assert.Equal(speed * 1.5f, Ps.speed, 3);
+			Assert.Equal(damage * 1.5f, Play.Ps.gunDamageCoef, 3);
+			Assert.Equal(spread / 1.5f, Play.Ps.gunSpreadCoef, 3);
+			Assert.Equal(speed * 1.5f, Play.Ps.speed, 3);
 			Assert.True(rifle.reloadTime < reload);
 			Play.Frames(300);
-			Assert.Equal(damage, Ps.gunDamageCoef, 3);
-			Assert.Equal(spread, Ps.gunSpreadCoef, 3);
-			Assert.Equal(speed, Ps.speed, 3);
+			Assert.Equal(damage, Play.Ps.gunDamageCoef, 3);
+			Assert.Equal(spread, Play.Ps.gunSpreadCoef, 3);
+			Assert.Equal(speed, Play.Ps.speed, 3);
 			Assert.Equal(reload, rifle.reloadTime, 3);
 			Assert.All(taken, go => Assert.True(go == null));
 			Done();
@@ -125,14 +122,14 @@ namespace Game.Tests
 		{
 			NewGame();
 			L.Player.SendMessage("ApplyDamage", 60f);
-			float hp = Ps.hitPoints;
+			float hp = Play.Ps.hitPoints;
 			var regen = Walk(L.RegenBonus, 100);
-			Assert.True(Ps.hitPoints > hp + 15f);
+			Assert.True(Play.Ps.hitPoints > hp + 15f);
 			Play.Frames(100);
 			Assert.True(regen == null);
-			hp = Ps.hitPoints;
+			hp = Play.Ps.hitPoints;
 			Play.Frames(100);
-			Assert.Equal(hp, Ps.hitPoints);
+			Assert.Equal(hp, Play.Ps.hitPoints);
 			Done();
 		}
 
@@ -165,7 +162,7 @@ namespace Game.Tests
 				Play.Frames(1);
 				mob = GameObject.FindWithTag("clown1");
 			}
-			var mobScr = Get<MobScript>(mob);
+			var mobScr = Play.Get<MobScript>(mob);
 			float speed = mobScr.movingSpeed;
 			var tower = Walk(L.TowerModeBonus, 1);
 			L.Player.transform.position = mob.transform.position + new Vector3(-4f, 0f, -2f);
@@ -179,27 +176,27 @@ namespace Game.Tests
 			Done();
 		}
 
-		static PowerUpStore Perks { get { return Get<PowerUpStore>(L.PerksStoreGO); } }
+		static PowerUpStore Perks { get { return Play.Get<PowerUpStore>(L.PerksStoreGO); } }
 
 		[Fact]
 		public void PerkStoreOpensOnQSellsALevelAndQEscOrTabCloseIt()
 		{
 			NewGame();
-			var towers = Get<TowerStore>(L.TowerStoreGO);
-			Ps.storeScore = 100;
+			var towers = Play.Get<TowerStore>(L.TowerStoreGO);
+			Play.Ps.storeScore = 100;
 			int max = Inv.MaxAmmoCount[1];
 			Play.Key(KeyCode.Q);
 			Assert.True(L.PerksStoreGO.activeSelf && towers.perkStoreMode);
 			Assert.Equal(0f, Time.timeScale);
 			var button = (GameObject)Perks.buttonsGO[0];
-			Assert.Equal("30", Get<TextMesh>(button.transform.Find("textCost").gameObject).text);
+			Assert.Equal("30", Play.Get<TextMesh>(button.transform.Find("textCost").gameObject).text);
 			button.SendMessage("OnMouseDown");
 			button.SendMessage("OnMouseUp");
 			Play.Frames(2);
-			Assert.Equal(70, Ps.storeScore);
+			Assert.Equal(70, Play.Ps.storeScore);
 			Assert.Equal(1, Perks.firstRow[0].level);
 			Assert.Equal(max + max / 2, Inv.MaxAmmoCount[1]);
-			Assert.Equal("60", Get<TextMesh>(button.transform.Find("textCost").gameObject).text);
+			Assert.Equal("60", Play.Get<TextMesh>(button.transform.Find("textCost").gameObject).text);
 			Play.Key(KeyCode.Q);
 			Assert.False(L.PerksStoreGO.activeSelf || towers.perkStoreMode);
 			Assert.Equal(1f, Time.timeScale);
@@ -239,27 +236,27 @@ namespace Game.Tests
 			// The player steps in front of the clown, which then lies ahead in the aim.
 			L.Player.transform.position = new Vector3(mob.transform.position.x, L.Player.transform.position.y, mob.transform.position.z - 10f);
 			Input.SetKey(KeyCode.Mouse0, true);
-			for (int i = 0; i < 200 && Ps.perkBarValue == 0f; i++) Play.Frames(1);
+			for (int i = 0; i < 200 && Play.Ps.perkBarValue == 0f; i++) Play.Frames(1);
 			Input.SetKey(KeyCode.Mouse0, false);
-			Assert.True(Ps.perkBarValue > 0f);
-			Ps.storeScore = 1000;
+			Assert.True(Play.Ps.perkBarValue > 0f);
+			Play.Ps.storeScore = 1000;
 			Play.Key(KeyCode.Q);
 			Buy(2);
-			Assert.Same(L.PortalPerk, Ps.ActivePerk);
+			Assert.Same(L.PortalPerk, Play.Ps.ActivePerk);
 			Assert.Equal(0, Perks.currentActivePerk);
 			Play.Key(KeyCode.Q);
-			Ps.perkBarValue = 10f;
+			Play.Ps.perkBarValue = 10f;
 			Play.Key(KeyCode.Mouse1);
-			Assert.True(Ps.perkInstance == null);
-			Ps.perkBarValue = 50f;
+			Assert.True(Play.Ps.perkInstance == null);
+			Play.Ps.perkBarValue = 50f;
 			var start = L.Player.transform.position;
 			Play.Key(KeyCode.Mouse1, 5);
-			Assert.True(Ps.perkInstance != null && Ps.lockDamage);
-			Assert.InRange(Ps.perkBarValue, 29f, 30f);
+			Assert.True(Play.Ps.perkInstance != null && Play.Ps.lockDamage);
+			Assert.InRange(Play.Ps.perkBarValue, 29f, 30f);
 			Play.Frames(100);
 			Assert.True((L.Player.transform.position - start).magnitude > 2f);
-			Assert.False(Ps.lockDamage);
-			Assert.True(Ps.perkInstance == null);
+			Assert.False(Play.Ps.lockDamage);
+			Assert.True(Play.Ps.perkInstance == null);
 			Done();
 		}
 
@@ -267,17 +264,17 @@ namespace Game.Tests
 		public void PerkButtonsSwitchToSlowMotionOrTheChainsaw()
 		{
 			NewGame();
-			Ps.storeScore = 1000;
+			Play.Ps.storeScore = 1000;
 			Play.Key(KeyCode.Q);
 			Buy(3);
 			Buy(4);
-			Assert.True(Ps.activePerkWithWeapon);
+			Assert.True(Play.Ps.activePerkWithWeapon);
 			Assert.Equal("Chainsaw(Clone)", ((Transform)Inv.Guns[20]).name);
 			Choose(1);
-			Assert.Same(L.SlowmoPerk, Ps.ActivePerk);
-			Assert.False(Ps.activePerkWithWeapon);
+			Assert.Same(L.SlowmoPerk, Play.Ps.ActivePerk);
+			Assert.False(Play.Ps.activePerkWithWeapon);
 			Play.Key(KeyCode.Q);
-			Ps.perkBarValue = 50f;
+			Play.Ps.perkBarValue = 50f;
 			var gun = Inv.activeGunWeaponScript;
 			Play.Key(KeyCode.Mouse1, 40);
 			Assert.Equal(0.3f, Time.timeScale);
@@ -286,14 +283,14 @@ namespace Game.Tests
 			Play.Key(KeyCode.Q);
 			Choose(2);
 			Play.Key(KeyCode.Q);
-			Ps.perkBarValue = 50f;
+			Play.Ps.perkBarValue = 50f;
 			Input.SetKey(KeyCode.Mouse1, true);
 			Play.Frames(10);
 			Assert.Equal(20, Inv.ActiveGunIndex);
-			Assert.True(Ps.Chainsawing);
+			Assert.True(Play.Ps.Chainsawing);
 			Input.SetKey(KeyCode.Mouse1, false);
 			Play.Frames(2);
-			Assert.False(Ps.Chainsawing);
+			Assert.False(Play.Ps.Chainsawing);
 			Done();
 		}
 	}

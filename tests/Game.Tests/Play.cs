@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -50,6 +51,17 @@ namespace Game.Tests
 		}
 
 		public static void Frames(int n) { Engine.Run(n); }
+
+		public static T Get<T>(GameObject go) where T : Component { return (T)go.GetComponent(typeof(T)); }
+
+		public static PlayerScript Ps { get { return Get<PlayerScript>(Host.LevelScene.Player); } }
+
+		/// <summary>Asserts the game's callbacks threw nothing, showing the first errors.</summary>
+		public static void NoErrors(ITestOutputHelper output)
+		{
+			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
+			Assert.Empty(Engine.Errors);
+		}
 
 		/// <summary>Clicks the OnGUI control with that text (or tooltip) and runs a frame.</summary>
 		public static void Click(string text, int frames = 2)

@@ -23,8 +23,7 @@ namespace Game.Tests
 
 		void NoErrors()
 		{
-			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
-			Assert.Empty(Engine.Errors);
+			Play.NoErrors(output);
 		}
 
 		[Fact]

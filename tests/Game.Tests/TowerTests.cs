@@ -14,8 +14,6 @@ namespace Game.Tests
 		readonly ITestOutputHelper output;
 		public TowerTests(ITestOutputHelper output) { this.output = output; }
 
-		static T Get<T>(GameObject go) where T : Component { return (T)go.GetComponent(typeof(T)); }
-		static PlayerScript Ps { get { return Get<PlayerScript>(L.Player); } }
 		static string Loc(int i) { return Host.Launcher.Localization.GetLangString(i); }
 
 		static void NewGame()
@@ -41,10 +39,10 @@ namespace Game.Tests
 		{
 			NewGame();
 			if (first != null) first();
-			KillWaveUntil(() => Get<TowerStore>(L.TowerStoreGO).storeEnabled);
+			KillWaveUntil(() => Play.Get<TowerStore>(L.TowerStoreGO).storeEnabled);
 			foreach (var soul in Engine.AllObjects.Where(g => g.GetComponent(typeof(Dusha)))) Object.Destroy(soul);
 			Play.Frames(60);
-			Ps.AddScore(score - Ps.score);
+			Play.Ps.AddScore(score - Play.Ps.score);
 		}
 
 		static void Aim(Vector3 point, int frames)
@@ -72,11 +70,10 @@ namespace Game.Tests
 
 		void Done()
 		{
-			foreach (var e in Engine.Errors.Distinct().Take(5)) output.WriteLine(e.Length > 1500 ? e.Substring(0, 1500) : e);
-			Assert.Empty(Engine.Errors);
+			Play.NoErrors(output);
 		}
 
-		static bool MobHurt() { return GameObject.FindGameObjectsWithTag("clown1").Any(m => Get<LifeControl>(m).hitPoints < 40f); }
+		static bool MobHurt() { return GameObject.FindGameObjectsWithTag("clown1").Any(m => Play.Get<LifeControl>(m).hitPoints < 40f); }
 
 		[Fact]
 		public void WallsLinkByRaysThatHurtMobsCrossingThem()
@@ -105,7 +102,7 @@ namespace Game.Tests
 		{
 			BuildPause(20);
 			var tower = Place("12", -8f, 1f);
-			var tentacle = Get<TowerTentakleScript>(tower.transform.Find("Tentacle").gameObject);
+			var tentacle = Play.Get<TowerTentakleScript>(tower.transform.Find("Tentacle").gameObject);
 			Play.Key(KeyCode.E);
 			bool attacked = false;
 			for (int f = 0; f < 1500 && !MobHurt(); f++) { Play.Frames(1); attacked |= tentacle.attackMode; }
@@ -125,11 +122,11 @@ namespace Game.Tests
 		{
 			BuildPause(40);
 			Place("13", 5f, 0f);
-			Ps.hitPoints = 50f;
+			Play.Ps.hitPoints = 50f;
 			Play.Frames(100);
-			Assert.True(Ps.hitPoints > 60f);
+			Assert.True(Play.Ps.hitPoints > 60f);
 			var eye = Place("14", -4f, -5f);
-			var ai = Get<TowerAI>(eye.transform.Find("Turret").gameObject);
+			var ai = Play.Get<TowerAI>(eye.transform.Find("Turret").gameObject);
 			Play.Key(KeyCode.E);
 			for (int f = 0; f < 1500 && ai.target == null; f++) Play.Frames(1);
 			// The base, the head and the eye follow the turret's target as it walks.
@@ -160,15 +157,15 @@ namespace Game.Tests
 			Play.Frames(400);
 			Play.Click("WINDOWON", 40);
 			int storeScore = -1;
-			while (storeScore != Ps.storeScore) { storeScore = Ps.storeScore; Play.Frames(30); }
+			while (storeScore != Play.Ps.storeScore) { storeScore = Play.Ps.storeScore; Play.Frames(30); }
 			Play.Click(Loc(297));
 			int group = GUI.Drawn.FindIndex(r => r.tooltip == "0#ITEM_BUTTON");
 			GUI.ClickAt(GUI.Drawn.FindIndex(group, r => r.kind == "Button"));
 			Play.Frames(2);
 			Play.Click(Loc(287), 20);
-			Assert.Equal(storeScore - 20, Ps.storeScore);
+			Assert.Equal(storeScore - 20, Play.Ps.storeScore);
 			Play.Click("WINDOWON", 30);
-			var inv = Get<InventoryScript>(L.Player);
+			var inv = Play.Get<InventoryScript>(L.Player);
 			var gun = (Transform)inv.Guns[2];
 			Assert.Equal("Shotgun(Clone)", gun.name);
 			Assert.Equal("GunPlace", gun.parent.name);

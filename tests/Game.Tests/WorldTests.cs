@@ -53,8 +53,7 @@ namespace Game.Tests
 
 		void NoErrors()
 		{
-			foreach (var e in Engine.Errors.Distinct().Take(6)) output.WriteLine(e.Length > 900 ? e.Substring(0, 900) : e);
-			Assert.Empty(Engine.Errors);
+			Play.NoErrors(output);
 		}
 
 		[Fact]
