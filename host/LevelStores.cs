@@ -67,6 +67,39 @@ namespace Host
 			Add<License>(LicenseGO, l => { l.itemType = ItemType.Gun; l.itemIndex = 0; });
 		}
 
+		/// <summary>A tower's turret that turns to the nearest mob (kept level) and fires a raycast gun.</summary>
+		static GameObject Turret(GameObject tower, float damage)
+		{
+			var turret = Obj("Turret", tower, new Vector3(0f, 0.62f, 0f));
+			var gun = Obj("TowerGun", turret);
+			var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 1.2f));
+			Add<AmmoScript>(muzzle, a =>
+			{
+				a.ammoMainType = AmmoMainType.raycast;
+				a.attackParameters.damage = damage;
+				a.attackParameters.distance = 25f;
+			});
+			Add<WeaponScript>(gun, w =>
+			{
+				w.gunType = GunType.tower;
+				w.AmmoInitObject = muzzle.transform;
+				w.ammoMainType = AmmoMainType.raycast;
+				w.rate = 2f;
+				w.maxBulletsPerClip = w.bulletsInClip = 10;
+				w.overheat.maxheat = 100f;
+			});
+			Add<TowerAI>(turret, t =>
+			{
+				t.visionRadius = 20f;
+				t.turnSpeed = 10f;
+				t.weaponSlot = gun;
+				t.attackBumpAngle = 15f;
+				t.aimingType = t.mainAimingType = AimingType.nearest;
+				t.blockAxes = new boolVector3(true, false, false);
+			});
+			return turret;
+		}
+
 		/// <summary>A tower with a turret that turns to mobs (kept level) and fires a raycast gun.</summary>
 		static GameObject GunTower(string name, int cost, int storeCost, float weight, float damage)
 		{
@@ -75,35 +108,10 @@ namespace Host
 				go.tag = "Tower";
 				go.layer = TowerLayer;
 				go.AddComponent<SphereCollider>().radius = 1f;
-				var turret = Obj("Turret", go, new Vector3(0f, 0.62f, 0f));
-				var gun = Obj("TowerGun", turret);
-				var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 1.2f));
-				Add<AmmoScript>(muzzle, a =>
-				{
-					a.ammoMainType = AmmoMainType.raycast;
-					a.attackParameters.damage = damage;
-					a.attackParameters.distance = 25f;
-				});
-				Add<WeaponScript>(gun, w =>
-				{
-					w.gunType = GunType.tower;
-					w.AmmoInitObject = muzzle.transform;
-					w.ammoMainType = AmmoMainType.raycast;
-					w.rate = 2f;
-					w.autoOrNot = AutoOrNot.auto;
-					w.burstOrSingleShot = BurstOrSingleShot.singleshot;
-					w.maxBulletsPerClip = w.bulletsInClip = 10;
-					w.overheat.maxheat = 100f;
-				});
-				Add<TowerAI>(turret, t =>
-				{
-					t.visionRadius = 20f;
-					t.turnSpeed = 10f;
-					t.weaponSlot = gun;
-					t.attackBumpAngle = 15f;
-					t.aimingType = t.mainAimingType = AimingType.nearest;
-					t.blockAxes = new boolVector3(true, false, false);
-				});
+				var turret = Turret(go, damage);
+				var w = (WeaponScript)turret.transform.Find("TowerGun").GetComponent(typeof(WeaponScript));
+				w.autoOrNot = AutoOrNot.auto;
+				w.burstOrSingleShot = BurstOrSingleShot.singleshot;
 				// After each volley the tower picks its target anew.
 				Add<OneTargetOneShot>(turret);
 				Add<TowerScript>(go, t =>

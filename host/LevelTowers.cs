@@ -59,34 +59,8 @@ namespace Host
 			});
 			EyeTowerPrefab = TowerKind("EyeTower", 14, 20f, go =>
 			{
-				var turret = Obj("Turret", go, new Vector3(0f, 0.62f, 0f));
-				var gun = Obj("TowerGun", turret);
-				var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 1.2f));
+				var turret = Turret(go, 2f);
 				var sight = Obj("Sight", turret, new Vector3(0f, 0f, 10f));
-				Add<AmmoScript>(muzzle, a =>
-				{
-					a.ammoMainType = AmmoMainType.raycast;
-					a.attackParameters.damage = 2f;
-					a.attackParameters.distance = 25f;
-				});
-				Add<WeaponScript>(gun, w =>
-				{
-					w.gunType = GunType.tower;
-					w.AmmoInitObject = muzzle.transform;
-					w.ammoMainType = AmmoMainType.raycast;
-					w.rate = 2f;
-					w.maxBulletsPerClip = w.bulletsInClip = 10;
-					w.overheat.maxheat = 100f;
-				});
-				Add<TowerAI>(turret, t =>
-				{
-					t.visionRadius = 20f;
-					t.turnSpeed = 10f;
-					t.weaponSlot = gun;
-					t.attackBumpAngle = 15f;
-					t.aimingType = t.mainAimingType = AimingType.nearest;
-					t.blockAxes = new boolVector3(true, false, false);
-				});
 				Add<TowerTurnBaseToTarget>(Obj("Base", go), b => b.AiGO = turret);
 				var head = Obj("Head", go, new Vector3(0f, 1.5f, 0f));
 				Add<Lookingtower>(head, l => l.@object = sight.transform);

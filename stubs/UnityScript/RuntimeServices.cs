@@ -128,57 +128,24 @@ namespace Boo.Lang.Runtime
 		{
 			TypeCode code = PromotedCode(lhs, rhs);
 			CultureInfo inv = CultureInfo.InvariantCulture;
-			if (code == TypeCode.Double)
+			if (code == TypeCode.Double) return Arithmetic(operatorName, Convert.ToDouble(lhs, inv), Convert.ToDouble(rhs, inv));
+			if (code == TypeCode.Single) return Arithmetic(operatorName, Convert.ToSingle(lhs, inv), Convert.ToSingle(rhs, inv));
+			if (code == TypeCode.Int64) return Arithmetic(operatorName, Convert.ToInt64(lhs, inv), Convert.ToInt64(rhs, inv));
+			return Arithmetic(operatorName, Convert.ToInt32(lhs, inv), Convert.ToInt32(rhs, inv));
+		}
+
+		// One operator on two numbers of the promoted type.
+		static object Arithmetic<T>(string operatorName, T a, T b) where T : System.Numerics.INumber<T>
+		{
+			switch (operatorName)
 			{
-				double a = Convert.ToDouble(lhs, inv), b = Convert.ToDouble(rhs, inv);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-				return Compare(operatorName, a.CompareTo(b));
+				case "op_Addition": return a + b;
+				case "op_Subtraction": return a - b;
+				case "op_Multiply": return a * b;
+				case "op_Division": return a / b;
+				case "op_Modulus": return a % b;
 			}
-			if (code == TypeCode.Single)
-			{
-				float a = Convert.ToSingle(lhs, inv), b = Convert.ToSingle(rhs, inv);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-				return Compare(operatorName, a.CompareTo(b));
-			}
-			if (code == TypeCode.Int64)
-			{
-				long a = Convert.ToInt64(lhs, inv), b = Convert.ToInt64(rhs, inv);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-				return Compare(operatorName, a.CompareTo(b));
-			}
-			{
-				int a = Convert.ToInt32(lhs, inv), b = Convert.ToInt32(rhs, inv);
-				switch (operatorName)
-				{
-					case "op_Addition": return a + b;
-					case "op_Subtraction": return a - b;
-					case "op_Multiply": return a * b;
-					case "op_Division": return a / b;
-					case "op_Modulus": return a % b;
-				}
-				return Compare(operatorName, a.CompareTo(b));
-			}
+			return Compare(operatorName, a.CompareTo(b));
 		}
 
 		static object Compare(string operatorName, int order)
