@@ -20,14 +20,16 @@ namespace Game.Tests
 		/// <summary>The save folder the game uses outside the editor (~/GameSaves).</summary>
 		public static string SaveDir { get { return Path.Combine(Home, "GameSaves"); } }
 
-		/// <summary>A scratch copy of data/: the game writes its hall of fame (scData.k) beside its data.</summary>
-		static string data;
+		/// <summary>A scratch copy of data/: the game writes its hall of fame (scData.k) beside its data;
+		/// each test starts from the table the game ships.</summary>
+		static string data, shippedScores;
 
 		public static void Fresh(int scene = 0, Action<string> prepare = null)
 		{
 			if (data == null)
 			{
 				data = Home + "-data";
+				shippedScores = File.ReadAllText(Path.Combine(Engine.DataPath, "scData.k"));
 				foreach (var f in Directory.GetFiles(Engine.DataPath, "*", SearchOption.AllDirectories))
 				{
 					var to = Path.Combine(data, Path.GetRelativePath(Engine.DataPath, f));
@@ -36,7 +38,7 @@ namespace Game.Tests
 				}
 				Engine.DataPath = data;
 			}
-			File.Delete(Path.Combine(data, "scData.k"));
+			File.WriteAllText(Path.Combine(data, "scData.k"), shippedScores);
 			if (Directory.Exists(Home)) Directory.Delete(Home, true);
 			Directory.CreateDirectory(Home);
 			Environment.SetEnvironmentVariable("HOME", Home);

@@ -125,8 +125,6 @@ namespace Game.Tests
 		public void DeathInRushKeepsTheScoreAndTheNameTypedForNextTime()
 		{
 			Boot(0, dir => { Directory.CreateDirectory(Path.Combine(dir, "SD")); File.WriteAllLines(Path.Combine(dir, "SD", "InfoScene.k"), new[] { "S1", "opened" }); });
-			Play.Mouse("Technical/menuItems/mainmenu_Scores");
-			Play.Key(KeyCode.Escape);
 			Play.Mouse("Technical/menuItems/rush");
 			Until(() => Application.loadedLevel == 2);
 			Play.Frames(5);
