@@ -156,7 +156,8 @@ namespace UnityEngine
 					more = false;
 					foreach (MonoBehaviour b in LiveBehaviours())
 					{
-						if (b.started || !Runs(b)) continue;
+						// An object destroyed before its Start (in its Awake) gets no Start.
+						if (b.started || !Runs(b) || DestroyPending(b)) continue;
 						b.started = more = true;
 						CallLifecycle(b, "Start");
 					}
@@ -473,6 +474,19 @@ namespace UnityEngine
 		{
 			if (!obj) return;
 			destroys.Add(new PendingDestroy { obj = obj, due = Time.now + Math.Max(0f, t) });
+		}
+
+		// Whether a Destroy due by now waits for the component, its object or one of the object's parents.
+		static bool DestroyPending(Component c)
+		{
+			foreach (PendingDestroy d in destroys)
+			{
+				if (d.due > Time.now + Epsilon) continue;
+				if (ReferenceEquals(d.obj, c)) return true;
+				for (Transform t = c.owner.transformComponent; t != null; t = t.parentTransform)
+					if (ReferenceEquals(d.obj, t.owner)) return true;
+			}
+			return false;
 		}
 
 		static void RunDestroys()

@@ -310,12 +310,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0.9f, 0.05f, 0), label.transform.position);
 			var cam = GameObject.Find("Technical/Main Camera").transform;
 			Vector3 start = cam.position;
-			Input.SetMousePosition(new Vector3(500, 300, 0));
-			for (int i = 0; i < 5; i++)
-			{
-				Input.SetAxis("Mouse X", 1);
-				Play.Frames(1);
-			}
+			for (int i = 0; i < 5; i++) Host.Program.Command("point " + (500 + 10 * i) + " 300");
 			Vector3 swayed = cam.position;
 			Assert.NotEqual(start, swayed);
 			Play.Frames(5);
