@@ -27,9 +27,9 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 
 		// One control drawn in an OnGUI pass: its kind ("Label", "Box", "Button", "Toggle",
-		// "TextField", "Slider", "Texture", "Group", "ScrollView", "Window"), its text (a
-		// GUIContent's text, "" for an image, the field's text for a TextField), its place on
-		// the screen (group offsets applied), and its tooltip.
+		// "Toolbar" (one a choice), "TextField", "Slider", "Texture", "Group", "ScrollView",
+		// "Window"), its text (a GUIContent's text, "" for an image, the field's text for a
+		// TextField), its place on the screen (group offsets applied), and its tooltip.
 		public class Record
 		{
 			public string kind;
@@ -37,7 +37,8 @@ namespace UnityEngine
 			public Rect rect;
 			public string tooltip;
 			public Texture image;
-			// A toggle's state (1 or 0), a slider's value.
+			// A toggle's state or whether a toolbar's choice is the chosen one (1 or 0), a
+			// slider's value.
 			public float value;
 			// GUI.enabled when it was drawn: a disabled button cannot be clicked.
 			public bool enabled;
@@ -48,7 +49,7 @@ namespace UnityEngine
 				string s = kind + " \"" + text + "\"";
 				if (!string.IsNullOrEmpty(tooltip)) s += " tooltip \"" + tooltip + "\"";
 				if (image != null) s += " image " + image.name;
-				if (kind == "Toggle" || kind == "Slider") s += " value " + value.ToString(CultureInfo.InvariantCulture);
+				if (kind == "Toggle" || kind == "Toolbar" || kind == "Slider") s += " value " + value.ToString(CultureInfo.InvariantCulture);
 				if (!enabled) s += " (disabled)";
 				return s;
 			}
@@ -96,8 +97,8 @@ namespace UnityEngine
 
 		// ---- The host's side. ----
 
-		// The next Button/Toggle whose text or tooltip is this answers as clicked (once), if
-		// it is drawn while GUI.enabled in the coming pass.
+		// The next Button/Toggle/Toolbar choice whose text or tooltip is this answers as
+		// clicked (once), if it is drawn while GUI.enabled in the coming pass.
 		public static void Click(string text)
 		{
 			s_PendingClick = text;
@@ -267,6 +268,22 @@ namespace UnityEngine
 			}
 			r.value = value ? 1f : 0f;
 			return value;
+		}
+
+		// A row of buttons, one a text, side by side in position; returns the index of the one
+		// clicked, else selected.
+		public static int Toolbar(Rect position, int selected, string[] texts, GUIStyle style)
+		{
+			int chosen = selected;
+			float w = position.width / Math.Max(1, texts.Length);
+			for (int i = 0; i < texts.Length; i++)
+			{
+				Record r = Add("Toolbar", new Rect(position.x + w * i, position.y, w, position.height), new GUIContent(texts[i]));
+				if (TakeClick(r)) chosen = i;
+				r.value = i == selected ? 1f : 0f;
+			}
+			if (chosen != selected) changed = true;
+			return chosen;
 		}
 
 		// Takes this frame's typed characters: "\b" deletes the last one, line breaks are
