@@ -406,6 +406,13 @@ public class MainMenuPlay : MonoBehaviour
 				GUI.DrawTexture(new Rect(menuWidth / 2 - menuWidth / 1.3f / 2, menuHeight / 7, menuWidth / 1.3f, menuWidth / 2), closedSceneImg, ScaleMode.StretchToFill, true);
 			GUI.DrawTexture(bgLoadLvlRect, levelImageBG);
 			GUI.enabled = s.MoreThanOneGameType(selectedLevelIndex) && !showLoadWindow;
+			// Below the level's image, its supported modes by their localized names; the one clicked
+			// becomes selectedTypeIndex, the mode the Play button loads.
+			ClassGPTypesInfo types = Levels[(int)selectedLevelIndex].SupportGPType;
+			System.Collections.Generic.List<int> modes = new System.Collections.Generic.List<int>();
+			for (int t = 0; t < types.type.Length; t++)
+				if (types.supporting[t]) modes.Add(t);
+			selectedTypeIndex = modes[GUI.Toolbar(new Rect(newLoadLvlRect.x, newLoadLvlRect.yMax, newLoadLvlRect.width, menuWidth / 12), modes.IndexOf(selectedTypeIndex), modes.ConvertAll(t => types.nameLocalized[t]).ToArray(), buttonStyle)];
 			float loadThumbYStart = menuWidth / 2 + menuWidth / 2.853988f;
 			GUI.enabled = !showLoadWindow;
 			float buttonNY = loadThumbYStart + (menuHeight - loadThumbYStart) * 0.5f;

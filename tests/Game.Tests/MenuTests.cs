@@ -130,6 +130,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OpenedModesAreChosenInThePlayWindowAndSurvivalKeepsItsScore()
+		{
+			Play.Fresh(0, dir => Write(dir, "InfoScene.k", "S1", "opened"));
+			Play.Frames(2);
+			Play.Mouse(Items + "mainmenu_play");
+			Assert.Equal(new[] { "Main", "Survival", "Rush" }, GUI.Drawn.Where(r => r.kind == "Toolbar").Select(r => r.text));
+			Play.Click("Survival");
+			Play.Click("Play");
+			ViaSplash(1);
+			Assert.Equal(GPType.Survival, Gptc.GameplayType);
+			Play.Frames(5);
+			Play.Ps.AddScore(77);
+			Play.Ps.ApplyDamage(1000f);
+			for (int i = 0; i < 1500 && !Play.Shows("Main menu"); i++) Play.Frames(1);
+			Play.Click("Main menu");
+			UntilLevel(0);
+			var scores = File.ReadAllLines(Path.Combine(Engine.DataPath, "scData.k")).ToList();
+			Assert.Equal("77", scores[scores.IndexOf("#Survival") + 2]);
+		}
+
+		[Fact]
 		public void RushLoadsTheLastLevelInRushMode()
 		{
 			Play.Fresh();
