@@ -93,8 +93,10 @@ namespace Host
 				h.localization = loc;
 				h.BGImage = Tex("helpMenuBG", 400, 300);
 				h.listFeedBackImage = Tex("tab");
-				h.topButtonsIndicesInLang = new[] { 14, 15, 16 };
-				h.controlHelpBlocks = new[] { new HelpBlock { indexInLang = 17 } };
+				h.topButtonsIndicesInLang = new[] { 61, 62, 63 };
+				h.controlHelpBlocks = new[] { new HelpBlock { indexInLang = 64 } };
+				h.towersHelpBlocks = new[] { new HelpBlock { indexInLang = 65 } };
+				h.perksHelpBlocks = new[] { new HelpBlock { indexInLang = 66 } };
 				h.closeWindowSound = Clip("close");
 			}));
 			var gpg = (GamePauseGUI)PauseGuiPrefab.GetComponent(typeof(GamePauseGUI));

@@ -104,7 +104,7 @@ namespace Host
 				c.scrollingSpeed = 30;
 				c.spaceBWRoles = 40;
 				c.spaceBWPeople = 20;
-				c.roles = new[] { new Role { roleNameIndexInLang = 2, peopleIndicesInLang = new[] { 3, 4 } } };
+				c.roles = new[] { new Role { roleNameIndexInLang = 2, peopleIndicesInLang = new[] { 4, 5 } } };
 			});
 
 			Add<MainMenuRush>(Item3D("rush", items, new Vector3(0, -3, 0)), r => r.localization = loc);
@@ -129,8 +129,8 @@ namespace Host
 			Add<SetTextMesh>(Obj("SetTextMesh", technical), t =>
 			{
 				t.localization = loc;
-				t.textMeshes = new[] { Label(play, 11), Label("mainmenu_Settings", 14), Label("mainmenu_Scores", 10),
-					Label("credits", 15), Label("rush", 8), Label("load", 40), Label("quit", 16) };
+				t.textMeshes = new[] { Label(play, 11), Label("mainmenu_Settings", 33), Label("mainmenu_Scores", 10),
+					Label("credits", 34), Label("rush", 8), Label("load", 40), Label("quit", 35) };
 			});
 			BuyGame = Prefab("BuyGameMenu", go => Add<BuyGameMenu>(go, b =>
 			{

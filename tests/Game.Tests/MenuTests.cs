@@ -258,18 +258,18 @@ namespace Game.Tests
 			Play.Fresh();
 			Play.Frames(2);
 			Play.Mouse(Items + "credits");
-			Assert.True(Play.Shows("Text 2") && Play.Shows("Text 4"));
+			Assert.True(Play.Shows("Made by") && Play.Shows("The game's programmers"));
 			var credits = Get<MainMenuCredits>(Items + "credits");
 			float y = credits.scrollingY;
 			Play.Frames(5);
 			Assert.True(credits.scrollingY < y);
 			Play.Key(KeyCode.Escape);
-			Assert.False(Play.Shows("Text 2"));
+			Assert.False(Play.Shows("Made by"));
 
 			Gptc.showCredits = true;
 			Application.LoadLevel(0);
 			Play.Frames(3);
-			Assert.True(Play.Shows("Text 2"));
+			Assert.True(Play.Shows("Made by"));
 			Play.Key(KeyCode.Escape);
 			Assert.False(Gptc.showCredits);
 			Assert.Empty(Engine.Errors);
@@ -292,7 +292,7 @@ namespace Game.Tests
 				Get<mainMenu>(Items + "quit").objectOnQuit = Host.MenuScene.BuyGame;
 				Play.Mouse(Items + "quit");
 				Assert.False(Engine.QuitRequested);
-				Assert.True(Play.Shows("Text 3"));
+				Assert.True(Play.Shows("The full game has every level"));
 				Play.Click(button);
 				Assert.Equal(button == "OK" ? "http://localhost/buy" : null, Engine.LastOpenedURL);
 				Assert.True(Engine.QuitRequested);

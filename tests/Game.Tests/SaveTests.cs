@@ -45,7 +45,7 @@ namespace Game.Tests
 			Play.Click("Back");
 			Assert.Null(GameObject.Find("MainMenuLoad(Clone)"));
 			Play.Mouse("Technical/Main Camera/PauseMenu/help");
-			Assert.True(Play.Shows("Text 17"));
+			Assert.True(Play.Shows("Move with W, A, S, D"));
 			Play.Click("close");
 			Assert.Null(GameObject.Find("HelpMenu(Clone)"));
 			Play.Mouse("Technical/Main Camera/PauseMenu/settings");
@@ -84,15 +84,15 @@ namespace Game.Tests
 			msc.StartCoroutine(msc.ShowHelp(104));
 			msc.StartCoroutine(msc.ShowHelp(105));
 			Play.Frames(100);
-			Assert.True(Play.Shows("Text 104") && !Play.Shows("Text 105"));
+			Assert.True(Play.Shows("Click the ground to place the tower") && !Play.Shows("Time to build"));
 			Play.Frames(300);
-			Assert.True(Play.Shows("Text 104"));
+			Assert.True(Play.Shows("Click the ground to place the tower"));
 			Play.Key(KeyCode.Return, 40);
-			Assert.True(Play.Shows("Text 105") && !Play.Shows("Text 104"));
+			Assert.True(Play.Shows("Time to build") && !Play.Shows("Click the ground to place the tower"));
 			Play.Key(KeyCode.Return, 40);
 			msc.StartCoroutine(msc.ShowHelp(104));
 			Play.Frames(100);
-			Assert.False(Play.Shows("Text 10"));
+			Assert.False(Play.Shows("Click the ground to place the tower"));
 
 			// A help message shows while the player stands in its trigger.
 			Host.LevelScene.Player.transform.position = Host.LevelScene.HelpTrigger.transform.position;
@@ -117,15 +117,15 @@ namespace Game.Tests
 			NewUser();
 			Play.Frames(100);
 			Assert.NotNull(GameObject.Find("CurrentObjective"));
-			Assert.True(Play.Shows("Text 150"));
+			Assert.True(Play.Shows("Objective: kill all the enemies"));
 			ClearFirstWave();
 			Assert.Null(GameObject.Find("CurrentObjective"));
-			Assert.False(Play.Shows("Text 150"));
+			Assert.False(Play.Shows("Objective: kill all the enemies"));
 			// The second wave's new-mob note opens the HUD's message on OK.
 			Play.Click("OK", 20);
-			Assert.True(Play.Shows("Text 151"));
+			Assert.True(Play.Shows("A new enemy joins this wave"));
 			Play.Frames(300);
-			Assert.False(Play.Shows("Text 151"));
+			Assert.False(Play.Shows("A new enemy joins this wave"));
 			NoErrors();
 		}
 
