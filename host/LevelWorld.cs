@@ -232,6 +232,8 @@ namespace Host
 		{
 			Boss = (GameObject)Object.Instantiate(MobPrefab, new Vector3(0f, -5.66f, 80f), Quaternion.identity);
 			Boss.name = "Boss";
+			// A death with rest time lasts past its frame, so BigBossDeath sees it (the clown's 0 removes it at once).
+			((LifeControl)Boss.GetComponent(typeof(LifeControl))).restTime = 2f;
 			var end = Prefab("TheEnd", go => Add<EndSceneTrigger>(go, e => { e.showDelay = 0.5f; e.showTextTime = 1f; }));
 			Add<BigBossDeath>(Obj("BossDeath", Boss), b => b.endGO = end);
 		}

@@ -96,7 +96,7 @@ namespace Game.Tests
 		public void TheBossDeathEndsTheGameOpensTheModesAndTheMenuShowsCredits()
 		{
 			Boot(2);
-			LevelScene.Boss.SendMessage("ApplyDamage", float.PositiveInfinity);
+			Type("armageddon");
 			Until(() => Play.Shows(Loc(368)));
 			Until(() => Application.loadedLevel == 0);
 			Play.Frames(5);
