@@ -28,6 +28,8 @@ namespace Host
 			Cheats();
 			if (index == 1)
 			{
+				// Level 1 ends (by its exit or the home portal) with the story.
+				((StateScr)StatePrefabs[StatePrefabs.Length - 1].GetComponent(typeof(StateScr))).plotIndex = 0;
 				LevelExits();
 				Destructibles();
 				Traps();

@@ -56,6 +56,14 @@ namespace Game.Tests
 			Play.NoErrors(output);
 		}
 
+		// Kills the first wave as it comes, waits out the build pause's start and presses E: the last wave.
+		static void ToLastWave()
+		{
+			Until(() => { foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", float.PositiveInfinity); return Play.Shows(Loc(136)); });
+			Play.Frames(60);
+			Play.Key(KeyCode.E, 10);
+		}
+
 		[Fact]
 		public void TheOpenedExitSavesForTheNextLevelAndLoadsItWithItsMusic()
 		{
@@ -78,10 +86,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHomeLiftCarriesThePlayerAwayToTheStoryAndEscSkipsIt()
+		public void TheHomeLiftCarriesThePlayerAwayInTheLastWaveToTheStoryAndEscSkipsIt()
 		{
 			Boot(1);
-			((StateScr)Reg.currentState.GetComponent(typeof(StateScr))).plotIndex = 0;
+			ToLastWave();
 			Walk(20f, 0f, 10);
 			Walk(40f, 0f);
 			Assert.True(File.Exists(SD("NextScene.k")));
@@ -178,9 +186,7 @@ namespace Game.Tests
 			Assert.Contains(first, LevelScene.CalmMusic);
 			Until(() => source.clip != first && source.isPlaying, 400);
 			Assert.Contains(source.clip, LevelScene.CalmMusic);
-			Until(() => { foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", float.PositiveInfinity); return Play.Shows(Loc(136)); });
-			Play.Frames(60);
-			Play.Key(KeyCode.E, 10);
+			ToLastWave();
 			Until(() => LevelScene.BattleMusic.Contains(source.clip) && source.isPlaying, 300);
 			NoErrors();
 		}
