@@ -6,7 +6,7 @@ namespace Host
 	/// <summary>
 	/// The level's parts for saving, the pause menu, help and objectives: the rifle in its weapon
 	/// list and the BigStore lists' names (what a save names), the pause menu's other items and the
-	/// windows they open, the event helps' texts and keys, a help-message trigger, the F2 help
+	/// windows they open, the event helps' texts, keys and tests, a help-message trigger, the F2 help
 	/// screen, the first wave's current objective and the second wave's new-mob note.
 	/// </summary>
 	public static partial class LevelScene
@@ -148,6 +148,15 @@ namespace Host
 				help.buttonToExit = new[] { KeyCode.Return };
 				help.showTime = 3f;
 			}
+			// Help 105 (the store opens) points down at the store and closes once a tower is taken or the
+			// store hides (exit test 5); help 104 (a tower taken) shows while it is placed (show test 0)
+			// and closes once one stands (exit test 7).
+			Msc.downArrowTex = Tex("downArrow");
+			var store = ClosedByTest(5, 5);
+			store.arrow = true;
+			store.additionalArrowPosInd = 3;
+			store.arrowDirection = ArrowDirection.Down;
+			ClosedByTest(4, 7).additionalShowScriptName = "HelpConditions";
 			var helpGUI = (HelpGUI)Gui.transform.Find("HelpMessageBlock").GetComponent(typeof(HelpGUI));
 			helpGUI.BGAdditionalTexture = Obj("BGImage", helpGUI.helpBGBlock);
 			helpGUI.BGAdditionalTexture.AddComponent<GUITexture>();
@@ -168,6 +177,16 @@ namespace Host
 				h.textureRect = new Rect(10f, 10f, 80f, 0f);
 				h.helpScreenMode = true;
 			}));
+		}
+
+		/// <summary>Event help k with a HelpConditions beside it, whose exit test closes it.</summary>
+		static Help ClosedByTest(int k, int exit)
+		{
+			Add<HelpConditions>(EventHelps[k]);
+			var help = ((HelpScript)EventHelps[k].GetComponent(typeof(HelpScript))).helps[0];
+			help.additionalExitScriptName = "HelpConditions";
+			help.additionalExitScriptIndex = exit;
+			return help;
 		}
 
 		/// <summary>The first wave shows its objective; the second clears it and announces a new mob.</summary>

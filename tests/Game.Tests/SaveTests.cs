@@ -76,22 +76,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpsShowOnceAndWaitForTheirKey()
+		public void HelpsShowOnceUntilTheirKeyOrTestWithTheStoresArrow()
 		{
 			NewUser();
-			var msc = Host.LevelScene.Msc;
-			Play.Frames(50);
-			msc.StartCoroutine(msc.ShowHelp(104));
-			msc.StartCoroutine(msc.ShowHelp(105));
-			Play.Frames(100);
-			Assert.True(Play.Shows("Text 104") && !Play.Shows("Text 105"));
+			// The build pause's store help points at the store and stays until its key; the tower's
+			// help shows once a tower is taken and stays until it stands; neither shows again.
+			for (int i = 0; i < 600 && !Play.Shows("Text 105"); i++)
+			{
+				foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", 100f);
+				Play.Frames(1);
+			}
+			Assert.Contains(GUI.Drawn, r => r.image == Host.LevelScene.Msc.downArrowTex);
+			Play.Frames(300);
+			Assert.True(Play.Shows("Text 105"));
+			Play.Key(KeyCode.Return, 40);
+			Assert.False(Play.Shows("Text 105"));
+			Play.Click("10", 100);
+			Assert.True(Play.Shows("Text 104"));
 			Play.Frames(300);
 			Assert.True(Play.Shows("Text 104"));
-			Play.Key(KeyCode.Return, 40);
-			Assert.True(Play.Shows("Text 105") && !Play.Shows("Text 104"));
-			Play.Key(KeyCode.Return, 40);
-			msc.StartCoroutine(msc.ShowHelp(104));
-			Play.Frames(100);
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(5f, -6.6f, 5f)));
+			Play.Key(KeyCode.Mouse0, 40);
+			Assert.False(Play.Shows("Text 104"));
+			Play.Click("10", 100);
 			Assert.False(Play.Shows("Text 10"));
 
 			// A help message shows while the player stands in its trigger.
