@@ -105,6 +105,10 @@ namespace Host
 				m.menuWidthInd = new Vector2(0.6f, 0.4f);
 				m.closeWindowSound = Clip("close");
 			}));
+			// The head hands its colours to each item, resume too.
+			var head = (GamePauseHead)pause.GetComponent(typeof(GamePauseHead));
+			head.hoverColor = MenuScene.Hover;
+			head.idleColor = MenuScene.Idle;
 			PauseItem(pause, "load", 1, e => { e.isLoad = true; e.loadMenu = loadMenu; });
 			PauseItem(pause, "help", 2, e => { e.isHelpMenu = true; e.helpMenu = helpMenu; });
 			PauseItem(pause, "reload", 3, e => e.isReloadLevel = true);

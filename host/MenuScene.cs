@@ -12,6 +12,9 @@ namespace Host
 		/// <summary>The buy prompt a demo build sets as the quit item's objectOnQuit (none here).</summary>
 		public static GameObject BuyGame;
 
+		/// <summary>A 3D item's colour while pointed at and otherwise (the level's pause menu has them too).</summary>
+		public static readonly Color Hover = new Color(1f, 0.8f, 0.2f, 1f), Idle = new Color(1f, 1f, 1f, 1f);
+
 		static TextMeshSettings Label(string item, int index)
 		{
 			return Label(GameObject.Find("Technical/menuItems/" + item), index);
@@ -57,6 +60,8 @@ namespace Host
 			var mmPlay = Add<MainMenuPlay>(play, p =>
 			{
 				p.localization = loc;
+				p.hoverColor = Hover;
+				p.unHoverColor = Idle;
 				p.GPTypeController = Launcher.GPTC;
 				p.mscGO = msc;
 				p.lightWithShadow = sun;
@@ -72,11 +77,13 @@ namespace Host
 			});
 
 			var cont = Item3D("mainmenu_continue", items, new Vector3(0, 1, 0), "");
-			Add<MainMenuPlayContinue>(cont, c => { c.localization = loc; c.loadingSceneInd = 1; });
+			Add<MainMenuPlayContinue>(cont, c => { c.localization = loc; c.loadingSceneInd = 1; c.hoverColor = Hover; c.unHoverColor = Idle; });
 			Obj("mainmenu_continue_false", cont).AddComponent<TextMesh>();
 
 			Add<MainMenuSettings>(Item3D("mainmenu_Settings", items, new Vector3(0, 0, 0)), s =>
 			{
+				s.hoverColor = Hover;
+				s.unHoverColor = Idle;
 				s.settingsGO = Prefab("SettingsMenu", go => Add<SettingsMenu>(go, m =>
 				{
 					m.localization = loc;
@@ -91,6 +98,8 @@ namespace Host
 			Add<MainMenuScores>(Item3D("mainmenu_Scores", items, new Vector3(0, -1, 0)), s =>
 			{
 				s.localization = loc;
+				s.hoverColor = Hover;
+				s.unHoverColor = Idle;
 				s.BGImage = Tex("scoresBG");
 				s.menuDimentionsCoeffs = new Vector2(0.5f, 0.6f);
 				s.achievementList = new[] { Scores(GPType.Main, s.maxNumRecords), Scores(GPType.Survival, s.maxNumRecords), Scores(GPType.Rush, s.maxNumRecords) };
@@ -99,6 +108,8 @@ namespace Host
 			Add<MainMenuCredits>(Item3D("credits", items, new Vector3(0, -2, 0)), c =>
 			{
 				c.gptc = Launcher.GPTC;
+				c.hoverColor = Hover;
+				c.unHoverColor = Idle;
 				c.localization = loc;
 				c.BGImage = Tex("creditsBG", 400, 300);
 				c.scrollingSpeed = 30;
@@ -107,12 +118,14 @@ namespace Host
 				c.roles = new[] { new Role { roleNameIndexInLang = 2, peopleIndicesInLang = new[] { 3, 4 } } };
 			});
 
-			Add<MainMenuRush>(Item3D("rush", items, new Vector3(0, -3, 0)), r => r.localization = loc);
+			Add<MainMenuRush>(Item3D("rush", items, new Vector3(0, -3, 0)), r => { r.localization = loc; r.hoverColor = Hover; r.unHoverColor = Idle; });
 
 			// The load window is opened by a pause-menu item, as in the levels.
 			Add<GamePauseElements>(Item3D("load", items, new Vector3(0, -4, 0)), e =>
 			{
 				e.isLoad = true;
+				e.hoverColor = Hover;
+				e.idleColor = Idle;
 				e.loadMenu = Prefab("MainMenuLoad", go => Add<MainMenuLoad>(go, m =>
 				{
 					m.localization = loc;
@@ -124,7 +137,7 @@ namespace Host
 				}));
 			});
 
-			Add<mainMenu>(Item3D("quit", items, new Vector3(0, -5, 0)), q => q.isQuitBtn = true);
+			Add<mainMenu>(Item3D("quit", items, new Vector3(0, -5, 0)), q => { q.isQuitBtn = true; q.hoverColor = Hover; q.unHoverColor = Idle; });
 			// The items' 3D labels, in the chosen language and the settings' text style.
 			Add<SetTextMesh>(Obj("SetTextMesh", technical), t =>
 			{

@@ -76,6 +76,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MenuAndPauseItemsLightUpWhilePointedAt()
+		{
+			Play.Fresh();
+			Play.Frames(3);
+			LightUp("Technical/menuItems");
+			Play.Mouse("Technical/menuItems/mainmenu_continue");
+			Play.Click("Normal");
+			for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) Play.Frames(1);
+			Play.Key(KeyCode.Escape);
+			LightUp("Technical/Main Camera/PauseMenu");
+			NoErrors();
+		}
+
+		// Each shown item there (the play item is bare until a level is reached) takes the hover
+		// colour while pointed at, and its idle colour again after.
+		static void LightUp(string menu)
+		{
+			foreach (Transform item in GameObject.Find(menu).transform)
+			{
+				if (!item.gameObject.activeSelf || !item.renderer) continue;
+				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
+				Play.Mouse(menu + "/" + item.name, "OnMouseEnter");
+				Assert.Equal(Host.MenuScene.Hover, item.renderer.material.color);
+				Play.Mouse(menu + "/" + item.name, "OnMouseExit");
+				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
+			}
+		}
+
+		[Fact]
 		public void HelpsShowOnceUntilTheirKeyOrTestWithTheStoresArrow()
 		{
 			NewUser();
