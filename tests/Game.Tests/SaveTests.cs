@@ -76,22 +76,58 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpsShowOnceAndWaitForTheirKey()
+		public void MenuAndPauseItemsLightUpWhilePointedAt()
+		{
+			Play.Fresh();
+			Play.Frames(3);
+			LightUp("Technical/menuItems");
+			Play.Mouse("Technical/menuItems/mainmenu_continue");
+			Play.Click("Normal");
+			for (int i = 0; i < 300 && Application.loadedLevel != 1; i++) Play.Frames(1);
+			Play.Key(KeyCode.Escape);
+			LightUp("Technical/Main Camera/PauseMenu");
+			NoErrors();
+		}
+
+		// Each shown item there (the play item is bare until a level is reached) takes the hover
+		// colour while pointed at, and its idle colour again after.
+		static void LightUp(string menu)
+		{
+			foreach (Transform item in GameObject.Find(menu).transform)
+			{
+				if (!item.gameObject.activeSelf || !item.renderer) continue;
+				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
+				Play.Mouse(menu + "/" + item.name, "OnMouseEnter");
+				Assert.Equal(Host.MenuScene.Hover, item.renderer.material.color);
+				Play.Mouse(menu + "/" + item.name, "OnMouseExit");
+				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
+			}
+		}
+
+		[Fact]
+		public void HelpsShowOnceUntilTheirKeyOrTestWithTheStoresArrow()
 		{
 			NewUser();
-			var msc = Host.LevelScene.Msc;
-			Play.Frames(50);
-			msc.StartCoroutine(msc.ShowHelp(104));
-			msc.StartCoroutine(msc.ShowHelp(105));
-			Play.Frames(100);
-			Assert.True(Play.Shows("Click the ground to place the tower") && !Play.Shows("Time to build"));
+			// The build pause's store help points at the store and stays until its key; the tower's
+			// help shows once a tower is taken and stays until it stands; neither shows again.
+			for (int i = 0; i < 600 && !Play.Shows("Time to build"); i++)
+			{
+				foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", 100f);
+				Play.Frames(1);
+			}
+			Assert.Contains(GUI.Drawn, r => r.image == Host.LevelScene.Msc.downArrowTex);
+			Play.Frames(300);
+			Assert.True(Play.Shows("Time to build"));
+			Play.Key(KeyCode.Return, 40);
+			Assert.False(Play.Shows("Time to build"));
+			Play.Click("10", 100);
+			Assert.True(Play.Shows("Click the ground to place the tower"));
 			Play.Frames(300);
 			Assert.True(Play.Shows("Click the ground to place the tower"));
-			Play.Key(KeyCode.Return, 40);
-			Assert.True(Play.Shows("Time to build") && !Play.Shows("Click the ground to place the tower"));
-			Play.Key(KeyCode.Return, 40);
-			msc.StartCoroutine(msc.ShowHelp(104));
-			Play.Frames(100);
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(5f, -6.6f, 5f)));
+			Play.Key(KeyCode.Mouse0, 40);
+			Assert.False(Play.Shows("Click the ground to place the tower"));
+			Play.Click("10", 100);
 			Assert.False(Play.Shows("Click the ground to place the tower"));
 
 			// A help message shows while the player stands in its trigger.
