@@ -72,7 +72,7 @@ namespace Host
 				Obj("blackBG", go).AddComponent<GUITexture>();
 				Add<PlotTool>(go, p =>
 				{
-					p.images = new[] { new ImageWithSubtitles { image = Tex("plot1", 800, 600), indexInLang = 368 } };
+					p.images = new[] { new ImageWithSubtitles { image = Tex("plot1", 800, 600), indexInLang = 369 } };
 					Fill(p.images[0], 0);
 					p.textRect = new Rect(10, 70, 80, 20);
 					p.imgRect = new Rect(10, 10, 80, 50);
