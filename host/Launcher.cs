@@ -29,9 +29,16 @@ namespace Host
 			MainSettingsController.saveFolderName = string.Empty;
 			GPTC = SceneKit.Prefab("GPTypeController", go => SceneKit.Add<GPTypeController>(go, g =>
 			{
-				g.difficulitySettings = new[] { new DifficulitySettings(), new DifficulitySettings(), new DifficulitySettings() };
+				// The asset keeps Normal until the menu sets a difficulty (a level started directly plays it).
+				g.difficulity = Difficulity.Normal;
+				// Easy: slower mobs, a sturdier, faster, harder-hitting player, sturdier towers; Hard the other way.
 				// The mobs' top speed is an inspector value (no default): here the mob's own speed passes.
-				foreach (var d in g.difficulitySettings) { SceneKit.Fill(d, 0); d.mobMaxSpeedCoef = 10f; }
+				g.difficulitySettings = new[]
+				{
+					new DifficulitySettings { difficulity = Difficulity.Easy, mobSpeedCoeff = 0.75f, mobMaxSpeedCoef = 10f, playerHPCoeff = 1.5f, playerSpeedCoeff = 1.2f, playerDamageCoeff = 1.5f, towersHPCoeff = 1.5f },
+					new DifficulitySettings { difficulity = Difficulity.Normal, mobMaxSpeedCoef = 10f, towersHPCoeff = 1f },
+					new DifficulitySettings { difficulity = Difficulity.Hard, mobSpeedCoeff = 1.25f, mobMaxSpeedCoef = 10f, playerHPCoeff = 0.75f, playerSpeedCoeff = 0.9f, playerDamageCoeff = 0.75f, towersHPCoeff = 0.75f },
+				};
 			}));
 			Loc = SceneKit.Prefab("Localization", go => SceneKit.Add<Localization>(go));
 			Engine.SceneLoader = Load;

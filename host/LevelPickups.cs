@@ -40,16 +40,11 @@ namespace Host
 					w.maxBulletsPerClip = w.bulletsInClip = 8;
 					w.reloadTime = 1f;
 					w.icon = Tex("shotgunIcon");
+					w.overheat.maxheat = 100f;
 				});
 				Add<Pickable>(go);
 			});
-			// The drop table weighs ammo by gun slot; the shotgun is slot 2.
-			((InstColtroller)GameStatesPrefab.GetComponent(typeof(InstColtroller))).masterAmmoInstProb = new float[] { 0f, 1f, 1f };
-			AmmoPickup = Drop("RifleAmmo", go =>
-			{
-				Add<AmmoBonusScr>(go, a => { a.type = 1; a.AmmoValue = 50; a.pickSound = Clip("pick"); });
-				go.rigidbody.isKinematic = true;
-			});
+			AmmoPickup = AmmoDrop("RifleAmmo", 1, 50);
 			Msc.weaponList[1].ammoGO = AmmoPickup;
 			MedKitPickup = Drop("MedKit", go => Add<MedKit>(go, m => { m.HealValue = 30; m.pickSound = Clip("pick"); }));
 			SecondLifePickup = Drop("SecondLife", go => Add<MedKitSecondLife>(go));
@@ -59,6 +54,7 @@ namespace Host
 				Add<BonusBahaviourLifetime>(go, l => l.lifeTime = 60f);
 				var crystal = Obj("Crystal", go);
 				Model(crystal);
+				Pulled(crystal);
 				crystal.AddComponent<BoxCollider>().isTrigger = true;
 				var sparkle = Obj("Sparkle", crystal);
 				sparkle.AddComponent<ParticleEmitter>();
@@ -91,16 +87,8 @@ namespace Host
 			TimeBonus = Drop("TimeBonus", go => Add<BonusTimeDilation>(go, b => { b.activateTrigger = true; b.activityTime = 5f; b.feedbackParticlesGO = Effect; }));
 			InvertBonus = Drop("InvertBonus", go => Add<BonusMoveInvertAdd>(go, b => b.activityTime = 4f));
 			TowerModeBonus = Drop("TowerModeBonus", go => Add<BonusTowerMode>(go, b => { b.OnTime = b.CareModeAll = true; b.OnTimeActivityTime = 5f; }), true);
-			SlowBonus = Drop("SlowBonus", go => Add<BonusSlowNearMob>(go, b =>
-			{
-				b.OnTimeActivityTime = 5f;
-				b.effectRadius = 6f;
-				b.slowmobbingPrefab = Prefab("SlowArea", g =>
-				{
-					g.AddComponent<SphereCollider>().isTrigger = true;
-					Add<md>(g, m => m.TimeToTurnNormal = 4f);
-				});
-			}));
+			// Its slowing field (slowmobbingPrefab) is the slower, LevelCombat.
+			SlowBonus = Drop("SlowBonus", go => Add<BonusSlowNearMob>(go, b => { b.OnTimeActivityTime = 5f; b.effectRadius = 6f; }));
 			StatsBonus = Drop("StatsBonus", go => Add<BonusStats>(go, b =>
 			{
 				b.MeeleActivation = true;
@@ -108,33 +96,55 @@ namespace Host
 				b.ATK_SPD = 0.5f;
 				b.ATK_SPD_DURATION = 3f;
 			}));
-			// A bad box drifts to the player and inverts its movement.
+			// A bad box drifts to the player and inverts its movement. It stays off the pull's layer:
+			// once taken it drops its body, which the pull would still look for.
 			BadBox = Drop("BadBox", go =>
 			{
+				go.layer = 0;
 				Model(Obj("korobka_bad", go));
 				Add<GoodBadBonusScript>(go, g => g.effect = Effect);
 				Add<BonusMoveInvertAdd>(go, b => b.activityTime = 3f);
 			});
 			var assets = (AssetBase)MscGO.GetComponent(typeof(AssetBase));
-			assets.bonusesSet = new[] { DamageBonus, RegenBonus, SpreadBonus, SpeedBonus, TimeBonus, InvertBonus, TowerModeBonus, SlowBonus, CellPickup, StoreScorePickup };
+			assets.bonusesSet = new[] { DamageBonus, RegenBonus, SpreadBonus, SpeedBonus, TimeBonus, InvertBonus, TowerModeBonus, SlowBonus, CellPickup, StoreScorePickup, TowerPickup, StatsBonus, BadBox, TimeScaleBonus };
 			assets.meds = new[] { MedKitPickup, SecondLifePickup };
+			// The drops' weights (bonuses and meds in percent, in the lists' order; ammo by gun slot:
+			// the rifle, the shotgun, the launchers).
+			var drops = (InstColtroller)GameStatesPrefab.GetComponent(typeof(InstColtroller));
+			drops.bonusInstProb = new float[] { 8f, 8f, 8f, 8f, 7f, 5f, 6f, 8f, 5f, 10f, 5f, 8f, 5f, 9f };
+			drops.medsInstProb = new float[] { 80f, 20f };
+			drops.masterAmmoInstProb = new float[] { 0f, 4f, 2f, 1f, 1f, 1f };
 			assets.teleportStopper = Effect;
 			PerkStore();
 		}
 
-		/// <summary>A drop: a model with a trigger, the lifetime and spin every bonus has, and its
-		/// own script (added by build).</summary>
+		/// <summary>A drop: a model with a trigger, drawn by the player's pull, the lifetime and spin
+		/// every bonus has, and its own script (added by build).</summary>
 		static GameObject Drop(string name, System.Action<GameObject> build, bool box = false)
 		{
 			return Prefab(name, go =>
 			{
 				Model(go);
+				Pulled(go);
 				if (box) go.AddComponent<BoxCollider>().isTrigger = true;
 				else go.AddComponent<SphereCollider>().isTrigger = true;
 				Add<BonusBahaviourLifetime>(go, l => l.lifeTime = 60f);
 				Add<BonusBehaviourRotation>(go);
 				build(go);
 			});
+		}
+
+		/// <summary>Ammo of that type (gun slot) that a killed mob drops.</summary>
+		static GameObject AmmoDrop(string name, int type, int value)
+		{
+			return Drop(name, go => Add<AmmoBonusScr>(go, a => { a.type = type; a.AmmoValue = value; a.pickSound = Clip("pick"); }));
+		}
+
+		/// <summary>On the layer the player's pull reads, with the body it pulls by (floating).</summary>
+		static void Pulled(GameObject go)
+		{
+			go.layer = ItemLayer;
+			go.AddComponent<Rigidbody>().useGravity = false;
 		}
 
 		static void Model(GameObject go)
@@ -184,6 +194,7 @@ namespace Host
 					ws.ammoMainType = AmmoMainType.raycast;
 					ws.rate = 10f;
 					ws.maxBulletsPerClip = ws.bulletsInClip = 1;
+					ws.overheat.maxheat = 100f;
 				});
 				Add<Pickable>(go);
 				teeth.AddComponent<SphereCollider>().isTrigger = true;

@@ -46,6 +46,7 @@ namespace Host
 					w.maxBulletsPerClip = w.bulletsInClip = 30;
 					w.reloadTime = 1f;
 					w.icon = Tex("rifleIcon");
+					w.overheat.maxheat = 100f;
 				});
 				Add<Pickable>(go);
 			}) };

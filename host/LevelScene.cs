@@ -12,8 +12,8 @@ namespace Host
 	/// </summary>
 	public static partial class LevelScene
 	{
-		/// <summary>Layers the code tests: 14 souls, 15 towers, 21 the floor (fall check, aim).</summary>
-		public const int SoulLayer = 14, TowerLayer = 15, FloorLayer = 21;
+		/// <summary>Layers the code tests: 14 souls, 15 towers, 16 drops (the player's pull), 21 the floor (fall check, aim).</summary>
+		public const int SoulLayer = 14, TowerLayer = 15, ItemLayer = 16, FloorLayer = 21;
 
 		public static GameObject Technical, MscGO, Gui, Player, Camera, TowerStoreGO, BigStoreGO, GenPointsGO;
 		public static MainSettingsController Msc;
@@ -78,11 +78,15 @@ namespace Host
 					h.helpBGTex = Tex("helpBG");
 				}));
 			}
+			// Space pulls a soul up to 3.1 units a frame (2.5, and 0.2 more with each level of the pull
+			// perk); its trigger, even at its smallest scale (0.3), reaches past the player's half a
+			// unit by more than half that step, so a pulled soul can't jump over the player.
 			SoulPrefab = Prefab("Soul", go =>
 			{
 				go.layer = SoulLayer;
 				var s = go.AddComponent<SphereCollider>();
 				s.isTrigger = true;
+				s.radius = 4f;
 				Add<Dusha>(go, d => { d.score = 25; d.takeEffect = Effect; });
 			});
 			AmmoPrefab = Prefab("Bullet", go =>
@@ -286,7 +290,12 @@ namespace Host
 
 		static void Gun(string name, GameObject gunPlace, int slot, bool inHand, System.Action<WeaponScript> setup)
 		{
-			var gun = Obj(name, gunPlace, Vector3.zero);
+			Arm(Obj(name, gunPlace, Vector3.zero), slot, inHand, setup);
+		}
+
+		/// <summary>Makes gun a player's gun of that slot: its muzzle and its WeaponScript.</summary>
+		static void Arm(GameObject gun, int slot, bool inHand, System.Action<WeaponScript> setup)
+		{
 			var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 2f));
 			Add<WeaponScript>(gun, w =>
 			{
@@ -421,12 +430,8 @@ namespace Host
 			GameStatesPrefab = Prefab("GameStates", go =>
 			{
 				Add<StatesFlow>(go, s => s.awc = StatePrefabs);
-				Add<InstColtroller>(go, c =>
-				{
-					c.masterAmmoInstProb = new float[] { 0f, 1f };
-					c.bonusInstProb = new float[0];
-					c.medsInstProb = new float[0];
-				});
+				// What a drop is (its weights by kind follow with the drops, LevelPickups).
+				Add<InstColtroller>(go, c => { c.ammoInstProbability = 40f; c.bonusInstPribability = 40f; c.medsInstProbability = 20f; });
 			});
 			var level = new GameLevel { gameStates = GameStatesPrefab, maxWeight = 100f };
 			Msc.mainTypeGameStates = new[] { level, level, level };
@@ -446,7 +451,7 @@ namespace Host
 					n.waitAfterStateTime = 20f;
 					n.showLastWaveLabel = last;
 				});
-				Add<StateScr>(go, s => s.coin = SoulPrefab);
+				Add<StateScr>(go, s => { s.coin = SoulPrefab; s.bonusInstProbability = 50f; });
 				Add<MobGenerator>(go, g =>
 				{
 					g.AttackPointCenter = true;

@@ -31,9 +31,10 @@ namespace Host
 			Rock.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
 
 			// The store sells the shotgun (in a weapon list slot of its own), the tower upgrade, the
-			// perk store's first item and the rifle's ammo.
+			// perk store's items (more bullets, the pull, and the active perks: portal, slow motion,
+			// chainsaw; by row and place in it) and the rifle's ammo.
 			var lists = new System.Collections.Generic.List<WeaponList>(Msc.weaponList);
-			lists.Add(new WeaponList { gunGO = new[] { ShotgunPickup }, ammoGO = Effect });
+			lists.Add(new WeaponList { gunGO = new[] { ShotgunPickup }, ammoGO = AmmoDrop("ShotgunAmmo", 2, 16) });
 			Msc.weaponList = lists.ToArray();
 			int gunSlot = lists.Count - 1;
 			var big = (BigStore)BigStoreGO.GetComponent(typeof(BigStore));
@@ -49,7 +50,7 @@ namespace Host
 			{
 				List(Button(gunSlot, 0, 20, true)),
 				List(Button(0, 0, 0, false, 1)),
-				List(Button(0, 0, 0, false)),
+				List(Button(0, 0, 0, false), Button(1, 0, 0, false), Button(2, 0, 0, false), Button(2, 1, 0, false), Button(2, 2, 0, false)),
 				List(Button(0, 0, 10, false), Button(0, 1, 5000, false)),
 			};
 			big.goals = new Goal[6];
@@ -128,8 +129,10 @@ namespace Host
 			});
 		}
 
+		/// <summary>A list of buttons, three to a row.</summary>
 		static BSItemList List(params BigStoreButton[] buttons)
 		{
+			for (int i = 0; i < buttons.Length; i++) buttons[i].iconPosCoeffs = new Vector2(0.1f + 0.3f * (i % 3), 0.1f + 0.4f * (i / 3));
 			return new BSItemList { name = string.Empty, button = buttons };
 		}
 
@@ -139,7 +142,6 @@ namespace Host
 			Fill(b, 0);
 			b.@params = new float[3];
 			b.iconSizeCoeffs = Vector2.one;
-			b.iconPosCoeffs = new Vector2(0.1f + 0.3f * index, 0.1f);
 			b.icon = Tex("item" + cost);
 			b.indexInLang = 306;
 			return b;

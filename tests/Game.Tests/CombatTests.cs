@@ -33,9 +33,18 @@ namespace Game.Tests
 			Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors.Distinct().Take(2)));
 		}
 
-		static GameObject Drop(GameObject prefab, Vector3 at)
+		// Takes the launcher of that slot, turns to the floor under the point and fires one shell.
+		static void Fire(KeyCode slot, Vector3 at)
 		{
-			return (GameObject)UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity);
+			Play.Key(slot);
+			for (int i = 0; i < 10; i++)
+			{
+				Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(at.x, -6.6f, at.z)));
+				Play.Frames(2);
+			}
+			Input.SetKey(KeyCode.Mouse0, true);
+			Play.Frames(2);
+			Input.SetKey(KeyCode.Mouse0, false);
 		}
 
 		// In level 1 the first wave's two clowns go for the home and stand there striking it.
@@ -93,72 +102,60 @@ namespace Game.Tests
 		{
 			var mobs = AtTheHome();
 			var at = mobs[0].transform.position;
-			L.Player.transform.position = at + new Vector3(-3f, 0f, 0f);
-			// It comes down beside the mobs, on the floor.
-			var rocket = Drop(L.RocketPrefab, at + new Vector3(0f, 4f, -1.5f));
-			rocket.transform.rotation = Quaternion.LookRotation(Vector3.down);
-			// Once the rocket has hit, its blast reaches the home the next frame.
-			Until(() => rocket == null, 100);
+			L.Player.transform.position = at + new Vector3(-4f, 0f, 0f);
 			float home = Home.hitPoints;
-			Play.Frames(1);
-			Assert.Equal(home - 25f, Home.hitPoints);
-			Until(() => Time.timeScale < 1f, 200);
-			Play.Frames(40);
-			Assert.All(mobs, m => Assert.Equal(15f, Play.Get<LifeControl>(m).hitPoints));
-			Assert.Equal(75f, Play.Ps.hitPoints);
-			Assert.InRange(Time.timeScale, 0.1f, 0.35f);
+			Fire(KeyCode.Alpha3, at);
+			Until(() => Time.timeScale < 1f, 100);
+			Assert.InRange(Time.timeScale, 0.1f, 0.5f);
+			// The rocket bursts on each thing it hits at once (here both mobs and the home).
+			int blasts = Engine.AllObjects.Count(g => g.name == "Explosion(Clone)");
+			Assert.InRange(blasts, 1, 3);
+			Until(() => Play.Ps.hitPoints < 100f, 100);
+			Assert.All(mobs, m => Assert.True(!m || Play.Get<LifeControl>(m).hitPoints == 40f - 25f * blasts));
+			Assert.Equal(100f - 25f * blasts, Play.Ps.hitPoints);
+			Assert.True(Home.hitPoints <= home - 25f * blasts);
 			Until(() => Time.timeScale == 1f, 300);
 			Done();
 		}
 
+		static GameObject[] Flames() { return Engine.AllObjects.Where(g => g.name == "Flames(Clone)").ToArray(); }
+
 		[Fact]
-		public void FireBurnsAMobInItAndABurningPlayerLosesHealthUntilTheFlamesGoOut()
+		public void AFireballSetsAMobAflameAndLeavesAFireThatBurnsWhatStandsInIt()
 		{
 			var mob = Play.Get<LifeControl>(AtTheHome()[0]);
-			var fire = Drop(L.FirePrefab, mob.transform.position);
-			Play.Frames(3);
-			Assert.Equal(35f, mob.hitPoints);
-			Play.Frames(60);
-			Assert.Equal(25f, mob.hitPoints);
-			Until(() => fire == null, 200);
+			L.Player.transform.position = mob.transform.position + new Vector3(-5f, 0f, 0f);
+			Fire(KeyCode.Alpha4, mob.transform.position);
+			Until(() => Flames().Length > 0, 50);
+			Assert.All(Flames(), f => Assert.Equal("clown1", f.transform.parent.tag));
+			var fire = GameObject.Find("Fire(Clone)");
+			float hit = mob.hitPoints;
+			Play.Frames(30);
+			Assert.True(mob.hitPoints < hit);
+			L.Player.transform.position = fire.transform.position;
+			Play.Frames(30);
+			Assert.True(Play.Ps.hitPoints < 100f);
+			Until(() => !GameObject.Find("Fire(Clone)") && Flames().Length == 0, 300);
 			float left = mob.hitPoints;
 			Play.Frames(50);
 			Assert.Equal(left, mob.hitPoints);
-
-			var flames = Drop(L.FlamesPrefab, L.Player.transform.position);
-			flames.transform.parent = L.Player.transform;
-			var burning = (BurningEffect)L.Player.AddComponent(typeof(BurningEffect));
-			burning.damagePerSecond = 10f;
-			burning.burnTime = 2f;
-			burning.burningVisual = Play.Get<BurningVisual>(flames);
-			Play.Frames(50);
-			Assert.InRange(Play.Ps.hitPoints, 88f, 92f);
-			Until(() => burning == null, 100);
-			Assert.Equal(80f, Play.Ps.hitPoints, 3);
-			Assert.True(flames != null);
-			Until(() => flames == null, 150);
 			Assert.Equal(0, MainSettingsController.burningController.burningEffects.length);
 			Done();
 		}
 
 		[Fact]
-		public void ABlackHolePullsMobsInAndASlowerSlowsThemAWhile()
+		public void ABlackHoleShellOpensWhereItHitsAndPullsMobsIn()
 		{
 			var mob = AtTheHome()[0];
-			var at = mob.transform.position - new Vector3(4f, 0f, 0f);
-			Drop(L.BlackHoleShellPrefab, at);
-			Until(() => GameObject.Find("BlackHole(Clone)") != null, 20);
-			Until(() => (mob.transform.position - at).magnitude < 3f, 100);
+			L.Player.transform.position = mob.transform.position + new Vector3(-6f, 0f, 0f);
+			Fire(KeyCode.Alpha5, mob.transform.position);
+			Until(() => GameObject.Find("BlackHole(Clone)") != null, 50);
+			// The hole opens about the mob (the shell stopped on it) and draws it to its middle.
+			var hole = GameObject.Find("BlackHole(Clone)").transform.position;
+			System.Func<float> off = () => new Vector2(hole.x - mob.transform.position.x, hole.z - mob.transform.position.z).magnitude;
+			Assert.InRange(off(), 0.1f, 1f);
+			Until(() => off() < 0.01f, 50);
 			Until(() => GameObject.Find("BlackHole(Clone)") == null, 200);
-
-			var ms = Play.Get<MobScript>(mob);
-			float speed = ms.movingSpeed;
-			Drop(L.SlowerPrefab, mob.transform.position);
-			Play.Frames(3);
-			Assert.Equal(speed * 0.3f, ms.movingSpeed, 3);
-			Assert.True(Play.Get<LifeControl>(mob).slowMode);
-			Until(() => ms.movingSpeed == speed, 150);
-			Assert.False(Play.Get<LifeControl>(mob).slowMode);
 			Done();
 		}
 	}

@@ -169,7 +169,8 @@ namespace Game.Tests
 			AimAt(SpawnSide);
 			Assert.True(RunUntil(() => Memory.AliveMobsOnScene == 2, 400));
 			var store = Play.Get<TowerStore>(Host.LevelScene.TowerStoreGO);
-			Assert.True(ShootUntil(() => store.storeEnabled, 600));
+			Input.TypeText("armageddon");
+			Assert.True(RunUntil(() => store.storeEnabled, 600));
 			Play.Frames(60);
 			Assert.True(Play.Shows(Loc(137)) && Play.Shows(Loc(138)));
 			Assert.Equal(CameraWatchMode.towerPlacing, Play.Get<CameraScript>(Host.LevelScene.Camera).cameraWatchMode);
@@ -179,6 +180,48 @@ namespace Game.Tests
 			Assert.False(store.storeEnabled);
 			Assert.True(Play.Shows(Loc(159)));
 			Assert.True(Play.Shows(Loc(158) + "2 / 2"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		// A new game of that difficulty from the menu: the player's hit points, speed and damage,
+		// and the first mob's speed.
+		static float[] NewGame(string difficulty)
+		{
+			Play.Fresh();
+			Play.Frames(2);
+			Play.Mouse("Technical/menuItems/mainmenu_continue");
+			Play.Click(difficulty);
+			Assert.True(RunUntil(() => Application.loadedLevel == 1 && GameObject.FindWithTag("clown1") != null, 1500));
+			Play.Frames(5);
+			return new[] { PlayerScr.MaxHP, PlayerScr.speed, PlayerScr.gunDamageCoef, -Play.Get<MobScript>(GameObject.FindWithTag("clown1")).movingSpeed };
+		}
+
+		[Fact]
+		public void EasyIsKinderThanNormalAndHardHarder()
+		{
+			var easy = NewGame("Easy");
+			var normal = NewGame("Normal");
+			var hard = NewGame("Hard");
+			for (int i = 0; i < easy.Length; i++)
+				Assert.True(easy[i] > normal[i] && normal[i] > hard[i], "value " + i);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheRifleALoadedSaveGivesFires()
+		{
+			NewUser();
+			Play.Frames(5);
+			// The exit (opened from its zone) saves for level 2, which starts from that save.
+			var player = Host.LevelScene.Player;
+			player.transform.position = new Vector3(0f, -5.6f, -20f);
+			Play.Frames(5);
+			player.transform.position = new Vector3(0f, -5.6f, -40f);
+			Assert.True(RunUntil(() => { Input.PressKey(KeyCode.Escape); return Application.loadedLevel == 2; }, 400));
+			Play.Frames(10);
+			var rifle = Play.Get<InventoryScript>(Host.LevelScene.Player).activeGunWeaponScript;
+			Assert.Equal("Rifle(Clone)", rifle.name);
+			Assert.True(ShootUntil(() => rifle.bulletsInClip < 30, 50));
 			Assert.Empty(Engine.Errors);
 		}
 	}
