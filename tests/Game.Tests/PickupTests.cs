@@ -176,6 +176,41 @@ namespace Game.Tests
 			Done();
 		}
 
+		static GameObject[] Lying(int layer) { return Engine.AllObjects.Where(g => g.layer == layer && g.activeInHierarchy && g.collider).ToArray(); }
+
+		// Holds Space until nothing lies on that layer; the frames it took.
+		static int Pull(int layer)
+		{
+			Input.SetKey(KeyCode.Space, true);
+			int f = 0;
+			for (; f < 300 && Lying(layer).Length > 0; f++) Play.Frames(1);
+			Input.SetKey(KeyCode.Space, false);
+			Assert.Empty(Lying(layer));
+			return f;
+		}
+
+		[Fact]
+		public void SpaceDrawsInTheSoulsAndDropsOfKilledMobs()
+		{
+			NewGame();
+			for (int i = 0; i < 400 && GameObject.FindGameObjectsWithTag("clown1").Length < 2; i++) Play.Frames(1);
+			Input.TypeText("armageddon");
+			for (int i = 0; i < 300 && Lying(L.ItemLayer).Length == 0; i++) Play.Frames(1);
+			Assert.NotEmpty(Lying(L.ItemLayer));
+			// The build pause holds the player; in the next wave it pulls again. A soul 6 units off
+			// comes at 2.5 units a frame and is caught (a smaller one would swing past for ever).
+			Play.Key(KeyCode.E);
+			for (int i = 0; i < 400 && GameObject.FindGameObjectsWithTag("clown1").Length < 2; i++) Play.Frames(1);
+			GameObject.FindWithTag("clown1").SendMessage("ApplyDamage", 1000f);
+			Play.Frames(2);
+			var soul = Lying(L.SoulLayer).Last().transform.position;
+			L.Player.transform.position = new Vector3(soul.x + 6f, L.Player.transform.position.y, soul.z);
+			Assert.InRange(Pull(L.SoulLayer), 1, 30);
+			Pull(L.ItemLayer);
+			Assert.Equal(75, Play.Ps.score);
+			Done();
+		}
+
 		static PowerUpStore Perks { get { return Play.Get<PowerUpStore>(L.PerksStoreGO); } }
 
 		[Fact]

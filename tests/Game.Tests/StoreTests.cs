@@ -195,21 +195,27 @@ namespace Game.Tests
 			Assert.Equal(storeScore - 30, Player.storeScore);
 			Assert.Equal(BSItemState.Active, lists[1].button[0].state);
 			Assert.Same(LevelScene.TowerUpgradePrefab, Store.towers[0]);
+			// The portal, an active perk (the perk list's third item), which the perk key summons.
 			Play.Click(Loc(299));
-			ClickItem(0);
+			ClickItem(2);
 			Play.Click(Loc(287), 20);
-			Assert.Equal(storeScore - 60, Player.storeScore);
-			Assert.Equal(BSItemState.Baught, lists[2].button[0].state);
-			Assert.Equal(1, lists[2].button[0].level);
+			Assert.Equal(storeScore - 90, Player.storeScore);
+			Assert.Equal(BSItemState.Active, lists[2].button[2].state);
+			Assert.Equal(1, lists[2].button[2].level);
+			Assert.Same(LevelScene.PortalPerk, Player.ActivePerk);
 			Play.Click(Loc(300));
 			Assert.True(Play.Shows("5000"));
 			ClickItem(1);
 			Assert.False(MainSettingsController.registry.gui._showQuestionWindow);
-			Assert.Equal(storeScore - 60, Player.storeScore);
+			Assert.Equal(storeScore - 90, Player.storeScore);
 			Play.Click("WINDOWON", 30);
 			Assert.Equal(BSItemState.Lisensed, lists[0].button[0].state);
 			Assert.False(LevelScene.BigStoreGO.activeSelf);
 			Assert.Equal(1f, Time.timeScale);
+			Input.TypeText("perkup");
+			Play.Frames(2);
+			Play.Key(KeyCode.Mouse1, 5);
+			Assert.True(Player.perkInstance != null);
 			Assert.Empty(Engine.Errors);
 		}
 	}
