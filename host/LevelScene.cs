@@ -4,9 +4,9 @@ using static Host.SceneKit;
 namespace Host
 {
 	/// <summary>
-	/// The levels, scenes 1 and 2, from one builder: the technical objects, the player with two
-	/// guns, the HUD, the stores, the managers, and the GameStates prefab with two wave states of
-	/// clown1 mobs. Creation order is the engine's Awake order: MainSettingsController (it sets
+	/// The levels, scenes 1 and 2, from one builder: the technical objects, the player with bare
+	/// hands and a rifle (the launchers come with the fight), the HUD, the stores, the managers, and
+	/// the GameStates prefab with two wave states of clown1 mobs. Creation order is the engine's Awake order: MainSettingsController (it sets
 	/// MainSettingsController.registry), GUI (registers itself there), the player (makes the pause
 	/// GUI), the camera (reads the player's pause GUI), then the rest.
 	/// </summary>
@@ -430,7 +430,7 @@ namespace Host
 			GameStatesPrefab = Prefab("GameStates", go =>
 			{
 				Add<StatesFlow>(go, s => s.awc = StatePrefabs);
-				// What a drop is (its weights by kind follow with the drops, LevelPickups).
+				// The chances of a drop being ammo, a bonus or a med (the weights within each come with the drops).
 				Add<InstColtroller>(go, c => { c.ammoInstProbability = 40f; c.bonusInstPribability = 40f; c.medsInstProbability = 20f; });
 			});
 			var level = new GameLevel { gameStates = GameStatesPrefab, maxWeight = 100f };

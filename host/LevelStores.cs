@@ -7,7 +7,7 @@ namespace Host
 	/// <summary>
 	/// Towers and stores of the level: the gun tower (and its upgrade) the TowerStore sells, a
 	/// rock tagged Environment that locks placement, the BigStore's four lists (the shotgun, which
-	/// needs a licence; the tower upgrade; the first perk; rifle ammo and a dear item), the
+	/// needs a licence; the tower upgrade; the perk store's items; rifle ammo and a dear item), the
 	/// licence pickup, and the last wave opening the BigStore with its goals.
 	/// </summary>
 	public static partial class LevelScene
