@@ -208,7 +208,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRifleALoadedSaveGivesFires()
+		public void TheRifleOfALoadedSaveFires()
 		{
 			NewUser();
 			Play.Frames(5);
