@@ -203,7 +203,7 @@ namespace Game.Tests
 			Assert.Equal("1.3", save[Array.IndexOf(save, "AudioManager_data") + 3]);
 			Play.Key(KeyCode.Escape);
 			Play.Mouse("Technical/Main Camera/PauseMenu/load");
-			Play.Click("Easy");
+			Play.Click("Normal");
 			Play.Click("Yes");
 			Until(() => Application.loadedLevelName == "Splash");
 			Until(() => Application.loadedLevel == 1);
