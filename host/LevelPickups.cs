@@ -156,9 +156,6 @@ namespace Host
 		/// action prefabs (each with its BonusScript price), and a switch button per active perk.</summary>
 		static void PerkStore()
 		{
-			// The guns are models: the portal perk swaps their material.
-			foreach (Transform gun in Player.transform.Find("Bip01/GunPlace"))
-				if (!gun.renderer) Model(gun.gameObject);
 			if (!Msc.textStyle.font) Msc.textStyle.font = new Font("text") { material = new Material(Shader.Find("Font")) };
 			PortalPerk = Prefab("PortalPerk", go => Add<ActivePerkPortal>(go, p =>
 			{
@@ -200,11 +197,11 @@ namespace Host
 				teeth.AddComponent<SphereCollider>().isTrigger = true;
 				Add<Chainsaw>(teeth, c => { c.chainsawCache = go.transform; c.damage = 50f; c.blood = c.floodyBlood = c.sparks = Effect; });
 			});
-			Item bullets = Levels("MoreBullets", 30, go => Add<BonusMaxBulletsIncrease>(go, b => b.percentIncrease = 50));
-			Item pull = Levels("Pull", 40, go => Add<PerkActivePullIncrease>(go, p => { p.pullUpgrade = true; p.radiusAddValue = 20f; p.speedAddValue = 10f; }));
-			Item portal = Levels("Portal", 60, go => Add<TakeActivePerk>(go, t => { t.Perk = PortalPerk; t.subPerkBarValPerSummonPerk = 20f; }));
-			Item slowmo = Levels("Slowmo", 60, go => Add<TakeActivePerk>(go, t => { t.Perk = SlowmoPerk; t.subPerkBarValPerSummonPerk = 30f; }));
-			Item chainsaw = Levels("ChainsawPerk", 60, go => Add<TakeActivePerk>(go, t => { t.ChainsawPerk = true; t.Weapon = ChainsawGun; t.subPerkBarValPerSummonPerk = 10f; }));
+			Item bullets = Levels("MoreBullets", 30, 308, go => Add<BonusMaxBulletsIncrease>(go, b => b.percentIncrease = 50));
+			Item pull = Levels("Pull", 40, 309, go => Add<PerkActivePullIncrease>(go, p => { p.pullUpgrade = true; p.radiusAddValue = 20f; p.speedAddValue = 10f; }));
+			Item portal = Levels("Portal", 60, 310, go => Add<TakeActivePerk>(go, t => { t.Perk = PortalPerk; t.subPerkBarValPerSummonPerk = 20f; }));
+			Item slowmo = Levels("Slowmo", 60, 311, go => Add<TakeActivePerk>(go, t => { t.Perk = SlowmoPerk; t.subPerkBarValPerSummonPerk = 30f; }));
+			Item chainsaw = Levels("ChainsawPerk", 60, 312, go => Add<TakeActivePerk>(go, t => { t.ChainsawPerk = true; t.Weapon = ChainsawGun; t.subPerkBarValPerSummonPerk = 10f; }));
 			var material = new Material(Shader.Find("Diffuse"));
 			PerksStoreGO = Obj("PerksStore");
 			PerksStoreGO.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 0.1f);
@@ -236,8 +233,8 @@ namespace Host
 			((TowerStore)TowerStoreGO.GetComponent(typeof(TowerStore))).perksStore = PerksStoreGO;
 		}
 
-		/// <summary>A store item of three levels, each an action prefab with its price.</summary>
-		static Item Levels(string name, int cost, System.Action<GameObject> build)
+		/// <summary>A store item of three levels, each an action prefab with its price and its name (a language entry).</summary>
+		static Item Levels(string name, int cost, int indexInLang, System.Action<GameObject> build)
 		{
 			var item = new Item { action = new GameObject[3] };
 			for (int i = 0; i < 3; i++)
@@ -245,7 +242,7 @@ namespace Host
 				int level = i;
 				item.action[i] = Prefab(name + (i + 1), go =>
 				{
-					Add<BonusScript>(go, b => { b.scoreCost = cost * (level + 1); b.icon = Tex(name + "Icon"); b.indexInLang = 1; });
+					Add<BonusScript>(go, b => { b.scoreCost = cost * (level + 1); b.icon = Tex(name + "Icon"); b.indexInLang = indexInLang; });
 					build(go);
 				});
 			}

@@ -30,6 +30,7 @@ namespace Host
 			Msc.weaponList[1].gunGO = new[] { Prefab("Rifle", go =>
 			{
 				go.tag = "weapon";
+				Model(go);
 				go.AddComponent<BoxCollider>().isTrigger = true;
 				var muzzle = Obj("Muzzle", go, new Vector3(0f, 0f, 2f));
 				Add<WeaponScript>(go, w =>

@@ -6,9 +6,10 @@ namespace Host
 	/// <summary>
 	/// The levels, scenes 1 and 2, from one builder: the technical objects, the player with bare
 	/// hands and a rifle (the launchers come with the fight), the HUD, the stores, the managers, and
-	/// the GameStates prefab with two wave states of clown1 mobs. Creation order is the engine's Awake order: MainSettingsController (it sets
-	/// MainSettingsController.registry), GUI (registers itself there), the player (makes the pause
-	/// GUI), the camera (reads the player's pause GUI), then the rest.
+	/// the GameStates prefab with two wave states of clown1 mobs. Creation order is the engine's
+	/// Awake order: MainSettingsController (it sets MainSettingsController.registry), GUI (registers
+	/// itself there), the player (makes the pause GUI), the camera (reads the player's pause GUI),
+	/// then the rest.
 	/// </summary>
 	public static partial class LevelScene
 	{
@@ -251,7 +252,8 @@ namespace Host
 				p.DeathGUIInst = DeathGuiPrefab.transform;
 				p.AudioObject = audio;
 				p.shootButton = KeyCode.Mouse0;
-				p.goalsData = new float[6];
+				// The goals start at 1, as the BigStore leaves them after each count (1 in the death slot: no death).
+				p.goalsData = new float[] { 1f, 1f, 1f, 1f, 1f, 1f };
 				p.planeForAlt = Prefab("PlaneForAlt", go => go.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f));
 				p.altMovePositionGO = Effect;
 				p.deathSound = Clip("death");
@@ -293,9 +295,11 @@ namespace Host
 			Arm(Obj(name, gunPlace, Vector3.zero), slot, inHand, setup);
 		}
 
-		/// <summary>Makes gun a player's gun of that slot: its muzzle and its WeaponScript.</summary>
+		/// <summary>Makes gun a player's gun of that slot: a model (the portal perk swaps its material),
+		/// its muzzle and its WeaponScript.</summary>
 		static void Arm(GameObject gun, int slot, bool inHand, System.Action<WeaponScript> setup)
 		{
+			if (!gun.renderer) Model(gun);
 			var muzzle = Obj("Muzzle", gun, new Vector3(0f, 0f, 2f));
 			Add<WeaponScript>(gun, w =>
 			{

@@ -143,7 +143,7 @@ namespace Host
 			b.@params = new float[3];
 			b.iconSizeCoeffs = Vector2.one;
 			b.icon = Tex("item" + cost);
-			b.indexInLang = 306;
+			b.indexInLang = 307;
 			return b;
 		}
 
