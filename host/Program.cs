@@ -166,13 +166,14 @@ namespace Host
 		}
 
 		/// <summary>A drawn control's row: its text (a toolbar's chosen one marked), else its image and drawn
-		/// size; a slider's value and its index for `slider`.</summary>
+		/// size, else a button's number for `clickat`; a slider's value and its number for `slider`.</summary>
 		static string Row(GUI.Record r, int index)
 		{
 			if (r.kind == "Slider") return "  [Slider #" + index + "] " + r.value.ToString("0.##", Inv);
 			if (r.kind == "Group") return null;
 			if (!string.IsNullOrEmpty(r.text)) return "  [" + r.kind + "] " + r.text.Replace("\n", " / ") + (r.kind == "Toolbar" && r.value == 1f ? " (chosen)" : "");
-			if (r.image == null) return null;
+			// A button or toggle drawn by its style alone (an arrow, a switch): its number for `clickat`.
+			if (r.image == null) return r.kind == "Button" || r.kind == "Toggle" ? "  [" + r.kind + " #" + index + "]" : null;
 			return "  [" + r.kind + "] " + r.image.name + " " + Math.Round(r.rect.width) + "x" + Math.Round(r.rect.height);
 		}
 
