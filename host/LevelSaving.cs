@@ -30,24 +30,16 @@ namespace Host
 			Msc.weaponList[1].gunGO = new[] { Prefab("Rifle", go =>
 			{
 				go.tag = "weapon";
-				Model(go);
 				go.AddComponent<BoxCollider>().isTrigger = true;
-				var muzzle = Obj("Muzzle", go, new Vector3(0f, 0f, 2f));
-				Add<WeaponScript>(go, w =>
+				Arm(go, 1, false, w =>
 				{
-					w.gunType = GunType.player;
-					w.Index = w.AmmoType = 1;
-					w.AmmoInitObject = muzzle.transform;
+					w.AmmoType = 1;
 					w.ammoMainType = AmmoMainType.model;
 					w.AmmoShape = AmmoPrefab.transform;
 					w.InitialForce = new Vector3(0f, 0f, 5000f);
-					w.rate = 5f;
-					w.autoOrNot = AutoOrNot.auto;
-					w.burstOrSingleShot = BurstOrSingleShot.singleshot;
 					w.maxBulletsPerClip = w.bulletsInClip = 30;
 					w.reloadTime = 1f;
 					w.icon = Tex("rifleIcon");
-					w.overheat.maxheat = 100f;
 				});
 				Add<Pickable>(go);
 			}) };

@@ -116,8 +116,9 @@ namespace Host
 			bool named = words.Length > 1 && which.Contains(last);
 			string path = named ? string.Join(" ", words.Take(words.Length - 1)) : rest;
 			int hash = path.LastIndexOf('#');
+			string name = hash > 0 ? path.Substring(0, hash) : path;
 			GameObject go = hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth)
-				? Engine.AllObjects.Where(g => g.name == path.Substring(0, hash) && g.activeInHierarchy && Pointable(g)).ElementAtOrDefault(nth - 1)
+				? Engine.AllObjects.Where(g => g.name == name && g.activeInHierarchy && Pointable(g)).ElementAtOrDefault(nth - 1)
 				: GameObject.Find(path);
 			if (go == null) { Console.WriteLine("? no object " + path); return; }
 			if (!Pointable(go)) { Console.WriteLine("? " + path + " can't be pointed at (no collider)"); return; }
