@@ -873,7 +873,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Runs the coroutine on to its next yield and records what it waits for.
+		// Runs the coroutine on to its next yield and records what it waits for. A coroutine that
+		// waits goes to the end of the list, so the coroutines waiting for the same pass resume in
+		// the order in which they yielded, as in the engine.
 		static void Advance(Coroutine co)
 		{
 			while (!co.done)
@@ -904,17 +906,20 @@ namespace UnityEngine
 					if (other.done || ReferenceEquals(other, co)) continue;
 					co.waitingFor = other;
 					other.waiters.Add(co);
-					return;
+					break;
 				}
-				if (y is WaitForSeconds w) { co.resumeTime = Time.now + w.seconds; return; }
+				if (y is WaitForSeconds w) { co.resumeTime = Time.now + w.seconds; break; }
 				if (y is AsyncOperation op)
 				{
 					if (op.finished) continue;
 					co.waitingForOperation = op;
-					return;
+					break;
 				}
-				return; // null or anything else: the next frame
+				break; // null or anything else: the next frame
 			}
+			if (co.done) return;
+			coroutines.Remove(co);
+			coroutines.Add(co);
 		}
 
 		static void Finish(Coroutine co)

@@ -328,5 +328,36 @@ namespace Game.Tests
 			Assert.False(Play.Ps.Chainsawing);
 			Done();
 		}
+
+		[Fact]
+		public void BoughtChainsawLeavesTheGunInHandAndThePerkKeyLendsItUntilTheBarRunsDown()
+		{
+			NewGame();
+			int gun = Inv.ActiveGunIndex;
+			Play.Ps.storeScore = 1000;
+			Play.Key(KeyCode.Q);
+			Buy(4);
+			Play.Key(KeyCode.Q, 5);
+			Assert.Equal("Chainsaw(Clone)", ((Transform)Inv.Guns[20]).name);
+			Assert.Equal(gun, Inv.ActiveGunIndex);
+			Assert.True(Play.Shows("30/ 60"));
+			Play.Key(KeyCode.Return, 50);
+			Play.Key(KeyCode.Mouse1, 30);
+			Assert.True(Play.Shows("not full enough"), Play.Screen());
+			Input.TypeText("perkup");
+			Play.Frames(2);
+			Input.SetKey(KeyCode.Mouse1, true);
+			Play.Frames(10);
+			Assert.Equal(20, Inv.ActiveGunIndex);
+			Assert.True(Play.Ps.perkBarValue < 100f);
+			Play.Ps.perkBarValue = 20f;
+			for (int i = 0; i < 100 && Play.Ps.Chainsawing; i++) Play.Frames(1);
+			Assert.True(Play.Ps.perkBarValue <= 10f);
+			Assert.Equal(gun, Inv.ActiveGunIndex);
+			Input.SetKey(KeyCode.Mouse1, false);
+			// The chainsaw perk has no perk object, and PlayerScript.cancelChainsawing, unlike the
+			// key's release, sends DestroyGO to it unchecked: the game's own error, left as it is.
+			Assert.All(Engine.Errors, e => Assert.Contains("cancelChainsawing", e));
+		}
 	}
 }
