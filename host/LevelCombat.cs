@@ -81,6 +81,7 @@ namespace Host
 				a.ammoMass = 1f;
 				a.attackParameters.damage = damage;
 				a.effects = effects;
+				a.ammoNotDestroyedBy = ShotsFlyThrough;
 			});
 		}
 

@@ -28,6 +28,7 @@ namespace Host
 					a.ammoMainType = AmmoMainType.raycast;
 					a.attackParameters.damage = 15f;
 					a.attackParameters.distance = 20f;
+					a.ammoNotDestroyedBy = ShotsFlyThrough;
 				});
 				Add<WeaponScript>(go, w =>
 				{
@@ -179,6 +180,7 @@ namespace Host
 					a.ammoMainType = AmmoMainType.raycast;
 					a.attackParameters.damage = 50f;
 					a.attackParameters.distance = 2f;
+					a.ammoNotDestroyedBy = ShotsFlyThrough;
 				});
 				Add<WeaponScript>(go, ws =>
 				{

@@ -163,6 +163,7 @@ namespace Host
 			helpGUI.pauseAdditionalTexture = Obj("PauseImage", helpGUI.helpPauseBlock);
 			helpGUI.pauseAdditionalTexture.AddComponent<GUITexture>();
 			HelpTrigger = Obj("HelpTrigger", null, new Vector3(0f, -5.6f, 8f));
+			HelpTrigger.layer = HelpLayer;
 			var box = HelpTrigger.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(4f, 4f, 2f);

@@ -13,8 +13,11 @@ namespace Host
 	/// </summary>
 	public static partial class LevelScene
 	{
-		/// <summary>Layers the code tests: 14 souls, 15 towers, 16 drops (the player's pull), 21 the floor (fall check, aim).</summary>
-		public const int SoulLayer = 14, TowerLayer = 15, ItemLayer = 16, FloorLayer = 21;
+		/// <summary>Layers the code tests: 14 souls, 15 towers, 16 drops (the player's pull), 21 the floor (fall check, aim);
+		/// the help zone on the engine's Ignore Raycast layer (2), apart from what shots must hit.</summary>
+		public const int SoulLayer = 14, TowerLayer = 15, ItemLayer = 16, FloorLayer = 21, HelpLayer = 2;
+		/// <summary>What the player's shots fly on through (AmmoScript.ammoNotDestroyedBy): souls, drops, the help zone.</summary>
+		static readonly ObjectId[] ShotsFlyThrough = { new ObjectId(SoulLayer, null), new ObjectId(ItemLayer, null), new ObjectId(HelpLayer, null) };
 
 		public static GameObject Technical, MscGO, Gui, Player, Camera, TowerStoreGO, BigStoreGO, GenPointsGO;
 		public static MainSettingsController Msc;
@@ -101,6 +104,7 @@ namespace Host
 					a.attackParameters.damage = 20f;
 					a.attackParameters.distance = 100f;
 					a.lifeTime = 2f;
+					a.ammoNotDestroyedBy = ShotsFlyThrough;
 				});
 			});
 			TowerPrefab = Prefab("Tower", go =>
@@ -273,6 +277,7 @@ namespace Host
 					a.ammoMainType = AmmoMainType.raycast;
 					a.attackParameters.damage = 5f;
 					a.attackParameters.distance = 3f;
+					a.ammoNotDestroyedBy = ShotsFlyThrough;
 				});
 			});
 			Gun("Rifle", gunPlace, 1, true, w =>

@@ -33,8 +33,8 @@ namespace Game.Tests
 			Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors.Distinct().Take(2)));
 		}
 
-		// Takes the launcher of that slot, turns to the floor under the point and fires one shell.
-		static void Fire(KeyCode slot, Vector3 at)
+		// Takes the gun of that slot, turns to the floor under the point (then does aimed) and fires one shot.
+		static void Fire(KeyCode slot, Vector3 at, Action aimed = null)
 		{
 			Play.Key(slot);
 			for (int i = 0; i < 10; i++)
@@ -42,6 +42,7 @@ namespace Game.Tests
 				Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(at.x, -6.6f, at.z)));
 				Play.Frames(2);
 			}
+			aimed?.Invoke();
 			Input.SetKey(KeyCode.Mouse0, true);
 			Play.Frames(2);
 			Input.SetKey(KeyCode.Mouse0, false);
@@ -115,6 +116,29 @@ namespace Game.Tests
 			Assert.Equal(100f - 25f * blasts, Play.Ps.hitPoints);
 			Assert.True(Home.hitPoints <= home - 25f * blasts);
 			Until(() => Time.timeScale == 1f, 300);
+			Done();
+		}
+
+		[Fact]
+		public void ShotsFlyOnThroughASoulADropAndTheHelpZoneAndEndInTheClown()
+		{
+			var mob = Play.Get<LifeControl>(AtTheHome()[0]);
+			var at = mob.transform.position;
+			var away = at - L.HomeSlot.transform.position;
+			away.y = 0f;
+			var from = at + away.normalized * 12f;
+			L.Player.transform.position = from;
+			Fire(KeyCode.Alpha1, at, () =>
+			{
+				// Square at the clown: the body turns to the aim only when it is more than 30 degrees off.
+				L.Player.transform.rotation = Quaternion.LookRotation(-away);
+				UnityEngine.Object.Instantiate(L.SoulPrefab, Vector3.Lerp(from, at, 0.3f), Quaternion.identity);
+				UnityEngine.Object.Instantiate(L.AmmoPickup, Vector3.Lerp(from, at, 0.5f), Quaternion.identity);
+				L.HelpTrigger.transform.position = Vector3.Lerp(from, at, 0.7f);
+			});
+			Until(() => mob.hitPoints < 40f, 50);
+			Play.Frames(2);
+			Assert.DoesNotContain(Engine.AllObjects, g => g.name == "Bullet(Clone)" && g.collider);
 			Done();
 		}
 
