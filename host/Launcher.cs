@@ -31,7 +31,7 @@ namespace Host
 			{
 				// The asset keeps Normal until the menu sets a difficulty (a level started directly plays it).
 				g.difficulity = Difficulity.Normal;
-				// Easy: slower mobs, a sturdier, faster, harder-hitting player, sturdier towers; Hard the other way.
+				// Easy: slower mobs, a sturdier, faster, harder-hitting player; Hard the other way.
 				// The mobs' top speed is an inspector value (no default): here the mob's own speed passes.
 				g.difficulitySettings = new[]
 				{

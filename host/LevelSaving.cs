@@ -209,6 +209,12 @@ namespace Host
 				s.message.images = new[] { Tex("newMob") };
 			});
 			Engine.MakePrefab(newMob);
+			// ShowMessage sizes the picture and its OK button from the GUI's new-mob message (screen
+			// percents); the message the OK opens places its picture and text in percents of it.
+			var newMobData = ((GUIScript)Gui.GetComponent(typeof(GUIScript))).newMobMessageData;
+			newMobData.messageRect = new Rect(30f, 10f, 40f, 30f);
+			newMobData.imageRect = new Rect(5f, 5f, 30f, 60f);
+			newMobData.textRect = new Rect(40f, 10f, 55f, 60f);
 		}
 	}
 }

@@ -137,7 +137,7 @@ namespace Host
 			return collider != null && collider.enabled;
 		}
 
-		/// <summary>Prints the scene, OnGUI's rows, the 3D texts, the GUI overlays and the music, where they changed.</summary>
+		/// <summary>Prints the scene, OnGUI's rows, the 3D texts (a lit item's colour), the GUI overlays and the music, where they changed.</summary>
 		public static void Print(bool always)
 		{
 			if (Application.loadedLevel != lastLevel)
@@ -148,9 +148,12 @@ namespace Host
 			// A row drawn again at the same place (and kind) is printed once.
 			string gui = string.Join("\n", GUI.Drawn.Select((r, i) => (r, i))
 				.DistinctBy(x => (x.r.kind, x.r.text, x.r.image, x.r.rect.x, x.r.rect.y)).Select(x => Row(x.r, x.i)).Where(row => row != null));
-			string texts = string.Join("\n", Engine.AllObjects.Where(g => g.activeInHierarchy)
-				.SelectMany(g => g.GetComponents(typeof(TextMesh)).Cast<TextMesh>())
-				.Where(t => !string.IsNullOrEmpty(t.text) && t.renderer != null && t.renderer.enabled).Select(t => "  <" + t.gameObject.name + "> " + t.text.Replace("\n", " / ")));
+			var shown = Engine.AllObjects.Where(g => g.activeInHierarchy).ToList();
+			string texts = string.Join("\n", shown.SelectMany(g => g.GetComponents(typeof(TextMesh)).Cast<TextMesh>())
+				.Where(t => !string.IsNullOrEmpty(t.text) && t.renderer != null && t.renderer.enabled).Select(t => "  <" + t.gameObject.name + "> " + t.text.Replace("\n", " / ") + Lit(t.renderer.material))
+				// The pause menu's items carry no text here: their names stand for them.
+				.Concat(shown.Where(g => g.GetComponent(typeof(GamePauseElements)) != null && g.GetComponent(typeof(TextMesh)) == null)
+					.Select(g => "  <" + g.name + ">" + Lit(g.renderer.material))));
 			string overlays = string.Join("\n", Engine.AllObjects.Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.GetComponents(typeof(GUIElement)).Cast<GUIElement>()).Where(e => e.enabled).Select(Overlay).Where(o => o != null));
 			var audio = GameObject.Find("AudioManager");
@@ -176,6 +179,13 @@ namespace Host
 			// A button or toggle drawn by its style alone (an arrow, a switch): its number for `clickat`.
 			if (r.image == null) return r.kind == "Button" || r.kind == "Toggle" ? "  [" + r.kind + " #" + index + "]" : null;
 			return "  [" + r.kind + "] " + r.image.name + " " + Math.Round(r.rect.width) + "x" + Math.Round(r.rect.height);
+		}
+
+		/// <summary>A 3D item's colour where it is not the idle one (the menu's and the pause menu's items, pointed at).</summary>
+		static string Lit(Material m)
+		{
+			if (m == null || m.color == MenuScene.Idle) return "";
+			return " (lit " + string.Join(" ", new[] { m.color.r, m.color.g, m.color.b }.Select(v => v.ToString("0.##", Inv))) + ")";
 		}
 
 		/// <summary>A GUIText's text; a GUITexture's texture and its colour's alpha.</summary>

@@ -18,7 +18,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The host's whole print of the screen.</summary>
-		static string Printed()
+		internal static string Printed()
 		{
 			return Capture(() => Host.Program.Print(true));
 		}

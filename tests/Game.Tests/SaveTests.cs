@@ -90,7 +90,7 @@ namespace Game.Tests
 		}
 
 		// Each shown item there (the play item is bare until a level is reached) takes the hover
-		// colour while pointed at, and its idle colour again after.
+		// colour while pointed at, and its idle colour again after; the host's print marks its row lit.
 		static void LightUp(string menu)
 		{
 			foreach (Transform item in GameObject.Find(menu).transform)
@@ -99,9 +99,16 @@ namespace Game.Tests
 				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
 				Play.Mouse(menu + "/" + item.name, "OnMouseEnter");
 				Assert.Equal(Host.MenuScene.Hover, item.renderer.material.color);
+				Assert.EndsWith(" (lit 1 0.8 0.2)", PrintedRow(item.name));
 				Play.Mouse(menu + "/" + item.name, "OnMouseExit");
 				Assert.Equal(Host.MenuScene.Idle, item.renderer.material.color);
+				Assert.DoesNotContain("(lit", PrintedRow(item.name));
 			}
+		}
+
+		static string PrintedRow(string item)
+		{
+			return HostTests.Printed().Split('\n').Single(row => row.StartsWith("  <" + item + ">"));
 		}
 
 		[Fact]
@@ -157,7 +164,11 @@ namespace Game.Tests
 			ClearFirstWave();
 			Assert.Null(GameObject.Find("CurrentObjective"));
 			Assert.False(Play.Shows("Objective: kill all the enemies"));
-			// The second wave's new-mob note opens the HUD's message on OK.
+			// The second wave's new-mob note, a picture with its OK button over it, sized on the screen,
+			// opens the HUD's message on OK.
+			var picture = GUI.Drawn.Single(r => r.image != null && r.image.name == "newMob").rect;
+			Assert.True(picture.width > 0f && picture.height > 0f && picture.x > 0f);
+			Assert.Equal(picture, GUI.Drawn.Single(r => r.text == "OK").rect);
 			Play.Click("OK", 20);
 			Assert.True(Play.Shows("A new enemy joins this wave"));
 			Play.Frames(300);
