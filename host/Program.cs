@@ -154,8 +154,7 @@ namespace Host
 				// The pause menu's items carry no text here: their names stand for them.
 				.Concat(shown.Where(g => g.GetComponent(typeof(GamePauseElements)) != null && g.GetComponent(typeof(TextMesh)) == null)
 					.Select(g => "  <" + g.name + ">" + Lit(g.renderer.material))));
-			string overlays = string.Join("\n", Engine.AllObjects.Where(g => g.activeInHierarchy)
-				.SelectMany(g => g.GetComponents(typeof(GUIElement)).Cast<GUIElement>()).Where(e => e.enabled).Select(Overlay).Where(o => o != null));
+			string overlays = string.Join("\n", shown.SelectMany(g => g.GetComponents(typeof(GUIElement)).Cast<GUIElement>()).Where(e => e.enabled).Select(Overlay).Where(o => o != null));
 			var audio = GameObject.Find("AudioManager");
 			var source = audio == null ? null : ((AudioManager)audio.GetComponent(typeof(AudioManager)))?.musicSource;
 			string music = source != null && source.isPlaying && source.clip != null ? source.clip.name : "(none)";
