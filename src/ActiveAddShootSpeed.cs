@@ -7,7 +7,7 @@ public class ActiveAddShootSpeed : MonoBehaviour {
     object activeGun;
 
     public virtual void Update () {
-        // Each scroll tick adds another speed component, because the active gun may have changed.
+        // Each scroll tick moves the speed component to the active gun, because it may have changed.
         if(Input.GetAxis("Mouse ScrollWheel") != 0) //если колесо прокручивают
             StartCoroutine(IncreaseAGSpeed());
     }
@@ -23,8 +23,17 @@ public class ActiveAddShootSpeed : MonoBehaviour {
 	    yield return null;
         GameObject player = GameObject.FindWithTag("Player");
         InventoryScript inv = (InventoryScript)player.GetComponent(typeof(InventoryScript));
+        GameObject previousGun = ActiveGunObject();
         activeGun = inv.ActiveGun;
-        ActiveGunObject().AddComponent(typeof(ShootingSpeedIncrease));
+        GameObject gun = ActiveGunObject();
+        if(previousGun && previousGun != gun)
+        {
+            Component oldIncrease = previousGun.GetComponent(typeof(ShootingSpeedIncrease));
+            if(oldIncrease)
+                Destroy(oldIncrease);
+        }
+        if(!gun.GetComponent(typeof(ShootingSpeedIncrease)))
+            gun.AddComponent(typeof(ShootingSpeedIncrease));
     }
 	
 	public virtual void OnDisable()
