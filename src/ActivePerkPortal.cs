@@ -286,7 +286,7 @@ public class ActivePerkPortal : UnityEngine.MonoBehaviour
 		// Unparented so the portal no longer follows the player and its own check for remaining
 		// portals ignores it.
 		transform.parent = null;
-		playerScr.scrollLock = true;
+		playerScr.scrollLock = false;
 		ReturnMaterialsBack();
 		if (explodeEffect && needToExplode)
 		{
