@@ -197,6 +197,7 @@ public class AmmoScript : MonoBehaviour
             }
             attackPoint = transform.position;
         }
+        if (ammoMainType == AmmoMainType.fluidParticles) attackPoint = transform.position;
         timePassed = 0;
     }
 
