@@ -103,6 +103,7 @@ public class AnimationBasedAbils : MonoBehaviour
 				
 				if(foo!=null){
 					abilFoo = foo;
+					curFunctionRequireStateOnUpdate = false;
 					ms.abilFunction = new CallableFunction(new System.Action<bool>(this.abilUpdate));
 					
 					
@@ -266,9 +267,9 @@ public class AnimationBasedAbils : MonoBehaviour
 			else
 				possiblePos = summonerGO.transform.position + new Vector3(circleRandom.x, 0, circleRandom.y);
 			
-			// These overlap checks test this object's position, not possiblePos.
-			if(Physics.OverlapSphere(transform.position, 2, 1).Length > 0) continue;
-			if(Physics.OverlapSphere(transform.position, 2, 1024).Length > 0) continue;
+			// These overlap checks test the candidate position.
+			if(Physics.OverlapSphere(possiblePos, 2, 1).Length > 0) continue;
+			if(Physics.OverlapSphere(possiblePos, 2, 1024).Length > 0) continue;
 			if((possiblePos - MainSettingsController.registry.player.transform.position).sqrMagnitude < 16) continue;
 			
 			// The capsule spans 3 to 5 units above the candidate point and is cast down up to 10
