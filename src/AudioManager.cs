@@ -108,9 +108,9 @@ public class AudioManager : MonoBehaviour
                 // between its bounds.
                 ID = this.Randomize((int)0, (int)(RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(mmodes[mmode], "length"), (int)1))));
                 if (System.Object.Equals(mmode, lastMusicMode)) {
-                    // Waits one frame per retry. With a one-track mode the only ID equals
-                    // lastMusicID after the first play, so this loop never ends.
-                    while (System.Object.Equals(ID, lastMusicID)) {
+                    // Waits one frame per retry. A one-track mode has no other ID to pick, so
+                    // the loop only runs when the mode has more than one track.
+                    while (System.Object.Equals(ID, lastMusicID) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(mmodes[mmode], "length"), (int)1))) {
                         yield return null;
                         ID = this.Randomize((int)0, (int)(RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(mmodes[mmode], "length"), (int)1))));
                     }
@@ -206,7 +206,7 @@ public class AudioManager : MonoBehaviour
             // continuous random playback.
             if (music.isStopped()) {
                 ID = this.Randomize((int)0, (int)(RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(mmodes[lastMusicMode], "length"), (int)1))));
-                while (System.Object.Equals(ID, lastMusicID)) {
+                while (System.Object.Equals(ID, lastMusicID) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(mmodes[lastMusicMode], "length"), (int)1))) {
                     yield return null;
                     ID = this.Randomize((int)0, (int)(RuntimeServices.UnboxInt32(RuntimeServices.InvokeBinaryOperator("op_Subtraction", UnityRuntimeServices.GetProperty(mmodes[lastMusicMode], "length"), (int)1))));
                 }
