@@ -29,7 +29,7 @@ public class BH_radiusChange : MonoBehaviour
 	public void Update (){
 		// Compares remaining distance to the per-second speed, not a per-frame step; with radius 0
 		// to 2 over 1 s, it stops within 2 units of the target.
-		if(Mathf.Abs(sphereCollider.radius-endRadius)>=speedChange){
+		if(Mathf.Abs(sphereCollider.radius-endRadius)>=Mathf.Abs(speedChange)){
 			
 			sphereCollider.radius += speedChange*Time.deltaTime;
 			// Keeps a shrinking radius from going negative.
