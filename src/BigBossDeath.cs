@@ -54,7 +54,7 @@ public class BigBossDeath : MonoBehaviour
 			// appear later are not included.
 			yield return new WaitForSeconds(0.3f);
 			// Without DontRequireReceiver, any mob that lacks ApplyDamage logs an error.
-			objs1[j].SendMessage("ApplyDamage", float.PositiveInfinity);
+			if (objs1[j] != null) objs1[j].SendMessage("ApplyDamage", float.PositiveInfinity);
 			j += 1;
 		}
 
@@ -64,7 +64,7 @@ public class BigBossDeath : MonoBehaviour
 		int len2 = ((System.Array) objs2).Length;
 		while (k < len2) {
 			yield return new WaitForSeconds(0.3f);
-			objs2[k].SendMessage("ApplyDamage", float.PositiveInfinity);
+			if (objs2[k] != null) objs2[k].SendMessage("ApplyDamage", float.PositiveInfinity);
 			k += 1;
 		}
 	}
