@@ -967,7 +967,7 @@ public class BigStore : MonoBehaviour {
 				float perkButtonHeight = iconRect.width*0.6f;
 				Rect rect = new Rect(
 									iconRect.x + iconRect.width,
-									iconRect.y + iconRect.y/2 - perkButtonHeight/2,
+									iconRect.y + iconRect.height/2 - perkButtonHeight/2,
 									perkButtonWidth,
 									perkButtonHeight
 									);
