@@ -27,7 +27,7 @@ public class BonusHealthIncrease_regen : MonoBehaviour
             for(var i=0;i< player.childCount;i++)
             {
                 // The lookup is by type name string, so renaming this class breaks it.
-                var findedScript = player.GetChild(i).gameObject.GetComponent("BonusHealthIncrease+regen");
+                var findedScript = player.GetChild(i).gameObject.GetComponent("BonusHealthIncrease_regen");
                 if (findedScript)
                 {
                     Destroy(player.GetChild(i).gameObject);
