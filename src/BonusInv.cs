@@ -64,8 +64,9 @@ public class BonusInv : MonoBehaviour
 
 			DestroyGO();
 		} else {
-			// Without OnTime, destroying at once still runs OnDestroy, which ends the effects
-			// straight away.
+			// Without OnTime the effects stay; the player reference is dropped so OnDestroy
+			// leaves them in place.
+			playerScript = null;
 			Destroy(gameObject);
 		}
 	}
@@ -100,6 +101,7 @@ public class BonusInv : MonoBehaviour
 	/// </summary>
 	public virtual void  OnDestroy ()
 	{
+		if (playerScript == null) return;
 		if (Invulnerability) {
 			Boo.Lang.Runtime.RuntimeServices.SetProperty(playerScript, "lockDamage", false);
 			Destroy(InvSpbere as GameObject);
