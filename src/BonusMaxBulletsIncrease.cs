@@ -14,11 +14,13 @@ public class BonusMaxBulletsIncrease : MonoBehaviour {
         // Slot 0 is skipped. Integer maths rounds down: 25% of 30 gives 37, and counts under 4 do
         // not rise at 25%.
         for (var i = 1; i < inventoryScript.MaxAmmo.Length; i++) inventoryScript.MaxAmmoCount[i] = (int)inventoryScript.MaxAmmoCount[i] + ((int)inventoryScript.MaxAmmoCount[i] * percentIncrease) / 100;
+        Destroy(this.GetComponent(typeof(Collider)));
+        Destroy(gameObject);
 
     }
     public void OnTriggerEnter(Collider col)
     {
-        // The collider stays, so every touch raises the limits again and compounds them.
+        // The pickup is removed after the first touch, so the limits rise only once.
         if (col.gameObject.CompareTag("Player")) AddPerkToPlayer();
     
     }
