@@ -23,7 +23,7 @@ public class BonusMoveInvert : MonoBehaviour {
         
         // Adds a second move of double speed against the normal direction, so horizontal motion is
         // reversed; vertical motion is kept.
-        Vector3 dir = new Vector3(-playerScript.moveDirection.x*2,playerScript.moveDirection.y,-playerScript.moveDirection.z*2);
+        Vector3 dir = new Vector3(-playerScript.moveDirection.x*2,0,-playerScript.moveDirection.z*2);
         controller.Move(dir * Time.deltaTime);
     }
 
