@@ -10,10 +10,9 @@ public class BonusMoveInvertAdd : MonoBehaviour {
         Destroy(GetComponent(typeof(BonusBahaviourLifetime)));
         Destroy(GetComponent(typeof(BonusBehaviourRotation)));
         Destroy(gameObject.renderer);
-        // A second pickup adds another BonusMoveInvert; GetComponent then returns the first, so
-        // the new one may keep a zero activity time.
-        player.AddComponent(typeof(BonusMoveInvert));
-        (player.GetComponent(typeof(BonusMoveInvert)) as BonusMoveInvert).activityTime=activityTime;
+        // A new pickup replaces a running BonusMoveInvert with its own, which takes the activity time.
+        Destroy(player.GetComponent(typeof(BonusMoveInvert)));
+        (player.AddComponent(typeof(BonusMoveInvert)) as BonusMoveInvert).activityTime=activityTime;
         // The pickup stays until the effect ends, with no renderer or collider.
         yield return new WaitForSeconds(activityTime);
         Destroy(gameObject);
