@@ -41,6 +41,7 @@ public class BonusSlowNearMob : MonoBehaviour
 			// A 1000 unit radius stands in for the whole level around the pickup.
 			mobs = Physics.OverlapSphere(transform.position, 1000f, mobsLayer);
 			foreach(Collider mob in mobs) {
+				if (mob == null) continue;
 				// Any object whose name contains "(boss)" is skipped and survives the pickup.
 				if (mob.gameObject.name.IndexOf("(boss)") >= 0) continue;
 				mob.SendMessage("ApplyDamage", Mathf.Infinity, SendMessageOptions.DontRequireReceiver);
