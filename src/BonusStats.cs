@@ -38,10 +38,16 @@ public class BonusStats : MonoBehaviour
     /// </summary>
     public virtual void AddAMMO(WeaponScript shoot)
     {
-        // Adds straight to the clip with no cap, then destroys the bonus, so this ends the bonus's
-        // life.
+        // Adds straight to the clip with no cap, then destroys the bonus unless a timed bonus
+        // still has to run on it.
         shoot.bulletsInClip += AMMO;
-        Destroy(gameObject);
+        if (!HasTimedBonus())
+            Destroy(gameObject);
+    }
+
+    private bool HasTimedBonus()
+    {
+        return ((SPEED > 0) && (SPEED_DURATION > 0)) || ((ATK_SPD > 0) && (ATK_SPD_DURATION > 0));
     }
 
     // Function: AddHP
@@ -52,7 +58,8 @@ public class BonusStats : MonoBehaviour
     {
         // Adds hit points with no upper limit.
         lifeControl.hitPoints += HP;
-        Destroy(gameObject);
+        if (!HasTimedBonus())
+            Destroy(gameObject);
     }
 
     //function: Speed up the player
