@@ -89,6 +89,9 @@ public class BonusTimeDilation : MonoBehaviour {
 				yield break;
 			}
 			
+			if(!ts)
+				yield break;
+
 			ts.smoothness = 20;
 
 			GUIScript gui = MainSettingsController.registry.gui;
