@@ -528,6 +528,8 @@ public class CameraScript : MonoBehaviour
                     this.dRot = transform.rotation.eulerAngles.x - this.pointToWatch.transform.rotation.eulerAngles.x;
                     if (!(this.dRot <= 180))
                         dRot -= 360;
+                    else if (this.dRot < -180)
+                        dRot += 360;
                     // Pitch is applied only while the angle is still on the side of its limit that
                     // permits moving in the mouse's direction.
                     if (this.dRot < -1 * this.modeBack.minAngleY && this.axMove < 0 || this.dRot > -1 * this.modeBack.maxAngleY && this.axMove > 0)
