@@ -77,12 +77,12 @@ public class CastSound : MonoBehaviour
 		switch(sound.pitchSettings.pitchChange)
 		 {case PitchChangeMode.SetConstant:
 		  	sound.audioSource.pitch = sound.pitchSettings.pitchConstant;
-		  	// The length is scaled by the pitch, so with pitch 2 a 3 second clip gives playTime 6.
-		  	sound.playTime = sound.playTime*sound.audioSource.pitch;
+		  	// The length is scaled by the pitch, so with pitch 2 a 3 second clip gives playTime 1.5.
+		  	sound.playTime = sound.playTime/sound.audioSource.pitch;
 		  	break;
 		  case PitchChangeMode.SetRandomize:
 		  	sound.audioSource.pitch = MainSettingsController.registry.Randomize(sound.pitchSettings.minPitch, sound.pitchSettings.maxPitch);
-		  	sound.playTime = sound.playTime*sound.audioSource.pitch;
+		  	sound.playTime = sound.playTime/sound.audioSource.pitch;
 		  	break;
 		  case PitchChangeMode.SetDependOnLength:
 		  	if(sound.playTime != 0)
