@@ -441,9 +441,9 @@ public class DeathGUI : MonoBehaviour
             var scoreA = new UnityScript.Lang.Array();
             var newCount = 0;
             counter = beginingInd;
-            // The bound is exclusive, so only maxRecords-1 existing entries are copied; for
-            // example 10 gives 9 entries plus the new one.
-            while (counter < endingInd)
+            // The bound is inclusive, so all maxRecords existing entries are copied; for
+            // example 10 gives 10 entries plus the new one.
+            while (counter <= endingInd)
             {
                 MonoBehaviour.print(namesA.length + " " + namesToSaveA.length + " " + counter + " " + newCount);
                 namesA[newCount] = namesToSaveA[counter];
@@ -492,7 +492,7 @@ public class DeathGUI : MonoBehaviour
             newCount = 0;
             counter = beginingInd;
             // Writes the block back into its own mode range, leaving the other modes untouched.
-            while (counter < endingInd)
+            while (counter <= endingInd)
             {
                 namesToSaveA[counter] = namesA[newCount];
                 scoreToSaveA[counter] = scoreA[newCount];

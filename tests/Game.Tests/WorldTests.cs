@@ -136,6 +136,12 @@ namespace Game.Tests
 			Play.Mouse("Technical/menuItems/rush");
 			Until(() => Application.loadedLevel == 2);
 			Play.Frames(5);
+			// The Rush table is full: the new score takes the last place, and the lowest drops out.
+			string table = Path.Combine(Engine.DataPath, "scData.k");
+			var full = File.ReadAllLines(table);
+			int block = System.Array.IndexOf(full, "#Rush");
+			for (int i = 0; i < 5; i++) { full[block + 1 + 2 * i] = "P" + i; full[block + 2 + 2 * i] = (500 - 100 * i).ToString(); }
+			File.WriteAllLines(table, full);
 			Reg.playerScript.AddScore(123);
 			Reg.playerScript.ApplyDamage(1000f);
 			Until(() => Play.Shows(Loc(52) + ": "));
@@ -147,7 +153,7 @@ namespace Game.Tests
 			var scores = File.ReadAllLines(Path.Combine(Engine.DataPath, "scData.k")).ToList();
 			int rush = scores.IndexOf("#Rush"), ann = scores.IndexOf("Ann");
 			Assert.True(rush >= 0 && ann > rush, string.Join(",", scores));
-			Assert.Equal("123", scores[ann + 1]);
+			Assert.Equal(new[] { "P0", "500", "P1", "400", "P2", "300", "P3", "200", "Ann", "123" }, scores.Skip(rush + 1).Take(10));
 			NoErrors();
 		}
 
