@@ -153,9 +153,9 @@ public class GamePauseElements : MonoBehaviour
 										
 					print("----sceneSaveNames " + sceneSaveNames);
 					// Save names are read at curLevelInd-1, so level 2 reads entry 1; if
-					// InfoScene.k is missing or empty the array is null and this line throws.
-					print("----sceneSaveNames[curLevelInd] "  + sceneSaveNames[curLevelInd-1]);
-					if ((System.IO.File.Exists(MainSettingsController.dataPath + "/SD/save.k")))
+					// InfoScene.k is missing or empty the array is null and no name is read.
+					print("----sceneSaveNames[curLevelInd] "  + (sceneSaveNames != null ? sceneSaveNames[curLevelInd-1] : null));
+					if (sceneSaveNames != null && (System.IO.File.Exists(MainSettingsController.dataPath + "/SD/save.k")))
 					{						
 						// The per-level save file is read, filtered by eraseNoDeath and written
 						// over save.k, so the reload starts from that level's stored state.

@@ -12,12 +12,17 @@ namespace Game.Tests
 		readonly ITestOutputHelper output;
 		public SaveTests(ITestOutputHelper output) { this.output = output; }
 
-		static void NewUser()
+		static void NewUser(System.Action<string> prepare = null, System.Action first = null, int scene = 1)
 		{
-			Play.Fresh(1, dir => File.WriteAllLines(Path.Combine(dir, "Settings.k"), new[]
+			Play.Fresh(scene, dir =>
 			{
-				"PlayerName", "redbloodon", "0.5", "0.3", "1024", "768", "False", "3", "wasdControl", "True", "True", "True"
-			}));
+				File.WriteAllLines(Path.Combine(dir, "Settings.k"), new[]
+				{
+					"PlayerName", "redbloodon", "0.5", "0.3", "1024", "768", "False", "3", "wasdControl", "True", "True", "True"
+				});
+				if (prepare != null) prepare(dir);
+			});
+			if (first != null) first();
 			Play.Frames(5);
 		}
 
@@ -72,6 +77,20 @@ namespace Game.Tests
 			Play.Mouse("Technical/Main Camera/PauseMenu/mainmenu");
 			Play.Frames(150);
 			Assert.Equal(0, Application.loadedLevel);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ReloadInLevelTwoStartsItAgainWhileNoCheckpointIsNamed()
+		{
+			// Level 2 started straight away: InfoScene.k is there, still empty.
+			NewUser(scene: 2);
+			var before = Host.LevelScene.Player;
+			Play.Key(KeyCode.Escape);
+			Play.Mouse("Technical/Main Camera/PauseMenu/reload");
+			Play.Frames(200);
+			Assert.Equal(2, Application.loadedLevel);
+			Assert.True(before == null && Host.LevelScene.Player != null);
 			NoErrors();
 		}
 
