@@ -256,7 +256,7 @@ public class GamePauseGUI : MonoBehaviour {
 	}
 	
 	public IEnumerator DeathPause () {
-		if ((towerStore as GameObject).GetComponent(typeof(GUITexture)))
+		if ((towerStore as GameObject) && (towerStore as GameObject).GetComponent(typeof(GUITexture)))
 			((towerStore as GameObject).GetComponent(typeof(GUITexture)) as GUITexture).enabled = false;
 		// After death, waits 3.5 s of scaled time, then lowers timeScale by 0.1 every 0.1 s. From
 		// 1.0 that gives 0.9, 0.8 and so on down to about 0.3 over seven steps before pausing
