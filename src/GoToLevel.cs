@@ -45,6 +45,8 @@ public class GoToLevel : MonoBehaviour
 			yield return null;
 			yield return null;
 			yield return null;
+			if(!ev)
+				continue;
 			if(ev.gameObject.GetComponent(typeof(gravUp)))
 				((gravUp)(ev.gameObject.GetComponent(typeof(gravUp)))).StartCoroutine(((gravUp)(ev.gameObject.GetComponent(typeof(gravUp)))).ApplyDamage(Mathf.Infinity));
 		}
