@@ -65,7 +65,7 @@ public class GoodBadBonusScript : MonoBehaviour {
 		}
 		// The box drifts only within 16 units, comparing squared lengths (16*16 = 256), at 3 units
 		// per second.
-		if(moveToPlayer)//если нужно следовать за игроком
+		if(moveToPlayer && player)//если нужно следовать за игроком
 		if((player.position - transform.position).sqrMagnitude < 16*16)
 	      transform.Translate((player.position - transform.position).normalized * Time.deltaTime*3, Space.World);
 	}
