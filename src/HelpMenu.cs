@@ -124,6 +124,10 @@ public class HelpMenu : MonoBehaviour
 			
 			// Stored so Update only reloads text when the language changes.
 			currentLang = localization.currentLang;
+
+			controlsHeight = GetHelpBlocksHeight(controlHelpBlocks);
+			towersHeight = GetHelpBlocksHeight(towersHelpBlocks);
+			perksHeight = GetHelpBlocksHeight(perksHelpBlocks);
 		}
 		
 	}
@@ -165,6 +169,10 @@ public class HelpMenu : MonoBehaviour
 			}
 			
 			currentLang = localization.currentLang;			
+
+			controlsHeight = GetHelpBlocksHeight(controlHelpBlocks);
+			towersHeight = GetHelpBlocksHeight(towersHelpBlocks);
+			perksHeight = GetHelpBlocksHeight(perksHelpBlocks);
 		} 
 		
 		// если нажата кнопка закрытия, уходим
@@ -261,7 +269,7 @@ public class HelpMenu : MonoBehaviour
 				GUI.DrawTexture( new Rect(  menuWidth/2 - imageWidth/2, cursorPosY, imageWidth, menuWidth/100*HelpBlockArray[i].imageSizeCoeffs.y), HelpBlockArray[i].image , ScaleMode.StretchToFill);
 				// This advance must stay identical to GetHelpBlocksHeight, or the scroll range
 				// will not match the drawn list.
-				cursorPosY += Screen.width/100 * HelpBlockArray[i].imageSizeCoeffs.y + Screen.height/100 * spaceAfterImageCoeff;
+				cursorPosY += menuWidth/100 * HelpBlockArray[i].imageSizeCoeffs.y + Screen.height/100 * spaceAfterImageCoeff;
 			}
 			
 			GUI.Label ( new Rect(0, cursorPosY, menuWidth, menuHeight/5), HelpBlockArray[i].text, textStyle);
@@ -284,7 +292,7 @@ public class HelpMenu : MonoBehaviour
 		HelpBlock[] HelpBlockArray = helpBlocks;
 		for (int j = ((Array) HelpBlockArray).Length; i < j; i++)
 		{
-            if ( HelpBlockArray[i].image ) totalHeight += Screen.width/100 * HelpBlockArray[i].imageSizeCoeffs.y + Screen.height/100 * spaceAfterImageCoeff;
+            if ( HelpBlockArray[i].image ) totalHeight += menuWidth/100 * HelpBlockArray[i].imageSizeCoeffs.y + Screen.height/100 * spaceAfterImageCoeff;
 			totalHeight += textStyle.CalcHeight(new GUIContent(HelpBlockArray[i].text), menuWidth) + Screen.height/100 * spaceAfterBlockCoeff;
 		}
 		
