@@ -574,7 +574,7 @@ public class HelpScript : MonoBehaviour
         if (updateMode && lastRez.x == Screen.width && lastRez.y == Screen.height) return;
 
 		// correction fontSize from screen resolution
-		if (Screen.width <= 1920) textStyle.fontSize = 16; 
+		textStyle.fontSize = 16; 
 		if (Screen.width <= 1680) textStyle.fontSize = 17; 
         if (Screen.width <= 1400) textStyle.fontSize = 19; 
 		if (Screen.width <= 1280)
