@@ -148,14 +148,16 @@ public class InstColtroller : MonoBehaviour
 	public IEnumerator getProbIndex(UnityScript.Lang.Array arrWithProbs)
 	{
 		if(arrWithProbs.length>1){
-			randInt = Random.Range(0, 100);
-			probIndex = 0;
+			int roll = Random.Range(0, 100);
+			int idx = 0;
 
-			while (probIndex < arrWithProbs.length - 1)
+			while (idx < arrWithProbs.length - 1)
 			{
-				if(randInt > (float)arrWithProbs[probIndex] 
-				   && randInt <= (float)arrWithProbs[probIndex+1])
+				if(roll > (float)arrWithProbs[idx] 
+				   && roll <= (float)arrWithProbs[idx+1]){
+					probIndex = idx;
 					yield break;
+				}
 
 				yield return null;
 				yield return null;
@@ -182,7 +184,7 @@ public class InstColtroller : MonoBehaviour
 				yield return null;
 				yield return null;
 
-				probIndex++;
+				idx++;
 			}
 		}
 		// Reached only when no bracket matched or the table is empty, so callers skip spawning.
