@@ -858,7 +858,7 @@ public class LifeControl : UnityEngine.MonoBehaviour
                 // Additive parts are used only in standard mode. One random set is spawned. Each
                 // part gets the set's material if it has a Renderer, is scaled by
                 // scaleCoefficient, and is moved to y = -6.1.
-                if (additiveParts.Length != 0 && mainSettingsControllerScr.modeOfEffects == ModeOfEffects.standart)
+                if (additiveParts.Length != 0 && (!mainSettingsControllerScr || mainSettingsControllerScr.modeOfEffects == ModeOfEffects.standart))
                 {
                     int numberOfModelParts = MainSettingsController.registry.Randomize(0, additiveParts.Length - 1);
                     foreach (UnityEngine.GameObject numbOfPartModel in additiveParts[numberOfModelParts].objects)
@@ -925,7 +925,7 @@ public class LifeControl : UnityEngine.MonoBehaviour
                     deathAnimation[clipNames[aic]].layer = 10;
                     deathAnimation[clipNames[aic]].wrapMode = UnityEngine.WrapMode.Default;
                     deathAnimation[clipNames[aic]].speed = deathAnimationSpeedCoeff;
-                    animation.Play(clipNames[aic]);
+                    deathAnimation.Play(clipNames[aic]);
                     //играем анимацию на объекте
                     if (deathAnimation[clipNames[aic]].speed < 0.2f)
                     {
