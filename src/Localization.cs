@@ -96,8 +96,8 @@ public class Localization : MonoBehaviour
 					}
 				}
 				// Recurses to read back the config just written; if neither system language nor
-				// English matched, no config exists yet and the same search runs again.
-				return GetCurrentLang();		 	
+				// English matched, no config exists yet and null is returned.
+				return File.Exists(pathToLangConfigFile) ? GetCurrentLang() : null;		 	
 			}
 			return null;
 	   	}
