@@ -83,6 +83,12 @@ public class MainMenuScores : MonoBehaviour
 
     private float menyYStartPos;
 
+    private bool baseOffsetsStored;
+
+    private float baseScoreOffsetX;
+
+    private float baseStringsOffsetX;
+
     public virtual void OnMouseEnter()
     {
         audio.clip = hoverSound;
@@ -128,14 +134,21 @@ public class MainMenuScores : MonoBehaviour
             CheckScoreFile();
 
             // Moves the score text left by a tenth of the menu width and the names right by the
-            // same amount. Each open adds another shift, so the offsets build up across repeated
-            // opens.
+            // same amount. The shift is applied to the original offsets, so repeated opens give
+            // the same result.
+            if (!baseOffsetsStored)
+            {
+                baseScoreOffsetX = scoreTextStyle.contentOffset.x;
+                baseStringsOffsetX = strings.contentOffset.x;
+                baseOffsetsStored = true;
+            }
+
             Vector2 innerOffset = scoreTextStyle.contentOffset;
-            innerOffset.x = (float) (scoreTextStyle.contentOffset.x - (float) menuWidth / 10);
+            innerOffset.x = (float) (baseScoreOffsetX - (float) menuWidth / 10);
             scoreTextStyle.contentOffset = innerOffset;
 
             Vector2 innerOffset2 = strings.contentOffset;
-            innerOffset2.x = (float) (strings.contentOffset.x + (float) menuWidth / 10);
+            innerOffset2.x = (float) (baseStringsOffsetX + (float) menuWidth / 10);
             strings.contentOffset = innerOffset2;
         }
     }
