@@ -384,18 +384,18 @@ public static bool slowing;
 				}
 			}
 			// The first line of save.k is "level rest"; the part after the first space becomes the
-			// level index.
+			// level index. An empty first line has nothing to load, so the level starts afresh.
 			if (System.IO.File.Exists(dataPath + "/SD/save.k") && gPTypeController.load)
 			{
 				System.IO.StreamReader saveReader = System.IO.File.OpenText(dataPath + "/SD/save.k");
 				string firstLine = saveReader.ReadLine();
 				saveReader.Close();
-				if (firstLine == string.Empty || firstLine == null)
+				if (firstLine != string.Empty && firstLine != null)
 				{
-					return;
+					firstLine = firstLine.Remove(0, firstLine.IndexOf(" ") + 1);
+					currentLevelIndex = UnityBuiltins.parseInt(firstLine);
 				}
-				firstLine = firstLine.Remove(0, firstLine.IndexOf(" ") + 1);
-				currentLevelIndex = UnityBuiltins.parseInt(firstLine);
+				else gPTypeController.load = false;
 			}
 			GameplayType = gPTypeController.GameplayType;
 			GPType gPType = GameplayType;
@@ -930,8 +930,12 @@ public static bool slowing;
 				lightManage.TurnLight(lightManage.sceneLightsOn);
 			}
 		}
-		// This and the following lookups run even when no save file exists, in which case lines is
-		// null.
+		// This and the following lookups run only when a save file was read; with no save file
+		// the scene stays as Start set it up.
+		if (lines == null)
+		{
+			yield break;
+		}
 		int secondLifeIndex;
 		for (secondLifeIndex = 0; secondLifeIndex < lines.Length; secondLifeIndex++)
 		{

@@ -196,6 +196,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEmptySaveLeftToLoadStartsTheLevelAfresh()
+		{
+			// The game makes an empty save.k, and a save outside the main game leaves the load flag set.
+			NewUser(dir => { Directory.CreateDirectory(Path.Combine(dir, "SD")); File.WriteAllText(Path.Combine(dir, "SD", "save.k"), ""); },
+				() => Host.Launcher.Gptc.load = true);
+			Assert.True(Play.Shows("Wave 1 / 2"));
+			NoErrors();
+		}
+
+		[Fact]
 		public void SavesAtExitAndLevelStartAndLoadsBack()
 		{
 			NewUser();
