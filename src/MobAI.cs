@@ -165,7 +165,7 @@ public class MobAI : MonoBehaviour
             for (int i = 0; i < sphereBarriers.Length; i++) {
                 dist = (sphereBarriers[i].radius + sphereMob.radius);
                 // Squared distances are compared so that no square root is needed.
-                if (!((sphereBarriers[i].center - transform.position).sqrMagnitude > (dist * dist))) {
+                if (!((sphereBarriers[i].bounds.center - transform.position).sqrMagnitude > (dist * dist))) {
                     colCenter = sphereBarriers[i].center;
                     fl = false;
                     break;

@@ -50,6 +50,7 @@ namespace UnityEngine
 			m_Extents = size * 0.5f;
 		}
 
+		public Vector3 center { get { return m_Center; } }
 		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
 	}
