@@ -143,10 +143,10 @@ public class MobAbilitiesScript : MonoBehaviour
                 w++;
             }
         }
-        // This reads currentAbility, not abil. For parallel or extra abilities these can differ.
+        // This reads the ability being activated.
         // Animation-based abilities end their own run, so no timer or deactivation listener is set
         // here.
-        AnimationBasedAbils animationBasedAbilsInterf = (AnimationBasedAbils) currentAbility.abilInst.GetComponent(typeof(AnimationBasedAbils));
+        AnimationBasedAbils animationBasedAbilsInterf = (AnimationBasedAbils) abil.abilInst.GetComponent(typeof(AnimationBasedAbils));
         if (animationBasedAbilsInterf && animationBasedAbilsInterf.animationBasedAbil)
             yield break;
         AbilityEvent de = abil.deactivationListener.@event;
