@@ -105,8 +105,8 @@ public class MobDataContainer : MonoBehaviour {
 		{	animSpeedEquialAttackPause = mob.animation["attack"].clip.length/ attackPause*attackSpeedCoeficient;
 			// The rate never drops below attackSpeedCoeficient.
 			if (animSpeedEquialAttackPause <= attackSpeedCoeficient) animSpeedEquialAttackPause = attackSpeedCoeficient;
-			// The attack point delay scales with the same playback factor.
-			if (activateAttackPointsDelay) 	APDelayTIme*=animSpeedEquialAttackPause;
+			// The attack point delay scales inversely with the same playback factor.
+			if (activateAttackPointsDelay) 	APDelayTIme/=animSpeedEquialAttackPause;
 		}
 		if (mob.animation["farAttack"]) animSpeedEquialFarAttackPause = mob.animation["farAttack"].clip.length / farAttackPause* farAttackSpeedCoeficient;
 		// Also copies these values into the reference instance's MobScript.
