@@ -141,7 +141,7 @@ public class MobGun:MonoBehaviour{
 				
 				// Only aims and fires when the target is within the angle limits, measured from
 				// the world forward axis.
-				if(div > Mathf.Tan(minAngleRad) && div < Mathf.Tan(maxAngleRad)){
+				if(distanceB > 0 && div > Mathf.Tan(minAngleRad) && div < Mathf.Tan(maxAngleRad)){
 					if(!rotateTowards){ 				
 						transform.LookAt(new Vector3(targetPos.x, transform.position.y, targetPos.z));
 
@@ -266,7 +266,7 @@ public class MobGun:MonoBehaviour{
 						}
 				
 					}
-				}
+				}else particle.emitter.emit=false;
 			}
 		}else if(target){			
 			targetPos=target.position+shift;
@@ -278,7 +278,7 @@ public class MobGun:MonoBehaviour{
 			distanceB=targetPos.z-transform.position.z;
 			div=distanceA/distanceB;
 			
-			if(div > Mathf.Tan(minAngleRad) && div < Mathf.Tan(maxAngleRad)){
+			if(distanceB > 0 && div > Mathf.Tan(minAngleRad) && div < Mathf.Tan(maxAngleRad)){
 				transform.LookAt(targetPos);
 				d=Vector3.Distance(transform.position, targetPos);
 			}
