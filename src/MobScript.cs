@@ -254,9 +254,11 @@ public class MobScript : MonoBehaviour
 					animation["farAttack"].speed = data.farAttackSpeedCoeficient;
 				}
 			}
-			// This runs without a null check, so a model with animation but no "run" clip fails
-			// here.
-			animation["run"].speed = data.assignedRunAnimWithSpeed;
+			// The run speed is applied again only when the model has a "run" clip.
+			if (animation["run"])
+			{
+				animation["run"].speed = data.assignedRunAnimWithSpeed;
+			}
 		}
 		someoneHere = true;
 		ChooseTarget();
@@ -312,9 +314,8 @@ public class MobScript : MonoBehaviour
 				{
 					hasColSize = ((Collider)target.GetComponent(typeof(Collider))).bounds.extents.z;
 				}
-				// When the target has no SphereCollider, hasColSize is read but attackDistance
-				// keeps its previous value.
-				if (color)
+				// hasColSize comes from the SphereCollider radius or, failing that, the collider's
+				// z extent; both feed attackDistance below.
 				{
 					hasColSize *= hasColSize;
 					float thisColSize = 0;
