@@ -47,6 +47,7 @@ public class MobSlower : MonoBehaviour
 			float mobSpeed = mobScr.movingSpeed;
 			float mobAttackPause = mobScr.attackPause;
 			float mobFarAttackPause = mobScr.farAttackPause;
+			float mobRestTime = mobLifeScr.restTime;
 			if (mobScr) {
 				// With the default factor 0.3, a close-attack pause of 1 becomes 1 / 0.3 * 4 ≈
 				// 13.3, while run speed drops to 30%.
@@ -79,9 +80,8 @@ public class MobSlower : MonoBehaviour
 				if (mobLifeScr) {
 					mobLifeScr.slowMode = false;
 					mobLifeScr.deathAnimationSpeedCoeff = mobLifeScr.deathAnimationSpeedCoeff/timeDevider;
-					// Multiplying back does not undo the clamps, so a restTime that was capped
-					// ends up differing from its starting value.
-					mobLifeScr.restTime = mobLifeScr.restTime * timeDevider;
+					// restTime is reset to the value saved before the clamps.
+					mobLifeScr.restTime = mobRestTime;
 					if (mob.animation["death"])
 						mob.animation["death"].speed = mobLifeScr.deathAnimationSpeedCoeff;
 				}
