@@ -105,7 +105,7 @@ public class PlaceTowerChecker : MonoBehaviour{
 			forceUnlock = false;
 			foreach (string tag in collisionTags)
 			{
-				if (activeGO.CompareTag(tag)){
+				if (activeGO != null && activeGO.CompareTag(tag)){
 					forceUnlock = true;
 					break;
 				}
