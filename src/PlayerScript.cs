@@ -342,9 +342,12 @@ public class PlayerScript : MonoBehaviour
 				{
 					GUI_Scr.drawLowHp = true;
 				}
-				AudioSource.PlayClipAtPoint(lowHPSound, transform.position);
+				if (!(damage < 0f))
+				{
+					AudioSource.PlayClipAtPoint(lowHPSound, transform.position);
+				}
 			}
-			else
+			else if (!(damage < 0f))
 			{
 				AudioSource.PlayClipAtPoint(hitSound, transform.position);
 			}
@@ -1313,7 +1316,10 @@ public class PlayerScript : MonoBehaviour
 		{
 			score += value;
 		}
-		TSScr.ResetTowersAvialabliance();
+		if ((bool)TSScr)
+		{
+			TSScr.ResetTowersAvialabliance();
+		}
 		GUI_Scr.ResetScore();
 	}
 
