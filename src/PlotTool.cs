@@ -176,7 +176,7 @@ public class PlotTool : MonoBehaviour
 		{
 			float partHeight = 0;
 			arr[count] = string.Empty;
-			while (partHeight < limitation)
+			while (partHeight < limitation || (string)arr[count] == string.Empty)
 			{
 				var addString = arr[count];
 				var addWord = text;
@@ -193,7 +193,7 @@ public class PlotTool : MonoBehaviour
 
 				// Measures the page with the next word added before committing it.
 				var tempAddStirngHeight = textStyle.CalcHeight(new GUIContent(addString as string), width);
-				if (tempAddStirngHeight >= limitation)
+				if (tempAddStirngHeight >= limitation && (string)arr[count] != string.Empty)
 				{
 					break;
 				}
