@@ -116,7 +116,8 @@ public class PortalHome_AwayTrigger : MonoBehaviour
         while (mc < mobs.Length)
         {
             yield return new WaitForSeconds(0.3f);
-            mobs[mc].SendMessage("ApplyDamage", float.PositiveInfinity);
+            if (mobs[mc] != null)
+                mobs[mc].SendMessage("ApplyDamage", float.PositiveInfinity);
 
             mc++;
         }
@@ -140,7 +141,7 @@ public class PortalHome_AwayTrigger : MonoBehaviour
             yield return null;
             yield return null;
 
-            if (evn[ec].gameObject.GetComponent(typeof(gravUp)))
+            if (evn[ec] && evn[ec].gameObject.GetComponent(typeof(gravUp)))
                 ((gravUp)evn[ec].gameObject.GetComponent(typeof(gravUp))).StartCoroutine(((gravUp)evn[ec].gameObject.GetComponent(typeof(gravUp))).ApplyDamage(float.PositiveInfinity));
 
 
