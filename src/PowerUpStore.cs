@@ -116,7 +116,7 @@ public class PowerUpStore : MonoBehaviour
 
     public void Update()
     {
-        if(!pauseScr.flActive)
+        if((UnityEngine.Object)pauseScr && !(bool)pauseScr.flActive)
             pauseScr.SetPause(true, false);
 
         SlowTurnToCamera();
@@ -251,12 +251,12 @@ public class PowerUpStore : MonoBehaviour
             dynamic bonus;
             bonus = null;
 
-            // At level 3 or higher the last action's bonus is shown. With 3 actions, level 3 reads
+            // Once fully upgraded the last action's bonus is shown. With 3 actions, level 3 reads
             // action[2].
-            if(item.level < 3)
+            if(item.level < item.action.Length)
                 bonus = (BonusScript)item.action[item.level].GetComponent(typeof(BonusScript));
             else
-                bonus = (BonusScript)item.action[item.level -1].GetComponent(typeof(BonusScript));
+                bonus = (BonusScript)item.action[item.action.Length -1].GetComponent(typeof(BonusScript));
 
             if((UnityEngine.Object)bonus.icon)
                 btn.renderer.material.mainTexture = bonus.icon;
