@@ -114,8 +114,8 @@ public class Registry : MonoBehaviour {
 		return basisNumber;
 	}
 	/// <summary>
-	/// Takes the integer part through the int overload, then adds a fraction from the float table.
-	/// That overload advances the index too, so each call uses two slots.
+	/// The int overload picks one of equal slices of min..max, then a fraction from the float table
+	/// places the value inside it. That overload advances the index too, so each call uses two slots.
 	/// </summary>
 	public virtual float Randomize (float min, float max)
 	{ float basisNumber;	
@@ -131,7 +131,7 @@ public class Registry : MonoBehaviour {
 		min=min-minCorrected;
 		max = max - maxCorrected;											
 
-		float randNumberFloat =  ((float)randNumberInt+basisRandomArrayFloat[indexInArray]*(max-min)/(0.999999f) + min);
+		float randNumberFloat =  ((float)minCorrected + min) + ((float)(randNumberInt - minCorrected) + basisRandomArrayFloat[indexInArray]/(0.999999f)) * (((float)maxCorrected + max) - ((float)minCorrected + min)) / (float)(maxCorrected - minCorrected + 1);
 		basisNumber = randNumberFloat;
 		return basisNumber;
 	}
