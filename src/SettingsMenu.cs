@@ -344,8 +344,8 @@ public class SettingsMenu : MonoBehaviour {
 				mscGO.SendMessage("ResetControl");
 			}
 			// On screens 640 pixels wide or narrower, the controller's text is forced to size 11.
-			// This needs mainSettingsControllerScr to be set.
-			if(Screen.width <= 640)		mainSettingsControllerScr.textStyle.fontSize = 11;
+			// This is skipped when mainSettingsControllerScr is not set.
+			if(Screen.width <= 640 && mainSettingsControllerScr)		mainSettingsControllerScr.textStyle.fontSize = 11;
 
 			
 			if(mscGO) {
