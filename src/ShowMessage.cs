@@ -141,7 +141,7 @@ public class ShowMessage : MonoBehaviour
 	{
 		GUI.depth = -1;
 		MsgType msgType = this.message.msgType;
-		this.message.text = MainSettingsController.registry.localization.GetLangString(this.message.indexInLang);
+		this.message.text = (this.standingTowerString.Length > 0) ? this.standingTowerString : MainSettingsController.registry.localization.GetLangString(this.message.indexInLang);
 		MsgType msgType2 = msgType;
 		if (msgType2 == MsgType.NewMob)
 		{
@@ -172,13 +172,16 @@ public class ShowMessage : MonoBehaviour
 				Vector2 curMouPos = Input.mousePosition;
 				curMouPos.y = (float)Screen.height - Input.mousePosition.y;
 				bool ncursorContainingBTN = btnMsgOccupingArea.Contains(curMouPos);
-				if (ncursorContainingBTN)
+				if (this.playerScr)
 				{
-					this.playerScr.scrollLock = true;
-				}
-				else
-				{
-					this.playerScr.scrollLock = false;
+					if (ncursorContainingBTN)
+					{
+						this.playerScr.scrollLock = true;
+					}
+					else
+					{
+						this.playerScr.scrollLock = false;
+					}
 				}
 				// Shooting and the crosshair are switched only when the cursor enters or leaves
 				// the button, not every frame.
@@ -268,7 +271,8 @@ public class ShowMessage : MonoBehaviour
 		if (state == flag)
 		{
 			this.coText = this.message.text;
-			this.message.text = MainSettingsController.registry.localization.GetLangString(157);
+			this.standingTowerString = MainSettingsController.registry.localization.GetLangString(157);
+			this.message.text = this.standingTowerString;
 			yield return base.StartCoroutine(this.AnimKey());
 		}
 		else
@@ -277,6 +281,7 @@ public class ShowMessage : MonoBehaviour
 			{
 				UnityEngine.Object.Destroy(this.gameObject);
 			}
+			this.standingTowerString = string.Empty;
 			this.message.text = this.coText;
 		}
 		yield break;

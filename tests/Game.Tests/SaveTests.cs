@@ -180,6 +180,11 @@ namespace Game.Tests
 			Play.Frames(100);
 			Assert.NotNull(GameObject.Find("CurrentObjective"));
 			Assert.True(Play.Shows("Objective: kill all the enemies"));
+			// In the build pause the objective asks for towers instead.
+			KillFirstWaveUntilTheBuildPause();
+			Play.Frames(50);
+			Assert.True(Play.Shows("Place towers before the next wave"));
+			Assert.False(Play.Shows("Objective: kill all the enemies"));
 			ClearFirstWave();
 			Assert.Null(GameObject.Find("CurrentObjective"));
 			Assert.False(Play.Shows("Objective: kill all the enemies"));
@@ -284,13 +289,18 @@ namespace Game.Tests
 		}
 
 		// Kills the first wave's mobs as they come, waits out the build pause's start and presses E.
-		static void ClearFirstWave()
+		static void KillFirstWaveUntilTheBuildPause()
 		{
 			for (int i = 0; i < 600 && !Play.Shows("Ready"); i++)
 			{
 				foreach (var mob in GameObject.FindGameObjectsWithTag("clown1")) mob.SendMessage("ApplyDamage", 100f);
 				Play.Frames(1);
 			}
+		}
+
+		static void ClearFirstWave()
+		{
+			KillFirstWaveUntilTheBuildPause();
 			Play.Frames(150);
 			Play.Key(KeyCode.E, 100);
 		}
