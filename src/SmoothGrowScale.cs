@@ -33,10 +33,10 @@ public class SmoothGrowScale : MonoBehaviour {
 		scale.x = nFlip - nFlip*(1-XscaleMin)*t;
 		transform.localScale = scale;
 		scale = transform.localScale;
-		scale.y = nFlip - (nFlip-XscaleMin)*t/4;
+		scale.y = nFlip - nFlip*(1-XscaleMin)*t/4;
 		transform.localScale = scale;
 		scale = transform.localScale;
-		scale.z = nFlip - (nFlip-XscaleMin)*t/4;
+		scale.z = nFlip - nFlip*(1-XscaleMin)*t/4;
 		transform.localScale = scale;
 
 		// t bounces between about XscaleMin and 1 at a random speed chosen once.
