@@ -159,6 +159,8 @@ public class TowerAI : UnityEngine.MonoBehaviour
                                 // Yields once per candidate, so scanning N mobs takes N frames and
                                 // the target can change part-way through.
                                 yield return null;
+                                if(candidates[i] == null)
+                                    continue;
                                 this.targetLifeControl = candidates[i].gameObject.GetComponent(typeof(LifeControl)) as LifeControl;
                                 if(this.targetLifeControl.hitPoints > max)
                                 {
@@ -168,7 +170,8 @@ public class TowerAI : UnityEngine.MonoBehaviour
                                     this.target = candidates[i].transform;
                                 }
                             }
-                            this.targetLifeControl = this.target.gameObject.GetComponent(typeof(LifeControl)) as LifeControl;
+                            if(this.target != null)
+                                this.targetLifeControl = this.target.gameObject.GetComponent(typeof(LifeControl)) as LifeControl;
                         }
                         else
                         {
@@ -213,7 +216,8 @@ public class TowerAI : UnityEngine.MonoBehaviour
                                     this.audio.Play();
                                 }
                             }
-                            this.targetLifeControl = this.target.gameObject.GetComponent(typeof(LifeControl)) as LifeControl;
+                            if(this.target != null)
+                                this.targetLifeControl = this.target.gameObject.GetComponent(typeof(LifeControl)) as LifeControl;
                         }
                         // Resets the growing radius so the next nearest search starts from the
                         // smallest ring again.
@@ -261,7 +265,7 @@ public class TowerAI : UnityEngine.MonoBehaviour
             euler.z = this.transform.localRotation.z;
             targetRotation.eulerAngles = euler;
         }
-        if(this.weaponScr.throwAtAnAngle.enabled)
+        if(this.weaponScr != null && this.weaponScr.throwAtAnAngle.enabled)
         {
             euler = targetRotation.eulerAngles;
             // A lobbing weapon pitches up by its throw angle; in Unity, lower Euler x points
