@@ -259,7 +259,8 @@ public class TowerStore : MonoBehaviour
 					// the tower is placed only when its checker reports no lock.
 					if (menuHover || buttonHover)
 					{
-						UnityEngine.Object.Destroy(ActiveTower.gameObject);
+						ReturnToIdleMode(ActiveTower.gameObject);
+						standingTowerWeight = 0f;
 					}
 					else if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(actTwrCheckScr, "lock")))
 					{

@@ -87,6 +87,13 @@ namespace Game.Tests
 			Play.Key(KeyCode.Escape);
 			Assert.False(Store.settingTowerMode);
 			Play.Key(KeyCode.Escape); // Esc also opened the pause menu: this resumes
+			// A click with the pointer over the store drops the tower and ends placing.
+			Play.Click("10");
+			LevelScene.TowerStoreGO.SendMessage("OnMouseEnter"); // the store's GUITexture is under the pointer
+			Input.ClickMouse(0);
+			Play.Frames(2);
+			Assert.False(Store.settingTowerMode);
+			LevelScene.TowerStoreGO.SendMessage("OnMouseExit");
 			Play.Click("10");
 			ClickAt(RockTop);
 			Assert.True(Store.settingTowerMode);
