@@ -108,9 +108,9 @@ public class Trip : MonoBehaviour {
 	
 	void OnTriggerExit(Collider other) {
 		if (isTrigger) {
-			// Clears tracking on any exit, even by a non-matching object, which stops repeat
-			// damage for the tracked one.
-			trippedObject = null;
+			// Clears tracking only when the tracked object itself exits.
+			if (other.gameObject == trippedObject)
+				trippedObject = null;
 		}
 	}
 	
@@ -167,8 +167,8 @@ public class Trip : MonoBehaviour {
 	}
 	
 	void OnCollisionExit(Collision other) {
-		// Any colliding object leaving clears the tracked object.
-		if (!isTrigger)
+		// The tracked object leaving clears the tracked object.
+		if (!isTrigger && other.gameObject == trippedObject)
 			trippedObject = null;
 	}
 }
