@@ -49,13 +49,13 @@ public class UVflow : MonoBehaviour
 	public virtual void Update()
 	{
 		if(SlowDamping){
-			xFlow -= SlowDampingSpeedX;
-			yFlow -= SlowDampingSpeedY;	
+			xFlow = Mathf.MoveTowards(xFlow, 0, Mathf.Abs(SlowDampingSpeedX));
+			yFlow = Mathf.MoveTowards(yFlow, 0, Mathf.Abs(SlowDampingSpeedY));	
 		}
 		
-		// Only the Y damping is stopped once yFlow falls below 1; X damping keeps running and can
-		// drive xFlow negative.
-		if(yFlow <1) SlowDampingSpeedY = 0;
+		// Damping brings each flow to rest at zero and is stopped once that flow reaches it.
+		if(xFlow == 0) SlowDampingSpeedX = 0;
+		if(yFlow == 0) SlowDampingSpeedY = 0;
 		
 		for(int i = 0; i < uvs.Length; i ++)
 		{

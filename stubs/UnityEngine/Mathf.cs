@@ -56,6 +56,13 @@ namespace UnityEngine
 			return a + delta * Clamp01(t);
 		}
 
+		// Moves current towards target by at most maxDelta, without passing it.
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			if (Math.Abs(target - current) <= maxDelta) return target;
+			return current + Sign(target - current) * maxDelta;
+		}
+
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
 	}
 }
