@@ -45,6 +45,7 @@ public class WallTowerScript : MonoBehaviour
 			if (!RuntimeServices.ToBool(UnityRuntimeServices.GetProperty(this.tsScr, "ActiveTower")))
 			{
 				this.listenSettingTowerMode = false;
+				return;
 			}
 			bool flag2 = RuntimeServices.EqualityOperator(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.tsScr, "ActiveTower"), "gameObject"), this.gameObject);
 			if (flag2 == flag)
