@@ -2268,10 +2268,10 @@ public class WeaponScript : MonoBehaviour
 				}
                 // The loop counts unscaled seconds, because the per-frame delta is divided by the
                 // time scale. The reload lasts reloadTime real seconds even in slow motion. With a
-                // time scale of 0 this division is not guarded.
-                for(float temp=0; temp<=reloadTime; temp+=Time.deltaTime/Time.timeScale)
+                // time scale of 0 the reload does not advance.
+                for(float temp=0; temp<=reloadTime; temp+=(Time.timeScale!=0 ? Time.deltaTime/Time.timeScale : 0))
                 {
-                    if(opTimeScale!=Time.timeScale)
+                    if(opTimeScale!=Time.timeScale && Time.timeScale!=0)
                         perSecondReloadBarSub=Screen.width/8.300947f*guiScale/(reloadTime*Time.timeScale);
                     yield return null;
                 }

@@ -125,7 +125,11 @@ namespace Game.Tests
 			Assert.True(Play.Shows(rifle.bulletsInClip + "/ 60"));
 			Assert.True(Host.LevelScene.Msc.hitCounter > 0 && Host.LevelScene.Msc.shotCounter >= Host.LevelScene.Msc.hitCounter);
 			int fired = 30 - rifle.bulletsInClip;
-			Play.Key(KeyCode.R, 60);
+			// A reload waits while the game is paused and goes on after it.
+			Play.Key(KeyCode.R);
+			Play.Key(KeyCode.Escape, 100);
+			Assert.Equal(30 - fired, rifle.bulletsInClip);
+			Play.Key(KeyCode.Escape, 60);
 			Assert.Equal(30, rifle.bulletsInClip);
 			Assert.Equal(60 - fired, inv.Ammo[1]);
 			Assert.True(Play.Shows("30/ " + (60 - fired)));
