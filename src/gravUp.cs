@@ -105,9 +105,9 @@ public class gravUp : MonoBehaviour
                         obj2.transform.localScale = base.transform.localScale;
                     }
                     UnityScript.Lang.Array particlesScr = new UnityScript.Lang.Array();
-                    for (int i = 0; i < this.cuttedParts.transform.childCount; i++)
+                    for (int i = 0; i < obj2.transform.childCount; i++)
                     {
-                        particlesScr[i] = this.cuttedParts.transform.GetChild(i).gameObject.GetComponent(typeof(gravUp)) as gravUp;
+                        particlesScr[i] = obj2.transform.GetChild(i).gameObject.GetComponent(typeof(gravUp)) as gravUp;
                     }
                     // The parts are detached before the container is destroyed, or they would be
                     // destroyed with it.
@@ -141,10 +141,11 @@ public class gravUp : MonoBehaviour
 
     /// <summary>
     /// The impulse of 9 points away from explodePos, with y lowered by 1.5; distance does not
-    /// change its strength.
+    /// change its strength. It waits a frame first, for the breaking object to set explodePos.
     /// </summary>
     public virtual IEnumerator PartExplode()
     {
+        yield return null;
         base.gameObject.AddComponent(typeof(Rigidbody));
         base.rigidbody.angularDrag = 0f;
         base.rigidbody.useGravity = false;
