@@ -355,13 +355,14 @@ public class nextState : MonoBehaviour {
 			nextStateGenPoints= new Array();
 			
 			Component[] newGeneratorArr = nextStateName.GetComponents(typeof(MobGenerator));
+			int gpInd = 0;
 			
 			for (int i=0; i<newGeneratorArr.Length; i++) {
 				
 				if ((newGeneratorArr[i] as MobGenerator).CountOfTypes.Length == 0) continue;
 				
 				//from the momment memmanager exist
-				if(MainSettingsController.registry.nextStateGPs.length > 0)nextStateGenPoints = nextStateGenPoints.Concat(MainSettingsController.registry.nextStateGPs[i] as Array);
+				if(MainSettingsController.registry.nextStateGPs.length > 0)nextStateGenPoints = nextStateGenPoints.Concat(MainSettingsController.registry.nextStateGPs[gpInd++] as Array);
 				//only for first wave
 				else {
 					yield return StartCoroutine(GetGenPoints(newGeneratorArr[i] as MobGenerator));
@@ -424,8 +425,8 @@ public class nextState : MonoBehaviour {
 		int rand;
 		Array retArr = new Array();
 		
-		// This is the same Array, not a copy. RemoveAt takes points out of the GenPoints list
-		// itself.
+		// The callers pass GenPoints' arrays, which become a new Array at the call, so RemoveAt
+		// leaves the GenPoints lists as they are.
 		Array gpaCopy=genPointsArray;
 		
 		if(clampSettings.clamp){
