@@ -398,8 +398,7 @@ public class nz : UnityEngine.MonoBehaviour
 		toSave[toSave.length] = "StoreItems";
 		BigStore bigStore = msScr.bigStore.GetComponent(typeof(BigStore)) as BigStore;
 		// With no BigStore, the store entries are copied from the previous save.k, which copies
-		// everything after "StoreItems" in that file. This also brings along the old goals, coins,
-		// camera and audio entries, so they appear twice in the new save.
+		// the entries after "StoreItems" in that file, stopping at its "GoalsData" marker.
 		if ((bool)bigStore)
 		{
 			BigStore bigStore2 = ((UnityEngine.Component)bigStore).GetComponent(typeof(BigStore)) as BigStore;
@@ -426,7 +425,7 @@ public class nz : UnityEngine.MonoBehaviour
 			UnityScript.Lang.Array array3 = FileToArray(Boo.Lang.Runtime.RuntimeServices.op_Addition(MainSettingsController.dataPath, "/SD/save.k"));
 			int num6 = GetStringIndexInArray("StoreItems", array3);
 			num6++;
-			for (int k2 = num6; k2 < array3.length; k2++)
+			for (int k2 = num6; k2 < array3.length && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(array3[k2], "GoalsData"); k2++)
 			{
 				toSave[toSave.length] = array3[k2];
 			}
