@@ -449,8 +449,9 @@ public class MobScript : MonoBehaviour
 		}
 		if (activateAttackPointsDelay)
 		{
-			// This multiplies on every call, so calling it twice compounds the delay.
-			APDelayTIme *= animation["attack"].speed;
+			// The delay scales inversely with the playback speed. This divides on every call, so
+			// calling it twice compounds the delay.
+			APDelayTIme /= animation["attack"].speed;
 		}
 	}
 
