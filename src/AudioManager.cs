@@ -316,8 +316,8 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Whole parts come from the int overload and the fraction from the float table. Example:
-    /// 1.25..3.75 gives an int in 1..3 plus table*(0.75-0.25)/0.999999+0.25.
+    /// The int overload picks one of equal slices of min..max and the float table places the value
+    /// inside it. Example: 1.25..3.75 gives an int in 1..3, so one of three slices 2.5/3 wide.
     /// </summary>
     public virtual float Randomize(float min, float max) {
         if (min>max) {
@@ -339,7 +339,7 @@ public class AudioManager : MonoBehaviour
         // This nested call advances indexInArray again, so the float table is read one slot past
         // the one chosen above.
         int tempInt = this.Randomize(eMin, eMax);
-        return ((float)(tempInt)) + (((float)(basisRandomArrayFloat[indexInArray])) * (((float)(max)) - ((float)(min))) / 0.999999f) + min;
+        return (((float)(eMin)) + min) + (((float)(tempInt - eMin)) + ((float)(basisRandomArrayFloat[indexInArray])) / 0.999999f) * ((((float)(eMax)) + max) - (((float)(eMin)) + min)) / ((float)(eMax - eMin + 1));
     }
 
     public virtual void Awake() {
