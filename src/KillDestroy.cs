@@ -38,13 +38,14 @@ public class KillDestroy : MonoBehaviour {
 		foreach (Collider mob in mobs)
 		{
 			yield return new WaitForSeconds(mobsDestroyPause);
-			mob.SendMessage("ApplyDamage", Mathf.Infinity, SendMessageOptions.DontRequireReceiver);
+			if (mob) mob.SendMessage("ApplyDamage", Mathf.Infinity, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
 	public IEnumerator KillGravs(){
 		Collider[] evn = Physics.OverlapSphere(transform.position, gravsKillRadius, 1<<10);
 		foreach (var obj in evn){
+			if (!obj) continue;
 			var grav = obj.gameObject.GetComponent<gravUp>();
 			if(grav){
 				// Clearing this flag lets the gravUp be destroyed even when not visible.
@@ -58,6 +59,7 @@ public class KillDestroy : MonoBehaviour {
 		evn = Physics.OverlapSphere(transform.position, 1000, 1 << 0);
 		foreach (var obj in evn)
 		{
+			if (!obj) continue;
 			var grav = obj.gameObject.GetComponent<gravUp>();
 			if (grav)
 			{
@@ -74,7 +76,7 @@ public class KillDestroy : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(towersDestroyPause);
 			// Assumes every collider on layer 15 carries a TowerLifeControl.
-			tw.gameObject.GetComponent<TowerLifeControl>().ApplyDamage(Mathf.Infinity);
+			if (tw) tw.gameObject.GetComponent<TowerLifeControl>().ApplyDamage(Mathf.Infinity);
 		}
 	}
 }
