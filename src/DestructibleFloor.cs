@@ -72,6 +72,7 @@ public class DestructibleFloor : MonoBehaviour
 		Collider[] tempArray4 = tws;
 		for (int tempArray5 = tempArray4.Length; k < tempArray5; k++)
 		{
+			if (!tempArray4[k]) continue;
 			TowerLifeControl tlc = ((TowerLifeControl) ((Component) tempArray4[k]).gameObject.GetComponent(typeof(TowerLifeControl)));
 			tlc.ApplyDamage(float.PositiveInfinity);
 		}
