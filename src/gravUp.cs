@@ -99,25 +99,25 @@ public class gravUp : MonoBehaviour
             {
                 if (this.cuttedParts)
                 {
-                    GameObject obj2 = UnityEngine.Object.Instantiate(this.cuttedParts, base.transform.position, base.transform.rotation) as GameObject;
+                    GameObject parts = UnityEngine.Object.Instantiate(this.cuttedParts, base.transform.position, base.transform.rotation) as GameObject;
                     if (!this.dontFitScale)
                     {
-                        obj2.transform.localScale = base.transform.localScale;
+                        parts.transform.localScale = base.transform.localScale;
                     }
-                    UnityScript.Lang.Array particlesScr = new UnityScript.Lang.Array();
-                    for (int i = 0; i < obj2.transform.childCount; i++)
+                    UnityScript.Lang.Array partScripts = new UnityScript.Lang.Array();
+                    for (int i = 0; i < parts.transform.childCount; i++)
                     {
-                        particlesScr[i] = obj2.transform.GetChild(i).gameObject.GetComponent(typeof(gravUp)) as gravUp;
+                        partScripts[i] = parts.transform.GetChild(i).gameObject.GetComponent(typeof(gravUp)) as gravUp;
                     }
                     // The parts are detached before the container is destroyed, or they would be
                     // destroyed with it.
-                    obj2.transform.DetachChildren();
+                    parts.transform.DetachChildren();
                     for (int j = 0; j < this.cuttedParts.transform.childCount; j++)
                     {
-                        gravUp particle = particlesScr[j] as gravUp;
-                        particle.explodePos = obj2.transform.position;
+                        gravUp particle = partScripts[j] as gravUp;
+                        particle.explodePos = parts.transform.position;
                     }
-                    UnityEngine.Object.Destroy(obj2);
+                    UnityEngine.Object.Destroy(parts);
                     UnityEngine.Object.Destroy(base.gameObject);
                 }
                 else
@@ -173,17 +173,10 @@ public class gravUp : MonoBehaviour
         int i = 0;
         while (i < 100)
         {
-            float num2 = base.transform.localScale.x - (normalScale / 2f);
             Vector3 localScale = base.transform.localScale;
-            localScale.x = num2;
-            base.transform.localScale = localScale;
-            float num4 = base.transform.localScale.y - (normalScale / 2f);
-            localScale = base.transform.localScale;
-            localScale.y = num4;
-            base.transform.localScale = localScale;
-            float num6 = base.transform.localScale.z - (normalScale / 2f);
-            localScale = base.transform.localScale;
-            localScale.z = num6;
+            localScale.x -= normalScale / 2f;
+            localScale.y -= normalScale / 2f;
+            localScale.z -= normalScale / 2f;
             base.transform.localScale = localScale;
             yield return new WaitForSeconds(0.01f);
             if (!(base.transform.localScale.x >= 0f))
