@@ -1574,11 +1574,11 @@ public static bool slowing;
 	/// </summary>
 	public virtual float getAccuracy()
 	{
-		float num = (float)hitCounter;
-		float num2 = (float)shotCounter;
-		if (num2 != 0f)
+		float hits = hitCounter;
+		float shots = shotCounter;
+		if (shots != 0f)
 		{
-			return num / num2;
+			return hits / shots;
 		}
 		return 0f;
 	}
