@@ -227,45 +227,45 @@ public class nz : UnityEngine.MonoBehaviour
 		}
 		InventoryScript inventoryScript = (InventoryScript)(object)gameObject.GetComponent(typeof(InventoryScript));
 		toSave[toSave.length] = "weapons";
-		int num = default(int);
-		object obj = null;
+		int ammo = default(int);
+		object weaponScript = null;
 		// Always writes exactly nine weapon lines, for slots 1 to 9. An owned gun is written as "x
 		// y# clip ammo", with " active" appended if it is the active gun. An empty slot is written
 		// as "# ammo". Slot 0 is never saved.
 		for (int i = 1; i < 10; i++)
 		{
-			num = inventoryScript.Ammo[i];
+			ammo = inventoryScript.Ammo[i];
 			if (i < inventoryScript.Guns.length && Boo.Lang.Runtime.RuntimeServices.ToBool(inventoryScript.GunsIndexExist[i]))
 			{
-				obj = UnityScript.Lang.UnityRuntimeServices.Invoke(UnityScript.Lang.UnityRuntimeServices.GetProperty(inventoryScript.Guns[i], "gameObject"), "GetComponent", new object[1]
+				weaponScript = UnityScript.Lang.UnityRuntimeServices.Invoke(UnityScript.Lang.UnityRuntimeServices.GetProperty(inventoryScript.Guns[i], "gameObject"), "GetComponent", new object[1]
 				{
 					typeof(WeaponScript)
 				}, typeof(UnityEngine.MonoBehaviour));
-				object obj2 = null;
-				if (Boo.Lang.Runtime.RuntimeServices.ToBool(obj))
+				object clipBullets = null;
+				if (Boo.Lang.Runtime.RuntimeServices.ToBool(weaponScript))
 				{
-					obj2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(obj, "bulletsInClip");
+					clipBullets = UnityScript.Lang.UnityRuntimeServices.GetProperty(weaponScript, "bulletsInClip");
 				}
 				else
 				{
-					obj2 = 0;
+					clipBullets = 0;
 				}
 				nz nz = this;
-				object obj3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(inventoryScript.Guns[i], "gameObject");
-				if (!(obj3 is UnityEngine.GameObject))
+				object gunObject = UnityScript.Lang.UnityRuntimeServices.GetProperty(inventoryScript.Guns[i], "gameObject");
+				if (!(gunObject is UnityEngine.GameObject))
 				{
-					obj3 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj3, typeof(UnityEngine.GameObject));
+					gunObject = Boo.Lang.Runtime.RuntimeServices.Coerce(gunObject, typeof(UnityEngine.GameObject));
 				}
 				// GetGunAddress returns (0,0) when no match is found. That value looks the same as
 				// a real gun at weaponList[0], but the search never checks index 0.
-				UnityEngine.Vector2 gunAddress = nz.GetGunAddress((UnityEngine.GameObject)obj3);
+				UnityEngine.Vector2 gunAddress = nz.GetGunAddress((UnityEngine.GameObject)gunObject);
 				nz nz2 = this;
-				object obj4 = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, gunAddress.x), " "), gunAddress.y), "# "), obj2), " "), num);
-				if (!(obj4 is string))
+				object gunLine = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, gunAddress.x), " "), gunAddress.y), "# "), clipBullets), " "), ammo);
+				if (!(gunLine is string))
 				{
-					obj4 = Boo.Lang.Runtime.RuntimeServices.Coerce(obj4, typeof(string));
+					gunLine = Boo.Lang.Runtime.RuntimeServices.Coerce(gunLine, typeof(string));
 				}
-				nz2.gunString = (string)obj4;
+				nz2.gunString = (string)gunLine;
 				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(inventoryScript.Guns[i], "name"), ((UnityEngine.Object)inventoryScript.ActiveGun).name))
 				{
 					gunString = Boo.Lang.Runtime.RuntimeServices.op_Addition(gunString, " active");
@@ -273,7 +273,7 @@ public class nz : UnityEngine.MonoBehaviour
 			}
 			if (i >= inventoryScript.Guns.length || !Boo.Lang.Runtime.RuntimeServices.ToBool(inventoryScript.GunsIndexExist[i]))
 			{
-				gunString = Boo.Lang.Runtime.RuntimeServices.op_Addition("# ", num);
+				gunString = Boo.Lang.Runtime.RuntimeServices.op_Addition("# ", ammo);
 			}
 			toSave[toSave.length] = gunString;
 		}
@@ -328,19 +328,19 @@ public class nz : UnityEngine.MonoBehaviour
 		}
 		toSave[toSave.length] = "environment";
 		MainSettingsController mainSettingsController = (MainSettingsController)(object)UnityEngine.GameObject.Find("Technical/MainSettingsController").GetComponent(typeof(MainSettingsController));
-		int num3;
+		int objectIndex;
 		UnityEngine.GameObject[] destructableObjects;
-		int num4;
+		int objectCount;
 		if (!nextSceneSave)
 		{
-			num3 = 0;
+			objectIndex = 0;
 			destructableObjects = mainSettingsController.destructableObjects;
 			// Writes one "1" or "0" per entry in destructableObjects, in array order. An object
 			// that has been destroyed compares as false in Unity and is written as "0". The loader
 			// can only map these entries back if the list order stays the same.
-			for (num4 = destructableObjects.Length; num3 < num4; num3++)
+			for (objectCount = destructableObjects.Length; objectIndex < objectCount; objectIndex++)
 			{
-				if ((bool)destructableObjects[num3])
+				if ((bool)destructableObjects[objectIndex])
 				{
 					toSave[toSave.length] = "1";
 				}
@@ -405,36 +405,36 @@ public class nz : UnityEngine.MonoBehaviour
 			for (int k2 = 0; k2 < bigStore2.storeButtonsList.Length; k2++)
 			{
 				toSave[toSave.length] = Boo.Lang.Runtime.RuntimeServices.op_Addition("# ", bigStore2.storeButtonsList[k2].name);
-				int num5 = 0;
+				int buttonIndex = 0;
 				BigStoreButton[] button;
-				for (button = bigStore2.storeButtonsList[k2].button; num5 < button.Length; num5++)
+				for (button = bigStore2.storeButtonsList[k2].button; buttonIndex < button.Length; buttonIndex++)
 				{
-					toSave[toSave.length] = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, button[num5].state);
+					toSave[toSave.length] = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, button[buttonIndex].state);
 					if (bigStore2.storeButtonsList[k2].name == "perks")
 					{
 						// Perk buttons also get " @lvl: N", read from the perk row and slot the
 						// button points to. This uses powerUpStore, which is set only when the
 						// perks store exists, and the method returns earlier when it does not.
-						toSave[toSave.length - 1] = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", toSave[toSave.length - 1], Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", " @lvl: ", UnityScript.Lang.UnityRuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetSlice(powerUpStore.Rows[button[num5].itemsBaseSlot], string.Empty, new object[] { button[num5].indexInSlot }), "level")));
+						toSave[toSave.length - 1] = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", toSave[toSave.length - 1], Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", " @lvl: ", UnityScript.Lang.UnityRuntimeServices.GetProperty(Boo.Lang.Runtime.RuntimeServices.GetSlice(powerUpStore.Rows[button[buttonIndex].itemsBaseSlot], string.Empty, new object[] { button[buttonIndex].indexInSlot }), "level")));
 					}
 				}
 			}
 		}
 		else
 		{
-			UnityScript.Lang.Array array3 = FileToArray(Boo.Lang.Runtime.RuntimeServices.op_Addition(MainSettingsController.dataPath, "/SD/save.k"));
-			int num6 = GetStringIndexInArray("StoreItems", array3);
-			num6++;
-			for (int k2 = num6; k2 < array3.length && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(array3[k2], "GoalsData"); k2++)
+			UnityScript.Lang.Array oldSave = FileToArray(Boo.Lang.Runtime.RuntimeServices.op_Addition(MainSettingsController.dataPath, "/SD/save.k"));
+			int storeItemsStart = GetStringIndexInArray("StoreItems", oldSave);
+			storeItemsStart++;
+			for (int k2 = storeItemsStart; k2 < oldSave.length && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(oldSave[k2], "GoalsData"); k2++)
 			{
-				toSave[toSave.length] = array3[k2];
+				toSave[toSave.length] = oldSave[k2];
 			}
 		}
 		toSave[toSave.length] = "GoalsData";
 		float[] goalsData = playerScript.goalsData;
-		foreach (float num7 in goalsData)
+		foreach (float goal in goalsData)
 		{
-			toSave[toSave.length] = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, num7);
+			toSave[toSave.length] = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, goal);
 		}
 		toSave[toSave.length] = "TargetCoins";
 		if (nextSceneSave)
