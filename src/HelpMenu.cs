@@ -83,10 +83,17 @@ public class HelpMenu : MonoBehaviour
 		textStyle.padding.right = (int) (Screen.height/100 * 2.7f);
 		
 		// Must come after the font and padding are set, because CalcHeight depends on them.
+		MeasureHelpBlocks();
+	}
+
+	/// <summary>
+	/// The scroll range of each tab, measured again whenever the block texts change.
+	/// </summary>
+	private void MeasureHelpBlocks()
+	{
 		controlsHeight = GetHelpBlocksHeight(controlHelpBlocks);
 		towersHeight = GetHelpBlocksHeight(towersHelpBlocks);
 		perksHeight = GetHelpBlocksHeight(perksHelpBlocks);
-
 	}
 
 	public virtual void  Start() 
@@ -125,9 +132,7 @@ public class HelpMenu : MonoBehaviour
 			// Stored so Update only reloads text when the language changes.
 			currentLang = localization.currentLang;
 
-			controlsHeight = GetHelpBlocksHeight(controlHelpBlocks);
-			towersHeight = GetHelpBlocksHeight(towersHelpBlocks);
-			perksHeight = GetHelpBlocksHeight(perksHelpBlocks);
+			MeasureHelpBlocks();
 		}
 		
 	}
@@ -170,9 +175,7 @@ public class HelpMenu : MonoBehaviour
 			
 			currentLang = localization.currentLang;			
 
-			controlsHeight = GetHelpBlocksHeight(controlHelpBlocks);
-			towersHeight = GetHelpBlocksHeight(towersHelpBlocks);
-			perksHeight = GetHelpBlocksHeight(perksHelpBlocks);
+			MeasureHelpBlocks();
 		} 
 		
 		// если нажата кнопка закрытия, уходим
