@@ -174,14 +174,7 @@ public class ShowMessage : MonoBehaviour
 				bool ncursorContainingBTN = btnMsgOccupingArea.Contains(curMouPos);
 				if (this.playerScr)
 				{
-					if (ncursorContainingBTN)
-					{
-						this.playerScr.scrollLock = true;
-					}
-					else
-					{
-						this.playerScr.scrollLock = false;
-					}
+					this.playerScr.scrollLock = ncursorContainingBTN;
 				}
 				// Shooting and the crosshair are switched only when the cursor enters or leaves
 				// the button, not every frame.
