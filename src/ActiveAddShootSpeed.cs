@@ -7,7 +7,8 @@ public class ActiveAddShootSpeed : MonoBehaviour {
     object activeGun;
 
     public virtual void Update () {
-        // Each scroll tick moves the speed component to the active gun, because it may have changed.
+        // Each scroll tick gives the active gun a speed component if it has none, because the
+        // active gun may have changed; a gun put away drops its own when it is disabled.
         if(Input.GetAxis("Mouse ScrollWheel") != 0) //если колесо прокручивают
             StartCoroutine(IncreaseAGSpeed());
     }
@@ -23,15 +24,8 @@ public class ActiveAddShootSpeed : MonoBehaviour {
 	    yield return null;
         GameObject player = GameObject.FindWithTag("Player");
         InventoryScript inv = (InventoryScript)player.GetComponent(typeof(InventoryScript));
-        GameObject previousGun = ActiveGunObject();
         activeGun = inv.ActiveGun;
         GameObject gun = ActiveGunObject();
-        if(previousGun && previousGun != gun)
-        {
-            Component oldIncrease = previousGun.GetComponent(typeof(ShootingSpeedIncrease));
-            if(oldIncrease)
-                Destroy(oldIncrease);
-        }
         if(!gun.GetComponent(typeof(ShootingSpeedIncrease)))
             gun.AddComponent(typeof(ShootingSpeedIncrease));
     }
