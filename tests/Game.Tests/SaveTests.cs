@@ -288,7 +288,7 @@ namespace Game.Tests
 			NoErrors();
 		}
 
-		// Kills the first wave's mobs as they come, waits out the build pause's start and presses E.
+		// Kills the first wave's mobs as they come, until the build pause's Ready button shows.
 		static void KillFirstWaveUntilTheBuildPause()
 		{
 			for (int i = 0; i < 600 && !Play.Shows("Ready"); i++)
@@ -298,6 +298,7 @@ namespace Game.Tests
 			}
 		}
 
+		// Kills the first wave, waits out the build pause's start and presses E.
 		static void ClearFirstWave()
 		{
 			KillFirstWaveUntilTheBuildPause();

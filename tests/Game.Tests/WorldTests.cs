@@ -150,7 +150,7 @@ namespace Game.Tests
 			Play.Click(Loc(49));
 			Until(() => Application.loadedLevel == 0);
 			Assert.Equal("Ann", File.ReadAllLines(Path.Combine(Play.SaveDir, "Settings.k"))[0]);
-			var scores = File.ReadAllLines(Path.Combine(Engine.DataPath, "scData.k")).ToList();
+			var scores = File.ReadAllLines(table).ToList();
 			int rush = scores.IndexOf("#Rush"), ann = scores.IndexOf("Ann");
 			Assert.True(rush >= 0 && ann > rush, string.Join(",", scores));
 			Assert.Equal(new[] { "P0", "500", "P1", "400", "P2", "300", "P3", "200", "Ann", "123" }, scores.Skip(rush + 1).Take(10));
