@@ -80,10 +80,8 @@ public class AmmoScript : MonoBehaviour
                 rigidbody.detectCollisions = false;
             }
         }
-        // The coefficient is cast to int, so the fraction is dropped: value 10 over distance 4
-        // gives 2, not 2.5, and value 3 over distance 5 gives 0, which turns degradation off in
-        // effect.
-        if (damageDegradation.enabled) damageDegradation.coefficient = (int) (damageDegradation.value/damageDegradation.distance);
+        // The damage lost per unit of distance: value 3 over distance 5 gives 0.6.
+        if (damageDegradation.enabled) damageDegradation.coefficient = damageDegradation.value/damageDegradation.distance;
         if (attackParameters.damage < 0) attackParameters.damage = 0;
     }
 

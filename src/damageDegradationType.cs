@@ -7,5 +7,5 @@ public class damageDegradationType {
 	public float distance;
 	public float value;
 	[HideInInspector]
-	public int  coefficient = 0;
+	public float  coefficient = 0;
 }

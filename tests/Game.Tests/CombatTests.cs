@@ -145,6 +145,23 @@ namespace Game.Tests
 		static GameObject[] Flames() { return Engine.AllObjects.Where(g => g.name == "Flames(Clone)").ToArray(); }
 
 		[Fact]
+		public void ABulletWithDamageDegradationLosesItsShareForEachUnitItFlew()
+		{
+			var mob = Play.Get<LifeControl>(AtTheHome()[0]);
+			// 3 damage lost over 5 units: 0.6 a unit, not the whole number 0.
+			Play.Get<AmmoScript>(L.AmmoPrefab).damageDegradation = new damageDegradationType { enabled = true, distance = 5f, value = 3f };
+			var at = mob.transform.position;
+			var away = at - L.HomeSlot.transform.position;
+			away.y = 0f;
+			L.Player.transform.position = at + away.normalized * 10f;
+			float hp = mob.hitPoints;
+			Fire(KeyCode.Alpha1, at, () => L.Player.transform.rotation = Quaternion.LookRotation(-away));
+			Until(() => mob.hitPoints < hp, 100);
+			Assert.InRange(hp - mob.hitPoints, 20f - 0.6f * 10f, 20f - 0.6f * 6f);
+			Done();
+		}
+
+		[Fact]
 		public void AFireballSetsAMobAflameAndLeavesAFireThatBurnsWhatStandsInIt()
 		{
 			var mob = Play.Get<LifeControl>(AtTheHome()[0]);
