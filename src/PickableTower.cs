@@ -8,11 +8,17 @@ public class PickableTower : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Saving stays locked from spawn until the pickup is applied, so a save cannot catch a
-	/// half-granted item.
+	/// Saving stays locked from spawn until every pending pickup is applied or gone, so a save
+	/// cannot catch a half-granted item.
 	/// </summary>
 	public virtual void Awake()	{
 		(GameObject.Find("Save").GetComponent(typeof(nz)) as nz).lockSave= true;
+		}
+
+	/// <summary>A pickup that expires or is destroyed unlocks saving unless another is pending.</summary>
+	public virtual void OnDestroy()	{
+		GameObject save = GameObject.Find("Save");
+		if (save) (save.GetComponent(typeof(nz)) as nz).lockSave= FindObjectsOfType(typeof(PickableTower)).Length > 1;
 		}
 		
 
@@ -52,7 +58,7 @@ public class PickableTower : MonoBehaviour {
 				bsScr.ApplyButtonItem(bsScr.storeButtonsList[2].button[indexInStore], 2, BSItemState.Active, true); 
 				break;
 		}
-		(GameObject.Find("Save").GetComponent(typeof(nz)) as nz).lockSave= false;
+		(GameObject.Find("Save").GetComponent(typeof(nz)) as nz).lockSave= FindObjectsOfType(typeof(PickableTower)).Length > 1;
 		Destroy(gameObject);
 	}				
 

@@ -101,6 +101,19 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
+		/// <summary>The live components of that type on the scene's active objects (the array has that element type).</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject g in Engine.SceneObjects())
+				if (g.activeInHierarchy)
+					foreach (Component c in g.components)
+						if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
+			Array arr = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+			return (Object[])arr;
+		}
+
 		public static Object Instantiate(Object original)
 		{
 			return Engine.Instantiate(original, false, default(Vector3), default(Quaternion));

@@ -76,6 +76,16 @@ namespace Game.Tests
 			Assert.Equal(BSItemState.Active, button.state);
 			Assert.Same(L.TowerUpgradePrefab, Play.Get<TowerStore>(L.TowerStoreGO).towers[0]);
 			Assert.True(gift == null);
+			// Saving stays locked while a tower gift lies untaken, and a gift that expires unlocks it.
+			var save = Play.Get<nz>(GameObject.Find("Save"));
+			Assert.False(save.lockSave);
+			var lying = (GameObject)Object.Instantiate(L.TowerPickup, L.Player.transform.position + new Vector3(-8f, 0f, 0f), Quaternion.identity);
+			Play.Get<BonusBahaviourLifetime>(lying).lifeTime = 2f;
+			Walk(L.TowerPickup, 40);
+			Assert.True(save.lockSave);
+			Play.Frames(100);
+			Assert.True(lying == null);
+			Assert.False(save.lockSave);
 			Done();
 		}
 
