@@ -58,11 +58,11 @@ public class MobAbilitiesScript : MonoBehaviour
 
         if (additionalAbilities != null && additionalAbilities.Length > 0)
         {
-            // Indexes 0 and 1 are both read, so a non-empty additionalAbilities needs at least two
-            // entries. The second starts five seconds after the first.
+            // The second, where there is one, starts five seconds after the first.
             StartCoroutine(activateAbility(additionalAbilities[0]));
             yield return new WaitForSeconds(5.0f);
-            StartCoroutine(activateAbility(additionalAbilities[1]));
+            if (additionalAbilities.Length > 1)
+                StartCoroutine(activateAbility(additionalAbilities[1]));
         }
     }
 
@@ -113,6 +113,9 @@ public class MobAbilitiesScript : MonoBehaviour
     {
         abilsSeed = abilsSeed + 1;
         deactivateCurrentAbil();
+        // The ability run here becomes the current one, so its end deactivates it and not the
+        // one the picker was waiting on.
+        currentAbility = abil;
         int currentSeed = abilsSeed;
         // An ability that is being activated is removed from parallel polling. This stops Update
         // from firing it again every frame.

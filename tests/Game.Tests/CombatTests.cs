@@ -17,12 +17,14 @@ namespace Game.Tests
 		static GameObject[] Mobs { get { return GameObject.FindGameObjectsWithTag("clown1"); } }
 		static TowerLifeControl Home { get { return Play.Get<TowerLifeControl>(L.HomeSlot); } }
 
-		static void NewGame(int scene)
+		// first runs on the built scene before its first frame.
+		static void NewGame(int scene, Action first = null)
 		{
 			Play.Fresh(scene, dir => File.WriteAllLines(Path.Combine(dir, "Settings.k"), new[]
 			{
 				"PlayerName", "redbloodon", "0.5", "0.3", "1024", "768", "False", "3", "wasdControl", "True", "True", "True"
 			}));
+			first?.Invoke();
 			Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
 			Play.Frames(5);
 		}
@@ -95,6 +97,21 @@ namespace Game.Tests
 			Assert.Equal(5f * speed, boss.movingSpeed, 3);
 			Assert.InRange((L.Boss.transform.position - L.Player.transform.position).magnitude, 0f, 30f);
 			Until(() => boss.movingSpeed == speed, 300);
+			Done();
+		}
+
+		[Fact]
+		public void ABossWithASingleAdditionalAbilityStartsItAtOnceAndFightsOn()
+		{
+			Ability idle = null;
+			NewGame(2, () =>
+			{
+				idle = new Ability { ability = Host.SceneKit.Prefab("Idle", go => Host.SceneKit.Add<AnimationBasedAbils>(go)), activeTime = 3f };
+				Host.SceneKit.Fill(idle, 0);
+				Play.Get<MobAbilitiesScript>(L.Boss).additionalAbilities = new[] { idle };
+			});
+			Assert.NotNull(idle.abilInst);
+			Play.Frames(300);
 			Done();
 		}
 
