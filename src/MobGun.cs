@@ -49,6 +49,8 @@ public class MobGun:MonoBehaviour{
 	float stopAttackTime=-1;
 
 	public virtual void Awake(){
+		// Out of reach until the gun first aims at its target, so it holds fire until then.
+		d=Mathf.Infinity;
 		// Throws if no object carries the tag.
 		if(!string.IsNullOrEmpty(targetTag))target=GameObject.FindWithTag(targetTag).transform;
 		if(isParticles){
@@ -283,8 +285,8 @@ public class MobGun:MonoBehaviour{
 				d=Vector3.Distance(transform.position, targetPos);
 			}
 			
-			// d keeps its last value while the target is outside the angle limits, so fire may go
-			// on.
+			// Once aimed, d keeps its last value while the target is outside the angle limits, so
+			// fire may go on.
 			if(d <= maxDistance)Attack();		
 		}		
 	}	
