@@ -39,8 +39,9 @@ public class HelpConditions : MonoBehaviour
 	private bool first5Summon = true;
 
 	/// <summary>
-	/// The state name when this object starts. The exit test for index 6 closes the hint once the
-	/// state differs from it.
+	/// The state name when this object starts, or at the first index 6 exit test for an object
+	/// started in the level's first second. That exit test closes the hint once the state differs
+	/// from it.
 	/// </summary>
 	private string exitintStateName;
 
@@ -59,8 +60,8 @@ public class HelpConditions : MonoBehaviour
 		this.puScr = UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(twsScr, "perksStore"), "GetComponent", new object[] { typeof(PowerUpStore) }, typeof(MonoBehaviour));
 		var mainSettingsController = GameObject.Find("MainSettingsController");
 		this.msScr = (((mainSettingsController.GetComponent(typeof(MainSettingsController))) as MainSettingsController));
-		// Only captured after the first second of the level. Before that it stays null, so the
-		// index 6 state comparison is true for any named state.
+		// Only captured after the first second of the level. Before that it stays null, and the
+		// index 6 exit test takes the state name on its first call.
 		if (!(Time.timeSinceLevelLoad <= 1d))
 		{
 			exitintStateName = MainSettingsController.registry.currentState.name;
@@ -303,13 +304,18 @@ public class HelpConditions : MonoBehaviour
 			case 6:
 			{
 				// Closes once any tower becomes available, or once the state has changed since
-				// Start.
+				// exitintStateName was taken.
 				for (var i = 0; RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(twsScr, "towersAvailablinace"), "length"))); i++)
 				{
 					if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(twsScr, "towersAvailablinace", new object[] { i }), true))
 					{
 						return true;
 					}
+				}
+
+				if (exitintStateName == null)
+				{
+					exitintStateName = MainSettingsController.registry.currentState.name;
 				}
 
 				if ((MainSettingsController.registry.currentState.name) != exitintStateName)

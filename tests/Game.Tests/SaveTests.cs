@@ -174,6 +174,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHintRaisedInTheFirstSecondKeepsToItsExitTest()
+		{
+			NewUser();
+			var msc = Host.LevelScene.Msc;
+			msc.StartCoroutine(msc.ShowHelp(105));
+			Play.Frames(2);
+			// Exit test 6 (a tower affordable, or the wave changed) holds while neither has come.
+			var conditions = Play.Get<HelpConditions>(Engine.AllObjects.Single(g => g.name == "EventHelp105(Clone)"));
+			Assert.False(conditions.GetExitCondition(6));
+			NoErrors();
+		}
+
+		[Fact]
 		public void ObjectiveShowsUntilTheNextWaveClearsItThenNewMobNote()
 		{
 			NewUser();
