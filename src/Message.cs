@@ -31,16 +31,15 @@ public class Message : MonoBehaviour{
 		GameObject GUIMessageGO = GameObject.Find("GUI/HelpMessageBlock");
 		
 		GUIMessageScr = (HelpGUI)GUIMessageGO.GetComponent(typeof(HelpGUI));
-		// Runs before the language switch below, so a message shown on awake uses Text rather than
-		// RusText.
-		if (onAwake && GUIMessageScr.showHelp)
-			ShowText();
 			
 		GameObject GUIParents = GameObject.Find("GUI");
 		GUIScript GUIScr = (GUIScript)GUIParents.GetComponent(typeof(GUIScript));
 		var RussianLang = GUIScr.RussianLanguage;
 		if (System.Convert.ToBoolean(RussianLang))
 			Text = RusText;
+		// Runs after the language switch above, so a message shown on awake is in that language.
+		if (onAwake && GUIMessageScr.showHelp)
+			ShowText();
 	}
 	
 	public void OnTriggerEnter(Collider col){

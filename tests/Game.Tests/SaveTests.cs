@@ -174,6 +174,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMessageShownOnAwakeIsInTheChosenLanguage()
+		{
+			NewUser(dir => File.WriteAllLines(Path.Combine(dir, "langconfig.langconf"), new[] { Path.Combine(Engine.DataPath, "localization", "Russian.langfile") }));
+			var note = new GameObject("Note");
+			note.active = false;
+			var message = note.AddComponent<Message>();
+			message.onAwake = message.TypeBGHelp = true;
+			message.Text = "Towers stand between waves";
+			message.RusText = "Башни ставят между волнами";
+			note.active = true;
+			Play.Frames(2);
+			Assert.Equal(message.RusText, GameObject.Find("GUI/HelpMessageBlock/BGBlock/BGText").GetComponent<GUIText>().text);
+			NoErrors();
+		}
+
+		[Fact]
 		public void AHintRaisedInTheFirstSecondKeepsToItsExitTest()
 		{
 			NewUser();
