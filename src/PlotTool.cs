@@ -41,8 +41,7 @@ public class PlotTool : MonoBehaviour
 
 	/// <summary>
 	/// Captions are localized and paginated here, not in Awake, so they use the current language
-	/// and screen size. Width and height are both derived from textRect.height scaled by
-	/// Screen.width.
+	/// and screen size. Width and height are those of the text box that OnGUI draws.
 	/// </summary>
 	public virtual IEnumerator TurnOn(int _nextSceneIndex)
 	{
@@ -60,7 +59,7 @@ public class PlotTool : MonoBehaviour
 		for (var i = 0; i < images.Length; i++)
 		{
 			images[i].text = MainSettingsController.registry.localization.GetLangString(images[i].indexInLang);
-			images[i].cuttedText = (string[])CutText(images[i].text, (int)(Screen.width / 100 * textRect.height), (int)(Screen.width / 100 * textRect.height)).ToBuiltin(typeof(string));
+			images[i].cuttedText = (string[])CutText(images[i].text, (int)(textRect.width * Screen.width / 100), (int)(textRect.height * Screen.height / 100)).ToBuiltin(typeof(string));
 		}
 
 		pauseScr = GameObject.Find("GamePauseGUI(Clone)").GetComponent(typeof(GamePauseGUI)) as GamePauseGUI;

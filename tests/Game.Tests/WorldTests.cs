@@ -89,11 +89,14 @@ namespace Game.Tests
 		public void TheHomeLiftCarriesThePlayerAwayInTheLastWaveToTheStoryAndEscSkipsIt()
 		{
 			Boot(1);
+			// A low, wide caption strip: the story's line fits it, so it takes one page.
+			Play.Get<PlotTool>(LevelScene.Plots[0]).textRect = new Rect(10f, 90f, 80f, 5f);
 			ToLastWave();
 			Walk(20f, 0f, 10);
 			Walk(40f, 0f);
 			Assert.True(File.Exists(SD("NextScene.k")));
 			Until(() => Play.Shows(Loc(367)));
+			Assert.Single(Play.Get<PlotTool>(GameObject.Find("Plot(Clone)")).images[0].cuttedText);
 			Assert.Equal(0f, Time.timeScale);
 			Play.Key(KeyCode.Escape);
 			Until(() => Application.loadedLevel == 2);
