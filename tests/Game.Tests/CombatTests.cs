@@ -103,6 +103,8 @@ namespace Game.Tests
 		[Fact]
 		public void ABossWithASingleAdditionalAbilityStartsItAtOnceAndFightsOn()
 		{
+			// One additional ability runs at once; its end deactivates it, and five seconds on no
+			// second one is looked for.
 			Ability idle = null;
 			NewGame(2, () =>
 			{
