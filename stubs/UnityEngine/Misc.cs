@@ -82,9 +82,7 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach (Object o in Object.RegisteredObjects())
 				if (type.IsInstanceOfType(o)) found.Add(o);
-			Array arr = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
-			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
-			return (Object[])arr;
+			return Object.TypedArray(found, type);
 		}
 	}
 }

@@ -109,7 +109,13 @@ namespace UnityEngine
 				if (g.activeInHierarchy)
 					foreach (Component c in g.components)
 						if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
-			Array arr = Array.CreateInstance(type, found.Count);
+			return TypedArray(found, type);
+		}
+
+		/// <summary>found as an array of that element type (of Object where type is no engine type), as the engine's lookups return.</summary>
+		internal static Object[] TypedArray(List<Object> found, Type type)
+		{
+			Array arr = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
 		}
